@@ -1,0 +1,40 @@
+using UnityEngine;
+
+public class Achievement68 : BaseAchievement {
+
+	private static bool m_done = false;
+	
+	
+	public Achievement68()
+	{	
+	}
+	
+	
+	public override void Init()
+	{
+		m_curProgress = 0;
+		m_maxProgress = 1f;
+		m_done = false;
+	}
+	
+	
+	public override void Update()
+	{
+		if( m_done )
+		{
+			m_completed = true;
+			m_curProgress = m_maxProgress;
+		}
+	}
+	
+	
+	/// <summary>
+	/// Marks done and opens store achievement 17 only if it is not already open.
+	/// </summary>
+	public static void Progress()
+	{
+		m_done = true;
+		if( !GameSave.IsSteamAchievementOpened( 17 ))
+			GameSave.OpenSteamAchievement( 17 );
+	}
+}

@@ -1,0 +1,36 @@
+using UnityEngine;
+
+public class Achievement73 : BaseAchievement {
+
+	private static int m_progres = 0;
+	
+	
+	public Achievement73()
+	{	
+	}
+	
+	
+	public override void Init()
+	{
+		m_curProgress = 0;
+		m_maxProgress = 7;
+		m_progres = 0;
+	}
+	
+	
+	public override void Update()
+	{
+		m_curProgress = m_progres;
+		if( m_curProgress >= m_maxProgress )
+			m_completed = true;
+	}
+	
+	
+	/// <summary>
+	/// Update completes once the count reaches 7 or more.
+	/// </summary>
+	public static void Progress()
+	{
+		m_progres++;
+	}
+}

@@ -1,0 +1,39 @@
+using UnityEngine;
+
+public class Achievement8 : BaseAchievement
+{	
+	private static bool m_done = false;
+	
+	
+	public Achievement8()
+	{	
+	}
+
+
+	public override void Init()
+	{
+		m_curProgress = 0;
+		m_maxProgress = 1f;
+	}
+	
+	
+	public override void Update()
+	{
+		if( m_done )
+		{
+			m_completed = true;
+			m_curProgress = m_maxProgress;
+		}
+	}
+	
+	
+	/// <summary>
+	/// Marks done and opens store achievement 34 only if it is not already open.
+	/// </summary>
+	public static void Complete()
+	{
+		m_done = true;
+		if( !GameSave.IsSteamAchievementOpened( 34 ))
+			GameSave.OpenSteamAchievement( 34 );
+	}
+}

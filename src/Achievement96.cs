@@ -1,0 +1,40 @@
+using UnityEngine;
+
+public class Achievement96 : BaseAchievement {
+
+	private static bool m_done = false;
+	
+	
+	public Achievement96()
+	{	
+	}
+	
+	
+	public override void Init()
+	{
+		m_curProgress = 0;
+		m_maxProgress = 1f;
+		m_done = false;
+	}
+	
+	
+	public override void Update()
+	{
+		if( m_done )
+		{
+			m_completed = true;
+			m_curProgress = m_maxProgress;
+		}
+	}
+	
+	
+	/// <summary>
+	/// Marks done and opens store achievement 24 only if it is not already open.
+	/// </summary>
+	public static void Progress()
+	{
+		m_done = true;
+		if( !GameSave.IsSteamAchievementOpened( 24 ))
+			GameSave.OpenSteamAchievement( 24 );
+	}
+}

@@ -1,0 +1,76 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class Functions : MonoBehaviour 
+{
+    #region Monobehaviour Callbacks
+    void Start()
+    {
+    }
+    #endregion
+    #region Methods
+    /// <summary>
+    /// Pushes and hurts each living ragdoll part within radius, pushes every monster, then shakes
+    /// the camera. Impulse and damage are divided by distance, which is clamped to at least 1. For
+    /// example, damage 10 at distance 2.5 gives CeilToInt(4) = 4.
+    /// </summary>
+    static public void ExplotionDamageAndImpulse(Ragdoll ragdoll, Vector3 center, float radius, float impulse, float damage, int weaponType)
+    {
+        float distance = 0;
+        Vector2 direction = new Vector2(ragdoll.mainBody.GetPosition().x - center.x, ragdoll.mainBody.GetPosition().y - center.y);
+        direction.Normalize();
+        List<RagdollPart> temp = ragdoll.GetPartsOfRagdoll();
+        for (int i = 0; i < temp.Count; i++)
+        {
+            distance = Vector3.Distance(center, temp[i].GetPosition());
+
+            // The clamp keeps very close parts from dividing by nearly zero. The radius test comes
+            // after it, so a radius below 1 lets no part through.
+            if (distance < 1)
+                distance = 1;
+
+            if (distance > radius)
+                continue;
+
+            if (temp[i].isDead == true)
+                continue;
+
+            temp[i].ResetSpeed();
+            direction = new Vector2(temp[i].GetPosition().x - center.x, temp[i].GetPosition().y - center.y);
+            direction.Normalize();
+            temp[i].SetImpuls(direction * impulse / distance);
+            float _damage = Mathf.CeilToInt(damage / distance);
+
+            ragdoll.DealDamage(temp[i].GetPartType(), _damage, weaponType, direction * impulse / distance, false);
+        }
+        PlacementGrid grid = GameObject.Find("PlacementGrid").GetComponent<PlacementGrid>();
+        List<Monstro> monsters = grid.GetAllMonsters();
+        for (int i = 0; i < monsters.Count; i++)
+        {
+            Vector2 pos = monsters[i].GetPosition();
+
+            // Monsters have no radius check and no clamp. A monster sitting exactly at the center
+            // gives a division by zero distance.
+            distance = Vector3.Distance(center, pos);
+            direction = new Vector2(pos.x - center.x, pos.y - center.y);
+            direction.Normalize();
+            monsters[i].Kick(direction * impulse / distance);
+        }
+
+        MainCamera mc = GameObject.Find("Main Camera").GetComponent<MainCamera>();
+        mc.Shake(weaponType);
+    }
+
+    public static void ChangeLayer(GameObject _object, string _layer)
+    {
+        GameObject temp = null;
+        _object.layer = LayerMask.NameToLayer(_layer);
+        for (int i = 0; i < _object.transform.childCount; i++)
+        {
+            temp = _object.transform.GetChild(i).gameObject;
+            temp.layer = LayerMask.NameToLayer(_layer);
+            ChangeLayer(temp, _layer);
+        }
+    }
+    #endregion
+}
