@@ -124,7 +124,7 @@ public class DamageGUI : MonoBehaviour
     /// </summary>
     private void Update()
     {
-        if (Game.state == Game.State.play)
+        if (Game.state == Game.PLAY_MODE)
         {
             UpdateStats();
         }

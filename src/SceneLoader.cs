@@ -1,6 +1,5 @@
 using UnityEngine;
 using Random = UnityEngine.Random;
-using DG.Tweening;
 using System;
 using UnityEngine.SceneManagement;
 

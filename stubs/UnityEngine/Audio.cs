@@ -1,0 +1,55 @@
+// Stand-in for UnityEngine's audio types: nothing is heard; AudioSource records what it plays,
+// AudioMixer stores its floats (see README.md).
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class AudioClip : Object { }
+
+	public class AudioSource : Behaviour
+	{
+		[System.NonSerialized] bool m_playing;
+
+		// Host-facing record: every clip started by Play or PlayOneShot, in order.
+		[System.NonSerialized] public List<AudioClip> played = new List<AudioClip>();
+
+		public AudioClip clip { get; set; }
+		public float volume { get; set; } = 1f;
+		public float pitch { get; set; } = 1f;
+		public bool loop { get; set; }
+		public bool isPlaying { get { return m_playing; } }
+
+		public void Play()
+		{
+			m_playing = true;
+			played.Add(clip);
+		}
+
+		public void Stop() { m_playing = false; }
+
+		public void PlayOneShot(AudioClip clip) { played.Add(clip); }
+		public void PlayOneShot(AudioClip clip, float volumeScale) { played.Add(clip); }
+	}
+}
+
+namespace UnityEngine.Audio
+{
+	public class AudioMixer : Object
+	{
+		internal readonly Dictionary<string, float> floats = new Dictionary<string, float>();
+
+		public bool SetFloat(string name, float value)
+		{
+			floats[name] = value;
+			return true;
+		}
+	}
+
+	public class AudioMixerSnapshot : Object
+	{
+		// The last transition asked for (seconds), or -1.
+		internal float lastTransition = -1f;
+
+		public void TransitionTo(float timeToReach) { lastTransition = timeToReach; }
+	}
+}
