@@ -1,0 +1,6 @@
+public enum GAME_STATE
+{
+	NONE,
+	MENU,
+	GAME
+}
