@@ -1,0 +1,36 @@
+using UnityEngine;
+
+/// <summary>
+/// Counts parts that die while frozen; 3 or more complete it.
+/// </summary>
+public class Achievement115 : BaseAchievement {
+
+	private static int m_progres = 0;
+
+
+	public Achievement115()
+	{
+	}
+
+
+	public override void Init()
+	{
+		m_curProgress = 0;
+		m_maxProgress = 3;
+		m_progres = 0;
+	}
+
+
+	public override void Update()
+	{
+		m_curProgress = m_progres;
+		if( m_curProgress >= m_maxProgress )
+			m_completed = true;
+	}
+
+
+	public static void Progress()
+	{
+		m_progres++;
+	}
+}
