@@ -71,7 +71,10 @@ public class ClearScreen : MonoBehaviour
                     case LOAD_GAME:         
                         m_grid._SaveSandboxObjects();              
                         m_game.AfterClearScreen(LOAD_GAME);
+                        // The sandbox weapons are cleared in sandbox mode, so they refund nothing.
+                        Game.SetInSandbox(true);
                         m_grid.DoCLearAll();
+                        Game.SetInSandbox(false);
                         m_needRagdoll = true;
                         // The in-load flag is set only while the saved weapons are recreated.
                         GameSave.SetInLoadGame(true);

@@ -103,9 +103,10 @@ public class Combo : MonoBehaviour
 
 		if( (bool)rag && m_currInitDamage > MIN_DAMAGE )
 		{
+			// The hit that ends the first window is already in m_currInitDamage.
+			if( !m_inInitDamage )
+				m_dmg += dmg;
 			m_inInitDamage = false;
-
-			m_dmg += dmg;
 			m_totalDamage = (int)(m_dmg+m_currInitDamage);
 			
 			if( !m_visible )

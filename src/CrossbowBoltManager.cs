@@ -58,6 +58,7 @@ public class CrossbowBoltManager : MonoBehaviour
 			m_arrHitRagdoll[i] = null;
 		}
         m_arrHitRagdoll.Clear();
+		m_arrHit.Clear();
 		m_arrBolts.Clear();
 		m_arrAngels.Clear();
 	}

@@ -19,7 +19,7 @@ public class Functions : MonoBehaviour
         float distance = 0;
         Vector2 direction = new Vector2(ragdoll.mainBody.GetPosition().x - center.x, ragdoll.mainBody.GetPosition().y - center.y);
         direction.Normalize();
-        List<RagdollPart> temp = ragdoll.GetPartsOfRagdoll();
+        List<RagdollPart> temp = new List<RagdollPart>(ragdoll.GetPartsOfRagdoll());
         for (int i = 0; i < temp.Count; i++)
         {
             distance = Vector3.Distance(center, temp[i].GetPosition());

@@ -134,6 +134,7 @@ public class MainMenuGUI : MonoBehaviour
 
 	public void SandboxButtonClick()
 	{
+		StartCoroutine(InMenu(false));
 		m_wasInSandbox = Game.GetInSandbox();
 		Game.SetInSandbox (true);
 		ShowOptions(false);
@@ -274,6 +275,7 @@ public class MainMenuGUI : MonoBehaviour
 
 	public void StartGameNow()
 	{
+		StartCoroutine(InMenu(false));
 		StartCoroutine(StartPlay());
 		MusicController.PlayMenuMusic ();
 	}

@@ -1094,9 +1094,10 @@ public class Ragdoll : MonoBehaviour
 
     public void AllAlivePartsTakeDamage(float dmg, int weaponType, Vector2 impulse, GameObject weap)
     {
-        for (int i = 0; i < m_arrNotDeadPartOfRagdoll.Count; i++)
+        List<RagdollPart> parts = new List<RagdollPart>(m_arrNotDeadPartOfRagdoll);
+        for (int i = 0; i < parts.Count; i++)
         {
-            m_arrNotDeadPartOfRagdoll[i].TakeDamage(dmg, weaponType, impulse, weap);
+            parts[i].TakeDamage(dmg, weaponType, impulse, weap);
         }
     }
 

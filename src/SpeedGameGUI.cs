@@ -129,10 +129,10 @@ public class SpeedGameGUI : MonoBehaviour
 		m_025.interactable = false;
 
 		_gameSpeed = GameSpeed.SLOW_0_25;
-		_targetSpeed = 0.25f;
 
 		// While paused only the remembered speed changes; ButtonPlayClick resumes at it.
 		if (m_isPaused) return;
+		_targetSpeed = 0.25f;
 
 		// This pushes the present speed and not the target; Update carries on the fade.
 		m_game.m_timeSpeed = m_currentSpeed;
@@ -146,9 +146,9 @@ public class SpeedGameGUI : MonoBehaviour
 		m_05.interactable = false;
 		
 		_gameSpeed = GameSpeed.SLOW_0_50;
-		_targetSpeed = 0.5f;
 
 		if (m_isPaused) return;
+		_targetSpeed = 0.5f;
 
 		m_game.m_timeSpeed = m_currentSpeed;
 		SoundManager.SetGameSpeed(m_currentSpeed);
@@ -160,9 +160,9 @@ public class SpeedGameGUI : MonoBehaviour
 		m_1.interactable = false;
 
 		_gameSpeed = GameSpeed.DEFAULT;
-		_targetSpeed = 1.0f;
 
 		if (m_isPaused) return;
+		_targetSpeed = 1.0f;
 
 		m_game.m_timeSpeed = m_currentSpeed;
 		SoundManager.SetGameSpeed(m_currentSpeed);
@@ -175,9 +175,9 @@ public class SpeedGameGUI : MonoBehaviour
 		m_2.interactable = false;
 
 		_gameSpeed = GameSpeed.FAST_2_00;
-		_targetSpeed = 2.0f;
 
 		if (m_isPaused) return;		
+		_targetSpeed = 2.0f;
 
 		m_game.m_timeSpeed = m_currentSpeed;
 		SoundManager.SetGameSpeed(m_currentSpeed);

@@ -187,7 +187,7 @@ public class Stake : BaseWeapon
 		
 		for(int i = 0; i < m_ragdollParts.Count; i++)
 		{
-			m_ragdoll.mainBody.rigidbody.velocity = Vector2.zero;
+			m_ragdollParts[i].rigidbody.velocity = Vector2.zero;
 		}
 
 		m_animator.SetTrigger("attack");

@@ -586,7 +586,7 @@ public class Water : MonoBehaviour
         {
             m_borderMesh2.vertices = m_borderVertices;
             m_borderMesh2.triangles = m_borderTriangles;
-            m_borderMesh.uv = m_borderUV;
+            m_borderMesh2.uv = m_borderUV;
             m_borderMesh2.RecalculateBounds();
         }
     }
