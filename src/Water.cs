@@ -580,6 +580,7 @@ public class Water : MonoBehaviour
         {
             m_borderMesh.vertices = m_borderVertices;
             m_borderMesh.triangles = m_borderTriangles;
+            m_borderMesh.uv = m_borderUV;
             m_borderMesh.RecalculateBounds();
         }
         else
