@@ -339,25 +339,28 @@ static class Weapons
 
 	/// <summary>
 	/// The block: a centre piece other weapons mount on; its four faces are the zones they snap to.
+	/// Each face sits where PlacementGrid's snap offsets (left +70/-50 px, right -20/-50, top
+	/// +50/-70, bottom +50/+20) put a weapon flush against that side, centred on it; its box is the
+	/// strip beside the side, which the snapped weapon covers.
 	/// </summary>
 	static GameObject Block()
 	{
 		Block block = Weapon<Block>("block", 20, 20, 0, 0f, 0f, 1f, 0f, 0f);
 		GameObject go = block.gameObject;
 		go.tag = "walls";
-		Face(go, "block_left", -0.35f, -0.5f, 0.7f, 1f);
-		Face(go, "block_right", 1.35f, -0.5f, 0.7f, 1f);
-		Face(go, "block_top", 0.5f, 0.35f, 1f, 0.7f);
-		Face(go, "block_bottom", 0.5f, -1.35f, 1f, 0.7f);
+		Face(go, "block_left", -0.7f, 0f, 0.7f, 1f, 0.35f, -0.5f);
+		Face(go, "block_right", 1.2f, 0f, 0.7f, 1f, 0.15f, -0.5f);
+		Face(go, "block_top", 0f, 0.7f, 1f, 0.7f, 0.5f, -0.35f);
+		Face(go, "block_bottom", 0f, -1.2f, 1f, 0.7f, 0.5f, -0.15f);
 		return go;
 	}
 
-	static void Face(GameObject block, string name, float x, float y, float w, float h)
+	static void Face(GameObject block, string name, float x, float y, float w, float h, float boxX, float boxY)
 	{
 		GameObject face = At(block, name);
 		face.transform.localPosition = new Vector3(x, y, 0f);
 		face.layer = LayerMask.NameToLayer("placement_grid");
-		Box(face, w, h, 0f, 0f, true);
+		Box(face, w, h, boxX, boxY, true);
 	}
 
 	static GameObject ZeroGravity()

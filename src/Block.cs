@@ -24,6 +24,8 @@ public class Block : BaseWeapon
 		top.SetActive(false);
 		bottom.SetActive(false);
 		m_grid.SetBlockZones(gameObject, left, right, top, bottom);
+		// After a load the weapons on its faces were made before it: they become its children again.
+		m_grid.SetOnblockObjectParentToBlock();
 	}
 
 	public override void InitLevel(int lvl)
