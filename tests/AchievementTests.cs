@@ -1,0 +1,119 @@
+using System.Linq;
+using Steamworks;
+using UnityEngine;
+using Xunit;
+
+public class AchievementTests : GameTest
+{
+	[Fact]
+	public void AMineCounterCompletesAtThreeHitsInOneRoundPaysEurosAndIsKept()
+	{
+		NewPlayerInGame();
+		Run("call \"Canvas/tutorial_holder/tutorial(Clone)/1/b_ok\" ClickF");
+		PlaceMine(960);
+		Run("frames 130");
+		PlaceMine(500);
+		PlaceMine(1400);
+		GameObject[] mines = Engine.Roots.Where(r => r.name == "mine(Clone)").ToArray();
+		Assert.Equal(3, mines.Length);
+
+		// "First round" completes as the round starts; its panel then takes "Shrapnel".
+		Run("call Game LoadGameScene", "frames 180");
+		string screen = Run("screen");
+		Assert.Contains("achievement2/caption: Shrapnel", screen);
+		Assert.Contains("achievement2/reward: €1", screen);
+		Hit(mines[0], "legL/legL1");
+		Hit(mines[1], "legR/legR1");
+		Assert.Equal(2f / 3f, GameHost.Find("Canvas/BaseGUI/achievement2/ach_progress").transform.localScale.x, 3);
+
+		// The next round counts from 0 again: two hits do not complete it, the third does.
+		Run("call Game StopPlay", "frames 120", "call Game LoadGameScene", "frames 60");
+		Hit(mines[0], "legL/legL1");
+		Hit(mines[1], "legR/legR1");
+		Assert.Equal(0, PlayerMoney.GetEuros());
+		Hit(mines[2], "armL/armL1");
+		Assert.Equal(1, PlayerMoney.GetEuros());
+
+		Restart();
+		screen = Run("frames 30", "screen");
+		Assert.Equal(1, PlayerMoney.GetEuros());
+		Assert.True(GameSave.gameData.m_completedAchievements[3]);
+		Assert.DoesNotContain("Shrapnel", screen);
+	}
+
+	[Fact]
+	public void PlatformAchievementHalfOpensAtTheSixtiethCompletion()
+	{
+		ComeBackHavingCompleted(2, 59);
+		Achievement1.MinePlaced();
+		Run("frames 5");
+		Assert.Equal(59u, GameSave.GetCompletedAchievementNum());
+		Assert.DoesNotContain("HALF_ACHIEVEMENTS", SteamUserStats.Achievements);
+
+		// When its completed animation ends the panel takes the next one.
+		Assert.Contains("achievement1/caption: First round", Run("frames 130", "screen"));
+		Achievement128.StartTest();
+		Run("frames 5");
+		Assert.Contains("HALF_ACHIEVEMENTS", SteamUserStats.Achievements);
+		Assert.True(GameSave.IsSteamAchievementOpened(GameSave.A_HALF));
+	}
+
+	/// <summary>
+	/// "Clean start": no wall for the first 30 seconds of a round. The clock starts with the round,
+	/// stops at a wall for the rest of that round, and starts again from 0 in the next.
+	/// </summary>
+	[Fact]
+	public void AWallFreeStartIsTimedFromTheRoundsStartAndAWallEndsIt()
+	{
+		ComeBackHavingCompleted(0, 13);
+		Assert.Contains("achievement1/caption: Clean start", Run("screen"));
+		Run("click 960 540", "key Escape", "frames 120");
+		Seconds(31);
+		Run("call Game LoadGameScene", "frames 60");
+		Seconds(20);
+		Run("touch ragdoll/body/body0 walls/wall_floor");
+		Seconds(31);
+		Assert.False(GameSave.gameData.m_completedAchievements[14]);
+
+		Run("call Game StopPlay", "frames 120", "call Game LoadGameScene", "frames 60");
+		Seconds(29);
+		Assert.False(GameSave.gameData.m_completedAchievements[14]);
+		Seconds(2);
+		Assert.True(GameSave.gameData.m_completedAchievements[14]);
+	}
+
+	/// <summary>
+	/// A player whose save has the achievements at positions first..last of the order complete
+	/// comes back: the first panel shows the first one not complete.
+	/// </summary>
+	void ComeBackHavingCompleted(int first, int last)
+	{
+		Run("frames 30");
+		for (int i = first; i <= last; i++) GameSave.CompleteAchievement(i);
+		GameSave.Save();
+		Restart();
+		Run("frames 30");
+	}
+
+	/// <summary>
+	/// Game time passing at 4 frames a second, to keep the test fast.
+	/// </summary>
+	static void Seconds(int seconds)
+	{
+		for (int i = 0; i < seconds * 4; i++) Engine.RunFrame(0.25f);
+	}
+
+	void PlaceMine(int x)
+	{
+		Run("call PlacementGrid CreateMine", $"mouse {x} 110", "frames 10", $"click {x} 110", "frames 10");
+	}
+
+	/// <summary>
+	/// A mine goes off on a live part (a part killed by an earlier blast no longer sets mines off).
+	/// </summary>
+	void Hit(GameObject mine, string part)
+	{
+		Engine.Touch(mine, GameHost.Find("ragdoll/" + part));
+		Run("frames 10");
+	}
+}

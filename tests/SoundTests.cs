@@ -1,0 +1,44 @@
+using UnityEngine;
+using Xunit;
+
+public class SoundTests : GameTest
+{
+	static string Names(AudioSource source)
+	{
+		return string.Join(",", source.played.ConvertAll(c => c.name));
+	}
+
+	[Fact]
+	public void TheRoundHasItsMusicAndTheWeaponsTheirCues()
+	{
+		NewPlayerInGame();
+		AudioSource music = Get<AudioSource>("SoundManager/music");
+		Assert.Equal("menuMusic", Names(music));
+		Run("call PlacementGrid CreateMine", "mouse 960 110", "frames 10", "click 960 110", "frames 10");
+		Run("call Game LoadGameScene", "frames 60");
+		Assert.Equal("menuMusic,gameMusic", Names(music));
+
+		Run("touch mine(Clone) ragdoll/legL/legL1", "frames 1");
+		Assert.Contains("mineExplosion", Names(Get<AudioSource>("ragdoll")));
+
+		Run("call Game StopPlay", "frames 1");
+		Assert.Equal("menuMusic,gameMusic,menuMusic", Names(music));
+		Assert.True(music.isPlaying && music.loop);
+	}
+
+	[Fact]
+	public void TheBlackholeFatalityLoopsItsSoundUntilTheRoundIsStopped()
+	{
+		EffectsTests.RoundWith("CreateBlackhole 1160 490");
+		EffectsTests.DownToTorso(0.5f);
+		// The hole's next pull breaks the body.
+		Run("frames 30");
+		AudioSource idle = Get<AudioSource>("blackholeality(Clone)");
+		Assert.True(idle.isPlaying && idle.loop);
+		Assert.Equal("blackholeality_idle", idle.clip.name);
+		Assert.Equal("blackhole_dota", Names(Get<AudioSource>("SoundManager/fatality")));
+
+		Run("call Game StopPlay", "frames 1");
+		Assert.False(idle.isPlaying);
+	}
+}
