@@ -23,14 +23,12 @@ public static class GameHost
 	static bool s_quit;
 
 	/// <summary>
-	/// A fresh start: drops every object, puts the game's statics back to what a new process has,
-	/// makes the prefabs, registers the scenes and builds the first scene. Nothing runs until the
+	/// A fresh start: drops every object, makes the prefabs, registers the scenes and builds the first scene. Nothing runs until the
 	/// first frame.
 	/// </summary>
 	public static void Start()
 	{
 		Engine.Reset();
-		ResetStatics();
 		s_quit = false;
 		Engine.Build(Prefabs.Make);
 		Engine.RegisterScene("building_scene", Scene.BuildBuildingScene);
@@ -50,46 +48,6 @@ public static class GameHost
 	public static GameObject Find(string path)
 	{
 		return GameObject.Find(path);
-	}
-
-	/// <summary>
-	/// The game's static fields as a new process has them, taken at the first Start.
-	/// </summary>
-	static List<(FieldInfo field, object value)> s_statics;
-
-	/// <summary>
-	/// Puts every static field of the game's classes back to its initial value, as a new process
-	/// would have it (the game keeps money, save data, modes and achievement progress in statics).
-	/// The first call records the values after running each class's static initializer. Values are
-	/// put back as recorded, except objects, which are made anew: arrays copied from the record,
-	/// others (the empty lists, GameData, Localization) with their parameterless constructor.
-	/// Readonly statics are left alone.
-	/// </summary>
-	static void ResetStatics()
-	{
-		if (s_statics == null)
-		{
-			s_statics = new List<(FieldInfo, object)>();
-			foreach (Type t in typeof(Game).Assembly.GetTypes())
-			{
-				if (t.IsGenericTypeDefinition) continue;
-				System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle);
-				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				{
-					if (f.IsLiteral || f.IsInitOnly) continue;
-					object value = f.GetValue(null);
-					s_statics.Add((f, value is Array a ? a.Clone() : value));
-				}
-			}
-			return;
-		}
-		foreach ((FieldInfo field, object value) in s_statics)
-		{
-			object fresh = value;
-			if (value is Array a) fresh = a.Clone();
-			else if (value != null && !(value is string) && !value.GetType().IsValueType) fresh = Activator.CreateInstance(value.GetType(), true);
-			field.SetValue(null, fresh);
-		}
 	}
 
 	// ---- console commands ----

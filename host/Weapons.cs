@@ -4,9 +4,9 @@ using static Make;
 /// <summary>
 /// The weapon prefabs PlacementGrid makes, one method per weapon type whose class exists: the
 /// weapon class with plain placeholder numbers, the children its code finds with a game component,
-/// a collider or a tag, and the animation events it waits for. Types without a class yet (gun,
-/// gravity gun, hook, thumbtack, fist, death ray, laser, grenade launcher, acid) have no prefab:
-/// add a method and a line in Assign when their class comes.
+/// a collider or a tag, and the animation events it waits for. The game has no class for the gun,
+/// gravity gun, hook, thumbtack, fist, death ray, laser, grenade launcher and acid: they get no
+/// prefab, and the scene no button for them.
 /// </summary>
 static class Weapons
 {

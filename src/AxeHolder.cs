@@ -1,40 +1,10 @@
-using UnityEngine;
-
 /// <summary>
-/// Axe holder in the centre zone. In play its axes (child "axes") turn by m_rotationSpeed degrees
-/// per physics step, and they hit the nearest part within attack radius through the base shot.
+/// Axe holder in the centre zone: its axes (child "axes") turn and hit as a saw does.
 /// </summary>
-public class AxeHolder : BaseWeapon
+public class AxeHolder : Saw
 {
-	GameObject m_axes;
-
-	protected override void Start()
+	protected override string SpinningChild
 	{
-		base.Start();
-		m_axes = transform.Find("axes").gameObject;
-	}
-
-	protected override void FixedUpdate()
-	{
-		base.FixedUpdate();
-		if (Game.state == Game.PLAY_MODE)
-		{
-			m_axes.transform.localEulerAngles = new Vector3(0, 0, m_axes.transform.localEulerAngles.z + m_rotationSpeed);
-		}
-	}
-
-	protected override void Attack(RagdollPart _part, float distance)
-	{
-		Shot(_part, distance);
-		// The base shot leaves the weapon in S_SHOT_ANIM; no clip is waited for, so it reloads now.
-		ChangeState(S_AIM);
-	}
-
-	/// <summary>
-	/// Reverses the spin. The sign of m_rotationSpeed is what the save keeps.
-	/// </summary>
-	public void ChangeDirrection()
-	{
-		m_rotationSpeed = -m_rotationSpeed;
+		get { return "axes"; }
 	}
 }

@@ -23,7 +23,11 @@ public class Blackhole : BaseWeapon
 
 	protected override void StopAttaking()
 	{
+		// Only the hole that was pulling lets go, so an idle one does not clear another's hold.
+		if (IsAttacking())
+		{
+			m_ragdoll.SetInBlackhole(false);
+		}
 		base.StopAttaking();
-		m_ragdoll.SetInBlackhole(false);
 	}
 }

@@ -35,6 +35,10 @@ public class Functions : MonoBehaviour
             if (temp[i].isDead == true)
                 continue;
 
+            // A fatality empties the alive list: the parts left take no more of the blast.
+            if (!ragdoll.GetPartsOfRagdoll().Contains(temp[i]))
+                continue;
+
             temp[i].ResetSpeed();
             direction = new Vector2(temp[i].GetPosition().x - center.x, temp[i].GetPosition().y - center.y);
             direction.Normalize();

@@ -1097,7 +1097,9 @@ public class Ragdoll : MonoBehaviour
         List<RagdollPart> parts = new List<RagdollPart>(m_arrNotDeadPartOfRagdoll);
         for (int i = 0; i < parts.Count; i++)
         {
-            parts[i].TakeDamage(dmg, weaponType, impulse, weap);
+            // A fatality empties the alive list: the parts left take no more damage.
+            if (m_arrNotDeadPartOfRagdoll.Contains(parts[i]))
+                parts[i].TakeDamage(dmg, weaponType, impulse, weap);
         }
     }
 

@@ -2,16 +2,22 @@ using UnityEngine;
 
 /// <summary>
 /// Saw in the centre zone. In play its blade (child "saw") spins by m_rotationSpeed degrees per
-/// physics step, and it cuts the nearest part within attack radius through the base shot.
+/// physics step, and it cuts the nearest part within attack radius through the base shot. The axe
+/// and barrel holders work the same way with their own spinning child.
 /// </summary>
 public class Saw : BaseWeapon
 {
-	GameObject m_saw;
+	GameObject m_spinning;
+
+	protected virtual string SpinningChild
+	{
+		get { return "saw"; }
+	}
 
 	protected override void Start()
 	{
 		base.Start();
-		m_saw = transform.Find("saw").gameObject;
+		m_spinning = transform.Find(SpinningChild).gameObject;
 	}
 
 	protected override void FixedUpdate()
@@ -19,7 +25,7 @@ public class Saw : BaseWeapon
 		base.FixedUpdate();
 		if (Game.state == Game.PLAY_MODE)
 		{
-			m_saw.transform.localEulerAngles = new Vector3(0, 0, m_saw.transform.localEulerAngles.z + m_rotationSpeed);
+			m_spinning.transform.localEulerAngles = new Vector3(0, 0, m_spinning.transform.localEulerAngles.z + m_rotationSpeed);
 		}
 	}
 

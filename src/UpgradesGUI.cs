@@ -53,9 +53,7 @@ public class UpgradesGUI : MonoBehaviour {
 	/// A weapon can be upgraded once BuildingGUI has opened it, until its highest level.
 	/// </summary>
 	bool CanUpgrade(int weaponType) {
-		// Found through the Canvas, as BuildingGUI is inactive in play mode, when a new damage record
-		// can open a weapon.
-		BuildingGUI buildingGUI = GameObject.Find("Canvas").transform.Find("BuildingGUI").GetComponent<BuildingGUI>();
+		BuildingGUI buildingGUI = GameObject.Find("Canvas").GetComponent<GUIManager>().GetBuildingGUI();
 		return buildingGUI.IsWeaponOpened(weaponType) && m_levels[weaponType] < MAX_LEVELS[weaponType];
 	}
 

@@ -1,5 +1,5 @@
 /// <summary>
-/// The facing of a wall weapon; the scene sets it.
+/// The facing of a weapon (Spikes); the scene sets it.
 /// </summary>
 public enum WeaponDirection
 {

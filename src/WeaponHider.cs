@@ -11,8 +11,7 @@ public class WeaponHider : MonoBehaviour
 	private Animator m_doors;
 
 	/// <summary>
-	/// Called right after the hider is made, before its Start. scaleX mirrors the doors with the
-	/// weapon.
+	/// Called right after the hider is made. scaleX mirrors the doors with the weapon.
 	/// </summary>
 	public void InitWeapon(BaseWeapon weapon, float scaleX)
 	{

@@ -55,8 +55,9 @@ public class WeaponSound : MonoBehaviour
 	/// A one-shot of a variant picked at random. A null source (a ragdoll source not set yet) or
 	/// an empty list plays nothing.
 	/// </summary>
-	private static void Play(AudioSource source, AudioClip[] clips, float volume)
+	private static void Play(AudioSource source, System.Func<WeaponSound, AudioClip[]> clipsOf, float volume)
 	{
+		AudioClip[] clips = _instance != null ? clipsOf(_instance) : null;
 		if (source == null || clips == null || clips.Length == 0)
 		{
 			return;
@@ -66,18 +67,12 @@ public class WeaponSound : MonoBehaviour
 
 	public static void PlayHideWeapon(AudioSource source, float volume)
 	{
-		if (_instance != null)
-		{
-			Play(source, _instance._hideWeapon, volume);
-		}
+		Play(source, w => w._hideWeapon, volume);
 	}
 
 	public static void PlayMinigun(AudioSource source, float volume)
 	{
-		if (_instance != null)
-		{
-			Play(source, _instance._minigun, volume);
-		}
+		Play(source, w => w._minigun, volume);
 	}
 
 	/// <summary>
@@ -85,97 +80,61 @@ public class WeaponSound : MonoBehaviour
 	/// </summary>
 	public static void PlayRagdollHit(AudioSource source, bool isFrozen, float volume)
 	{
-		if (_instance != null)
-		{
-			Play(source, isFrozen ? _instance._ragdollHitFrozen : _instance._ragdollHit, volume);
-		}
+		Play(source, w => isFrozen ? w._ragdollHitFrozen : w._ragdollHit, volume);
 	}
 
 	public static void PlayAcidHit(AudioSource source, float volume)
 	{
-		if (_instance != null)
-		{
-			Play(source, _instance._acidHit, volume);
-		}
+		Play(source, w => w._acidHit, volume);
 	}
 
 	public static void PlayRocketLaunch(AudioSource source, float volume)
 	{
-		if (_instance != null)
-		{
-			Play(source, _instance._rocketLaunch, volume);
-		}
+		Play(source, w => w._rocketLaunch, volume);
 	}
 
 	public static void PlayShurikenGunShoot(AudioSource source, float volume)
 	{
-		if (_instance != null)
-		{
-			Play(source, _instance._shurikenGunShoot, volume);
-		}
+		Play(source, w => w._shurikenGunShoot, volume);
 	}
 
 	public static void PlayShootgun(AudioSource source, float volume)
 	{
-		if (_instance != null)
-		{
-			Play(source, _instance._shotgun, volume);
-		}
+		Play(source, w => w._shotgun, volume);
 	}
 
 	public static void PlayMineExplosion(AudioSource source, float volume)
 	{
-		if (_instance != null)
-		{
-			Play(source, _instance._mineExplosion, volume);
-		}
+		Play(source, w => w._mineExplosion, volume);
 	}
 
 	public static void PlayPiranhaAttack(AudioSource source, float volume)
 	{
-		if (_instance != null)
-		{
-			Play(source, _instance._piranhaAttack, volume);
-		}
+		Play(source, w => w._piranhaAttack, volume);
 	}
 
 	public static void PlaySpring(AudioSource source, float volume)
 	{
-		if (_instance != null)
-		{
-			Play(source, _instance._spring, volume);
-		}
+		Play(source, w => w._spring, volume);
 	}
 
 	public static void PlayRocketExplode(AudioSource source, float volume)
 	{
-		if (_instance != null)
-		{
-			Play(source, _instance._rocketExplode, volume);
-		}
+		Play(source, w => w._rocketExplode, volume);
 	}
 
 	public static void PlayGrenadeExplosion(AudioSource source, float volume)
 	{
-		if (_instance != null)
-		{
-			Play(source, _instance._grenadeExplosion, volume);
-		}
+		Play(source, w => w._grenadeExplosion, volume);
 	}
 
 	public static void PlayShurikenHit(AudioSource source, float volume)
 	{
-		if (_instance != null)
-		{
-			Play(source, _instance._shurikenHit, volume);
-		}
+		Play(source, w => w._shurikenHit, volume);
 	}
 
 	public static void PlayShurikenHitWall(AudioSource source, float volume)
 	{
-		if (_instance != null)
-		{
-			Play(source, _instance._shurikenHitWall, volume);
-		}
+		Play(source, w => w._shurikenHitWall, volume);
 	}
 }

@@ -9,7 +9,7 @@ public class AchievementTests : GameTest
 	public void AMineCounterCompletesAtThreeHitsInOneRoundPaysEurosAndIsKept()
 	{
 		NewPlayerInGame();
-		Run("call \"Canvas/tutorial_holder/tutorial(Clone)/1/b_ok\" ClickF");
+		CloseFirstTutorialMessage();
 		PlaceMine(960);
 		Run("frames 130");
 		PlaceMine(500);
@@ -105,7 +105,7 @@ public class AchievementTests : GameTest
 
 	void PlaceMine(int x)
 	{
-		Run("call PlacementGrid CreateMine", $"mouse {x} 110", "frames 10", $"click {x} 110", "frames 10");
+		Place("CreateMine", x, 110);
 	}
 
 	/// <summary>

@@ -15,7 +15,7 @@ public class EffectsTests : GameTest
 		foreach (string weapon in weapons)
 		{
 			string[] w = weapon.Split(' ');
-			GameHost.Run(new[] { "call PlacementGrid " + w[0], $"mouse {w[1]} {w[2]}", "frames 10", $"click {w[1]} {w[2]}", "frames 10" });
+			Place(w[0], int.Parse(w[1]), int.Parse(w[2]));
 		}
 		GameHost.Run(new[] { "call Game LoadGameScene", "frames 60" });
 	}

@@ -16,7 +16,7 @@ public class GuiTests : GameTest
 	{
 		NewPlayerInGame();
 		Assert.Equal(1, Panels());
-		Run("call " + TUTORIAL + "1/b_ok\" ClickF");
+		CloseFirstTutorialMessage();
 		PlaceMine();
 		Assert.Equal(2, Panels());
 		// START, STOP, the stats opened and closed, then the tutorial's last button.
@@ -83,8 +83,8 @@ public class GuiTests : GameTest
 		NewPlayerInGame();
 		// One side spring's dollars and one euro.
 		PlayerMoney.LoadMoney(100, 1);
-		Run("call PlacementGrid CreateLSpring", "mouse 700 100", "frames 10", "click 700 100", "frames 10",
-			"call Canvas/BuildingGUI OpenWeapon 1", "call Canvas ShowUpgradesGUI", Upgrade(1));
+		Place("CreateLSpring", 700, 100);
+		Run("call Canvas/BuildingGUI OpenWeapon 1", "call Canvas ShowUpgradesGUI", Upgrade(1));
 		Assert.Equal(2, Get<Spring>("spring_l(Clone)").GetLevel());
 	}
 
@@ -141,7 +141,7 @@ public class GuiTests : GameTest
 
 	void PlaceMine()
 	{
-		Run("call PlacementGrid CreateMine", "mouse 960 110", "frames 10", "click 960 110", "frames 10");
+		Place("CreateMine", 960, 110);
 	}
 
 	/// <summary>
@@ -150,7 +150,7 @@ public class GuiTests : GameTest
 	void PlaceMinigun(int dollars)
 	{
 		PlayerMoney.LoadMoney(dollars, 0);
-		Run("call PlacementGrid CreateMinigun", "mouse 1860 540", "frames 10", "click 1860 540", "frames 10");
+		Place("CreateMinigun", 1860, 540);
 	}
 
 	void ChooseRune(int slot, int rune)

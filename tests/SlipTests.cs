@@ -17,8 +17,8 @@ public class SlipTests : GameTest
 	void RoundWithMine(params string[] more)
 	{
 		NewPlayerInGame();
-		Run("call \"Canvas/tutorial_holder/tutorial(Clone)/1/b_ok\" ClickF",
-			"call PlacementGrid CreateMine", "mouse 960 110", "frames 10", "click 960 110", "frames 10");
+		CloseFirstTutorialMessage();
+		Place("CreateMine", 960, 110);
 		Run(more);
 		Run("call Game LoadGameScene", "frames 60");
 	}

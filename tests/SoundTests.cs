@@ -14,7 +14,7 @@ public class SoundTests : GameTest
 		NewPlayerInGame();
 		AudioSource music = Get<AudioSource>("SoundManager/music");
 		Assert.Equal("menuMusic", Names(music));
-		Run("call PlacementGrid CreateMine", "mouse 960 110", "frames 10", "click 960 110", "frames 10");
+		Place("CreateMine", 960, 110);
 		Run("call Game LoadGameScene", "frames 60");
 		Assert.Equal("menuMusic,gameMusic", Names(music));
 

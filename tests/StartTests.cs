@@ -8,8 +8,8 @@ public class StartTests : GameTest
 	{
 		Assert.Contains("mainMenuButtons/play/Text: PLAY", Run("frames 30", "screen"));
 		NewPlayerInGame();
-		Run("call \"Canvas/tutorial_holder/tutorial(Clone)/1/b_ok\" ClickF",
-			"call PlacementGrid CreateMine", "mouse 960 110", "frames 10", "click 960 110", "frames 10");
+		CloseFirstTutorialMessage();
+		Place("CreateMine", 960, 110);
 		Assert.Contains("FIRST_ACHIEVEMENT", SteamUserStats.Achievements);
 		Assert.Equal(75 - 75 + 170, PlayerMoney.GetDollars());
 

@@ -283,7 +283,8 @@ public class WeaponTests : GameTest
 	void Building()
 	{
 		NewPlayerInGame();
-		Run("call \"Canvas/tutorial_holder/tutorial(Clone)/1/b_ok\" ClickF", "call PlayerMoney IncDollars 100000");
+		CloseFirstTutorialMessage();
+		Run("call PlayerMoney IncDollars 100000");
 	}
 
 	/// <summary>

@@ -78,7 +78,7 @@ namespace UnityEngine
 	// A running coroutine: a stack of enumerators (nested IEnumerators are pushed) and what it waits for.
 	public sealed class Coroutine
 	{
-		internal enum Wait { NextFrame, Seconds, EndOfFrame, Other }
+		internal enum Wait { NextFrame, Seconds, EndOfFrame }
 
 		internal MonoBehaviour owner;
 		internal IEnumerator root;
@@ -86,7 +86,6 @@ namespace UnityEngine
 		internal Wait wait;
 		internal long minFrame;
 		internal double resumeAt;
-		internal Coroutine other;
 		internal bool done;
 
 		internal Coroutine() { }

@@ -49,7 +49,6 @@ namespace UnityEngine
 		public static void RunFrame(float dt = 1f / 60f)
 		{
 			s_frame++;
-			Time.unscaledDeltaTime = dt;
 			float delta = dt * Time.timeScale;
 			Time.deltaTime = delta;
 			s_time += delta;
@@ -137,7 +136,6 @@ namespace UnityEngine
 			s_time = 0;
 			s_fixedAccumulator = 0;
 			Time.deltaTime = 0f;
-			Time.unscaledDeltaTime = 0f;
 			Time.timeScale = 1f;
 			Time.fixedDeltaTime = 0.02f;
 			Input.Clear();
@@ -494,11 +492,6 @@ namespace UnityEngine
 					case IEnumerator nested:
 						c.stack.Push(nested);
 						continue;
-					case Coroutine other when other != c:
-						if (other.done) continue;
-						c.wait = Coroutine.Wait.Other;
-						c.other = other;
-						return;
 					case WaitForSeconds w:
 						c.wait = Coroutine.Wait.Seconds;
 						c.resumeAt = s_time + w.seconds;
@@ -531,7 +524,6 @@ namespace UnityEngine
 				if (endOfFrame) ready = c.wait == Coroutine.Wait.EndOfFrame && s_frame >= c.minFrame;
 				else if (c.wait == Coroutine.Wait.NextFrame) ready = s_frame >= c.minFrame;
 				else if (c.wait == Coroutine.Wait.Seconds) ready = s_frame >= c.minFrame && s_time >= c.resumeAt - 1e-5;
-				else if (c.wait == Coroutine.Wait.Other) ready = c.other.done;
 				else ready = false;
 				if (ready) Advance(c);
 			}

@@ -15,56 +15,38 @@ namespace UnityEngine
 	{
 		public static float time { get { return (float)Engine.s_time; } }
 		public static float deltaTime { get; internal set; }
-		public static float unscaledDeltaTime { get; internal set; }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float timeScale { get; set; } = 1f;
 	}
 
 	public enum KeyCode
 	{
-		None = 0,
-		Backspace = 8,
-		Tab = 9,
-		Return = 13,
 		Escape = 27,
 		Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+		Alpha1 = 49, Alpha2, Alpha3, Alpha4,
 	}
 
-	// Keys and mouse buttons pressed by the host are down (and held) for one frame; a mouse button
-	// is up the frame after.
+	// Keys and mouse buttons pressed by the host are down (and held) for one frame.
 	public static class Input
 	{
 		internal static readonly HashSet<KeyCode> s_keys = new HashSet<KeyCode>();
 		internal static readonly HashSet<int> s_mouseDown = new HashSet<int>();
-		static readonly HashSet<int> s_mouseUp = new HashSet<int>();
 		internal static Vector3 s_mousePosition;
 
 		public static Vector3 mousePosition { get { return s_mousePosition; } }
 
 		public static bool GetKeyDown(KeyCode key) { return s_keys.Contains(key); }
-		public static bool GetKey(KeyCode key) { return s_keys.Contains(key); }
-
-		// Unity's key names: "mouse 0", "space", "escape", "return", "a", "1", ...
+		// The game asks only for the mouse buttons by name ("mouse 0").
 		public static bool GetKey(string name)
 		{
-			name = name.Trim().ToLowerInvariant();
-			if (name.StartsWith("mouse ") && int.TryParse(name.Substring(6), out int button)) return GetMouseButton(button);
-			if (name.Length == 1 && char.IsDigit(name[0])) return GetKey(KeyCode.Alpha0 + (name[0] - '0'));
-			if (name == "enter") name = "return";
-			return Enum.TryParse(name.Replace(" ", ""), true, out KeyCode key) && GetKey(key);
+			return name.StartsWith("mouse ") && s_mouseDown.Contains(int.Parse(name.Substring(6)));
 		}
 
 		public static bool GetMouseButtonDown(int button) { return s_mouseDown.Contains(button); }
-		public static bool GetMouseButton(int button) { return s_mouseDown.Contains(button); }
-		public static bool GetMouseButtonUp(int button) { return s_mouseUp.Contains(button); }
 
 		internal static void EndFrame()
 		{
 			s_keys.Clear();
-			s_mouseUp.Clear();
-			s_mouseUp.UnionWith(s_mouseDown);
 			s_mouseDown.Clear();
 		}
 
@@ -72,7 +54,6 @@ namespace UnityEngine
 		{
 			s_keys.Clear();
 			s_mouseDown.Clear();
-			s_mouseUp.Clear();
 			s_mousePosition = Vector3.zero;
 		}
 	}
