@@ -121,6 +121,9 @@ public static class GameHost
 			case "screen":
 				Screen(output);
 				break;
+			case "sounds":
+				Sounds(output);
+				break;
 			case "quit":
 				s_quit = true;
 				break;
@@ -243,10 +246,29 @@ public static class GameHost
 		}
 	}
 
-	static void Add(Dictionary<GameObject, List<string>> texts, GameObject go, string text)
+	static void Add<K>(Dictionary<K, List<string>> texts, K key, string text)
 	{
-		if (!texts.TryGetValue(go, out List<string> list)) texts[go] = list = new List<string>();
+		if (!texts.TryGetValue(key, out List<string> list)) texts[key] = list = new List<string>();
 		list.Add(text);
+	}
+
+	/// <summary>
+	/// Each AudioSource that played since the last `sounds`, as "path: clip, clip (loop)", then
+	/// the mixer's volumes by name in dB.
+	/// </summary>
+	static void Sounds(StringBuilder output)
+	{
+		var sources = new List<AudioSource>();
+		var clips = new Dictionary<AudioSource, List<string>>();
+		foreach ((AudioSource source, AudioClip clip, bool loop) in AudioSource.log)
+		{
+			if (!clips.ContainsKey(source)) sources.Add(source);
+			Add(clips, source, (clip ? clip.name : "no clip") + (loop ? " (loop)" : ""));
+		}
+		AudioSource.log.Clear();
+		foreach (AudioSource source in sources) output.AppendLine(PathOf(source.transform) + ": " + string.Join(", ", clips[source]));
+		foreach (KeyValuePair<string, float> f in Scene.Mixer.floats)
+			if (f.Key.EndsWith("Volume")) output.AppendLine("mixer " + f.Key + ": " + f.Value.ToString("0.0", CultureInfo.InvariantCulture) + " dB");
 	}
 
 	static void Walk(Transform t, Dictionary<GameObject, List<string>> texts, StringBuilder output)

@@ -121,11 +121,17 @@ static class Scene
 		At(go, "cartoonSource");
 	}
 
+	/// <summary>
+	/// The sound manager's mixer, whose volumes the console's `sounds` prints.
+	/// </summary>
+	public static AudioMixer Mixer;
+
 	static void BuildSound()
 	{
 		GameObject sound = Obj("SoundManager");
 		SoundManager manager = Add<SoundManager>(sound);
-		Set(manager, "_masterMixer", new AudioMixer());
+		Clips(manager);
+		Set(manager, "_masterMixer", Mixer = new AudioMixer());
 		Set(manager, "_defaultSnapsot", new AudioMixerSnapshot());
 		Set(manager, "_underwaterSnapsot", new AudioMixerSnapshot());
 		Clips(Add<MusicController>(sound, "music"));
@@ -199,6 +205,8 @@ static class Scene
 		Set(menu, "_mainSoundSlider", Add<Slider>(canvas, "doors/doorRight/options/general_slider"));
 		Set(menu, "_sfxSlider", Add<Slider>(canvas, "doors/doorRight/options/sounds_slider"));
 		Set(menu, "_musicSlider", Add<Slider>(canvas, "doors/doorRight/options/music_slider"));
+		// Hidden until sandbox is open (MainMenuGUI.UpdateSandboxButtonVisiblity).
+		At(canvas, "doors/doorLeft/mainMenuButtons/sandbox").SetActive(false);
 
 		BuildBuildingGUI(canvas);
 		Add<IngameGUI>(canvas, "IngameGUI");
@@ -323,6 +331,8 @@ static class Scene
 		};
 		for (int i = 0; i < unlocks.Length; i++)
 		{
+			// Only weapons with a button on the building screen have an icon; the rest keep their place.
+			if (!System.Array.Exists(s_buttons, b => b.id == unlocks[i])) continue;
 			GameObject icon = Obj("unlock_" + unlocks[i].ToString().ToLowerInvariant(), At(health, "weapons_1"), 50f * (i + 1), 0f);
 			Add<WeaponUnlockIcon>(icon).m_weaponId = (int)unlocks[i];
 		}

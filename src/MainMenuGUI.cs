@@ -98,14 +98,13 @@ public class MainMenuGUI : MonoBehaviour
     }
 
     /// <summary>
-    /// The argument is unused; each call flips m_inMenu, so calls must alternate between play and
-    /// menu.
+    /// After the transition, m_inMenu says whether the menu (true) or play (false) is shown.
     /// </summary>
     IEnumerator InMenu(bool _val)
     {
 	    m_canEsc = false;
 	    yield return new WaitForSeconds(0.7f);
-	    m_inMenu = !m_inMenu;
+	    m_inMenu = _val;
 	    m_canEsc = true;
     }
 

@@ -110,7 +110,10 @@ public class SlipTests : GameTest
 	public void EscapeOpensTheMenuAfterTheCartoonAndAfterSandbox()
 	{
 		const string MENU = "mainMenuButtons/play/Text: PLAY";
-		NewPlayerInGame();
+		// A first run's menu has no SANDBOX; Escape during the intro and then the cartoon's end
+		// both go to play.
+		Assert.DoesNotContain("SANDBOX", Run("frames 30", "screen"));
+		Run("key Escape", "frames 360");
 		Assert.Contains(MENU, Run("key Escape", "frames 60", "screen"));
 		Run("call GameSave OpenSandbox", "call Canvas SandboxButtonClick", "frames 90");
 		Assert.DoesNotContain(MENU, Run("screen"));

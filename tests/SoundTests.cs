@@ -41,4 +41,14 @@ public class SoundTests : GameTest
 		Run("call Game StopPlay", "frames 1");
 		Assert.False(idle.isPlaying);
 	}
+
+	[Fact]
+	public void ABurningRagdollLoopsTheSoundManagersFireClip()
+	{
+		EffectsTests.RoundWith("CreateDiscoBall 960 940");
+		Run("sounds");
+		string sounds = Run("frames 240", "sounds");
+		Assert.Contains("ragdoll/idle_sound: ragdollFireIdle (loop)", sounds);
+		Assert.DoesNotContain("gameMusic", sounds);
+	}
 }

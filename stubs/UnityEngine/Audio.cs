@@ -13,6 +13,9 @@ namespace UnityEngine
 		// Host-facing record: every clip started by Play or PlayOneShot, in order.
 		[System.NonSerialized] public List<AudioClip> played = new List<AudioClip>();
 
+		// Host-facing record of every source's plays, in order, until the host clears it (looping or not).
+		public static readonly List<(AudioSource source, AudioClip clip, bool loop)> log = new List<(AudioSource, AudioClip, bool)>();
+
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1f;
 		public float pitch { get; set; } = 1f;
@@ -22,13 +25,19 @@ namespace UnityEngine
 		public void Play()
 		{
 			m_playing = true;
-			played.Add(clip);
+			Record(clip, loop);
 		}
 
 		public void Stop() { m_playing = false; }
 
-		public void PlayOneShot(AudioClip clip) { played.Add(clip); }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { played.Add(clip); }
+		public void PlayOneShot(AudioClip clip) { Record(clip, false); }
+		public void PlayOneShot(AudioClip clip, float volumeScale) { Record(clip, false); }
+
+		void Record(AudioClip clip, bool looping)
+		{
+			played.Add(clip);
+			log.Add((this, clip, looping));
+		}
 	}
 }
 
@@ -36,7 +45,8 @@ namespace UnityEngine.Audio
 {
 	public class AudioMixer : Object
 	{
-		internal readonly Dictionary<string, float> floats = new Dictionary<string, float>();
+		// Host-facing: the floats set, by name.
+		public readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 
 		public bool SetFloat(string name, float value)
 		{

@@ -142,6 +142,7 @@ namespace UnityEngine
 			QuitRequested = false;
 			Random.rng = new System.Random(0);
 			PlayerPrefs.s_values = null;
+			AudioSource.log.Clear();
 			s_onReset?.Invoke();
 		}
 
