@@ -125,6 +125,51 @@ public class GuiTests : GameTest
 		Assert.Null(GameHost.Find("mine(Clone)/rune_icon/rune2"));
 	}
 
+	[Fact]
+	public void AZonesClearRemovesOnlyItsWeaponsAndGivesTheirPricesBack()
+	{
+		NewPlayerInGame();
+		PlayerMoney.IncDollars(1000);
+		PlaceMine();
+		Place("CreateSpicke", 340, 930);
+		Run("call PlacementGrid TrySellSelectedWeapon", "frames 1");
+		int dollars = PlayerMoney.GetDollars();
+		Run("call Canvas/BuildingGUI ShowClearZones", "call PlacementGrid ClearFloor", "frames 120");
+		Assert.Null(GameHost.Find("mine(Clone)"));
+		Assert.NotNull(GameHost.Find("spikes(Clone)"));
+		Assert.Equal(dollars + 75, PlayerMoney.GetDollars());
+		Run("call PlacementGrid ClearFloor", "frames 120");
+		Assert.Equal(dollars + 75, PlayerMoney.GetDollars());
+	}
+
+	[Fact]
+	public void ARecordPastAnIconOpensItsWeaponWithAPopupAndTheSaveKeepsItOpen()
+	{
+		EffectsTests.RoundWith();
+		EffectsTests.DownToTorso(0.5f);
+		Run("frames 120", "call Game StopPlay", "frames 120");
+		string screen = Run("screen");
+		Assert.Contains("new_weapon(Clone)/bg/name: Spring", screen);
+		Assert.DoesNotContain("Gravity gun", screen);
+		Assert.True(Get<Button>("Canvas/BuildingGUI/explosives/b_spring").interactable);
+
+		Restart();
+		Run("frames 30");
+		Assert.True(Get<Button>("Canvas/BuildingGUI/explosives/b_spring").interactable);
+		Assert.DoesNotContain("new_weapon(Clone)", Run("screen"));
+	}
+
+	[Fact]
+	public void TheDamageStatsShowThePartsHealthAndTheRoundsDamageAndRecord()
+	{
+		EffectsTests.RoundWith("CreateSpicke 340 930");
+		Run("touch spikes(Clone)/sensor ragdoll/legL/legL1", "frames 100", "call Game StopPlay", "frames 120");
+		string stats = Run("call Canvas ShowDamageGUI", "frames 1", "screen");
+		Assert.Contains("DamageGUI/l_leg_1_stats/value: 1130/1300", stats);
+		Assert.Contains("DamageGUI/damage_val: 200", stats);
+		Assert.Contains("DamageGUI/record_val: 200", stats);
+	}
+
 	static int Panels()
 	{
 		int count = 0;

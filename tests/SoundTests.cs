@@ -51,4 +51,21 @@ public class SoundTests : GameTest
 		Assert.Contains("ragdoll/idle_sound: ragdollFireIdle (loop)", sounds);
 		Assert.DoesNotContain("gameMusic", sounds);
 	}
+
+	[Fact]
+	public void VolumesSetWithTheOptionsOpenReachTheMixerAndAreReadBackAfterARestart()
+	{
+		NewPlayerInGame();
+		Run("key Escape", "frames 60", "call Canvas MusicLEvel 0.5");
+		Assert.Contains("mixer MusicExposedVolume: -25.0 dB", Run("sounds"));
+		Run("call Canvas OptionsShow", "call Canvas MusicLEvel 0.5", "call Canvas EffectsLevel 0.1");
+		string mixer = Run("sounds");
+		Assert.Contains("mixer MusicExposedVolume: -6.0 dB", mixer);
+		Assert.Contains("mixer SoundExposedVolume: -20.0 dB", mixer);
+
+		Restart();
+		mixer = Run("frames 30", "sounds");
+		Assert.Contains("mixer MusicExposedVolume: -6.0 dB", mixer);
+		Assert.Contains("mixer SoundExposedVolume: -20.0 dB", mixer);
+	}
 }
