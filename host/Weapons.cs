@@ -29,7 +29,7 @@ static class Weapons
 		s_spikes = Spikes();
 		s_water = WaterPool();
 		s_minilaser = MiniLaser();
-		s_saw = Spinner<Saw>("saw", 20, 1.5f, 0.5f, 5f, 2f, 5f);
+		s_saw = Spinner<Saw>("saw", 20, 2f, 0.5f, 5f, 2f, 5f);
 		At(s_saw, "saw").tag = "saw";
 		s_axe = Spinner<AxeHolder>("axe", 10, 2f, 1f, 10f, 5f, 3f);
 		s_barrel = Spinner<BarrelHolder>("barrel", 10, 2f, 1f, 8f, 5f, 3f);
@@ -179,7 +179,7 @@ static class Weapons
 
 	static GameObject Rocket()
 	{
-		Rocket rocket = Weapon<Rocket>("rocket", 30, 15, 2, 14f, 12f, 1.5f, 300f, 6f);
+		Rocket rocket = Weapon<Rocket>("rocket", 30, 15, 2, 14f, 12f, 1.5f, 0f, 6f);
 		GameObject go = rocket.gameObject;
 		const string wheel = "bazooka/move/bazooka_inside/wheel/";
 		GameObject top = AttackClip(go, wheel + "rocket_top", "attack", 0.5f);
@@ -290,13 +290,13 @@ static class Weapons
 
 	/// <summary>
 	/// Stake on a wall or the roof: its sensors start the strike and let the body go, the tip holds
-	/// the part it pierces.
+	/// the part it pierces. Its clip clears the attack-ended flag once the stake is back in.
 	/// </summary>
 	static GameObject Stake()
 	{
 		Stake stake = Weapon<Stake>("stake", 20, 10, 3, 3f, 0f, 1f, 200f, 0f);
 		GameObject go = stake.gameObject;
-		AttackClip(go, "stake 1/animation", "attack", 0.5f);
+		Event(AttackClip(go, "stake 1/animation", "attack", 0.5f), "attack", 2f, "Reset");
 		Add<StakeFixSensor>(Trigger(go, "stake 1/animation/stake", 0.3f, 0.3f));
 		Add<CircleProgressor>(go, "circle_progressor");
 		Add<StakeSensor>(Trigger(go, "sensor", 0.6f, 2f));

@@ -528,7 +528,7 @@ public class BaseWeapon : MonoBehaviour {
 
 		float result = Mathf.Abs (angle - currRotation);
 		if (angle > 0 || angle < 0){
-			m_weaponObj.transform.eulerAngles = new Vector3(m_weaponObj.transform.eulerAngles.x, m_weaponObj.transform.eulerAngles.y, m_weaponObj.transform.eulerAngles.z + currRotation);
+			m_weaponObj.transform.eulerAngles = new Vector3(m_weaponObj.transform.eulerAngles.x, m_weaponObj.transform.eulerAngles.y, m_weaponObj.transform.eulerAngles.z + currRotation * Mathf.Sign(transform.localScale.x));
 		}
 		return result;
 	}

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Saw in the centre zone. In play its blade (child "saw") spins by m_rotationSpeed degrees per
 /// physics step, and it cuts the nearest part within attack radius through the base shot. The axe
-/// and barrel holders work the same way with their own spinning child.
+/// holder works the same way with its own spinning child; the barrel holder spins so but explodes.
 /// </summary>
 public class Saw : BaseWeapon
 {

@@ -275,6 +275,51 @@ public class WeaponTests : GameTest
 		Assert.Equal(1f, body.gravityScale);
 	}
 
+	/// <summary>
+	/// The stake's clip brings it back in after a strike: it strikes again, until its three charges
+	/// are spent.
+	/// </summary>
+	[Fact]
+	public void StakeStrikesAgainOnceBackInUntilItsAmmoIsSpent()
+	{
+		Building();
+		Run("call PlacementGrid CreateStake");
+		Place(40, 600);
+		Run("call PlacementGrid TrySellSelectedWeapon", "call Game LoadGameScene", "frames 60");
+		for (int i = 0; i < 3; i++)
+			Run("touch stake(Clone)/sensor ragdoll/body/body0", "touch \"stake(Clone)/stake 1/animation/stake\" ragdoll/body/body0",
+				"frames 40", "touch stake(Clone)/sensorDeleteJoints ragdoll/body/body0", "frames 200");
+		Assert.Equal(0, Get<Stake>("stake(Clone)").m_ammo);
+	}
+
+	/// <summary>
+	/// A crossbow on the right wall is mirrored; it turns to the ragdoll and fires.
+	/// </summary>
+	[Fact]
+	public void MirroredCrossbowTurnsToTheRagdollAndFires()
+	{
+		Building();
+		Run("call PlacementGrid CreateCrossbow");
+		Place(1880, 640);
+		Run("call PlacementGrid TrySellSelectedWeapon", "call Game LoadGameScene", "frames 300");
+		Assert.Equal(-1f, Get<Crossbow>("crossbow(Clone)").transform.localScale.x);
+		Assert.NotNull(GameHost.Find("bolt"));
+	}
+
+	/// <summary>
+	/// The barrel's hit is an explosion: every part within its radius is hurt, and it is heard.
+	/// </summary>
+	[Fact]
+	public void BarrelHitIsAnExplosion()
+	{
+		Building();
+		Run("call PlacementGrid CreateBarrel");
+		Place(960, 640);
+		Run("call PlacementGrid TrySellSelectedWeapon", "call Game LoadGameScene", "frames 100");
+		Assert.Equal(12, All<RagdollPart>().Count(p => p.GetDamage() > 0));
+		Assert.Contains(Get<AudioSource>("ragdoll").played, c => c.name == "barrel_rocket_explode");
+	}
+
 	// ---- helpers ----
 
 	/// <summary>

@@ -307,7 +307,6 @@ namespace UnityEngine
 		static MethodInfo FindMethod(Type type, string name, object arg, bool hasArg, bool loose)
 		{
 			const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-			if (name == "Reset") return null;
 			for (Type t = type; t != null && !IsBaseType(t); t = t.BaseType)
 			{
 				MethodInfo none = null, one = null;
