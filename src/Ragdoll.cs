@@ -327,6 +327,11 @@ public class Ragdoll : MonoBehaviour
         get { return m_isTeleportation; }
     }
 
+    public void BeforeTeleportation()
+    {
+        m_isTeleportation = true;
+    }
+
     public void AfterTeleportation()
     {
         m_isTeleportation = false;

@@ -27,6 +27,16 @@ public class TeleportManager : MonoBehaviour
 		return teleport;
 	}
 
+	/// <summary>
+	/// The other teleport of a complete pair; null while there is only one.
+	/// </summary>
+	public GameObject GetPair(GameObject teleport)
+	{
+		if (m_arrTeleports.Count < 2)
+			return null;
+		return m_arrTeleports[0] == teleport ? m_arrTeleports[1] : m_arrTeleports[0];
+	}
+
 	public void RemoveTeleport(GameObject obj)
 	{
 		m_arrTeleports.Remove(obj);

@@ -141,6 +141,34 @@ public class WeaponTests : GameTest
 	}
 
 	/// <summary>
+	/// In play a part entering one teleport of the pair puts the ragdoll at the other one, which
+	/// does not send it back until the part has left it.
+	/// </summary>
+	[Fact]
+	public void TeleportSendsTheRagdollToItsPartnerOncePerPass()
+	{
+		Building();
+		Run("call PlacementGrid CreateTeleport");
+		Place(1400, 100);
+		Place(30, 440);
+		Run("call Game LoadGameScene", "frames 60");
+		Vector3 floor = All<Teleport>()[0].transform.position;
+		GameObject wall = All<Teleport>()[1].gameObject;
+		Transform leg = GameHost.Find("ragdoll/legL/legL1").transform, body = GameHost.Find("ragdoll/body/body0").transform;
+		Vector3 apart = body.position - leg.position;
+		void At(Vector3 place, Transform part) => Assert.True(Vector2.Distance(place, part.position) < 0.001f, part.name + " at " + part.position);
+
+		Run("touch teleport(Clone) ragdoll/legL/legL1", "frames 2");
+		At(wall.transform.position, leg);
+		At(wall.transform.position + apart, body);
+		Engine.Touch(wall, leg.gameObject);
+		At(wall.transform.position, leg);
+		Engine.Touch(wall, leg.gameObject, true);
+		Engine.Touch(wall, leg.gameObject);
+		At(floor, leg);
+	}
+
+	/// <summary>
 	/// A crossbow dropped on the block's right face snaps to it as the block's child, and is the
 	/// block's child again when the player comes back; it moves with the block and is sold with it.
 	/// </summary>

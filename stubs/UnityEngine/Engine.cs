@@ -99,20 +99,22 @@ namespace UnityEngine
 		public static void SetMousePosition(Vector3 position) { Input.s_mousePosition = position; }
 		public static void MouseButton(int button) { Input.s_mouseDown.Add(button); }
 
-		// A physics contact between the colliders of a and b (a blank BoxCollider2D when one has none).
-		public static void Touch(GameObject a, GameObject b)
+		// A physics contact between the colliders of a and b (a blank BoxCollider2D when one has none);
+		// with ended, the end of it.
+		public static void Touch(GameObject a, GameObject b, bool ended = false)
 		{
 			if (!a || !b) return;
 			Collider2D ca = a.GetComponent<Collider2D>(), cb = b.GetComponent<Collider2D>();
+			string phase = ended ? "Exit2D" : "Enter2D";
 			if (ca.isTrigger || cb.isTrigger)
 			{
-				SendMessage(a, "OnTriggerEnter2D", cb, true);
-				SendMessage(b, "OnTriggerEnter2D", ca, true);
+				SendMessage(a, "OnTrigger" + phase, cb, true);
+				SendMessage(b, "OnTrigger" + phase, ca, true);
 			}
 			else
 			{
-				SendMessage(a, "OnCollisionEnter2D", new Collision2D(b, cb), true);
-				SendMessage(b, "OnCollisionEnter2D", new Collision2D(a, ca), true);
+				SendMessage(a, "OnCollision" + phase, new Collision2D(b, cb), true);
+				SendMessage(b, "OnCollision" + phase, new Collision2D(a, ca), true);
 			}
 		}
 
