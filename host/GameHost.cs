@@ -43,11 +43,16 @@ public static class GameHost
 	}
 
 	/// <summary>
-	/// The active object at a path ("Canvas/BaseGUI"), as GameObject.Find finds it; null when none.
+	/// The active object at a path ("Canvas/BaseGUI"), as GameObject.Find finds it; "NAME#N" is the
+	/// N-th active root object of that name ("teleport(Clone)#2"). Null when none.
 	/// </summary>
 	public static GameObject Find(string path)
 	{
-		return GameObject.Find(path);
+		int hash = path.LastIndexOf('#');
+		if (hash < 0 || !int.TryParse(path.Substring(hash + 1), out int n)) return GameObject.Find(path);
+		foreach (GameObject root in Engine.Roots)
+			if (root.name == path.Substring(0, hash) && root.activeInHierarchy && --n == 0) return root;
+		return null;
 	}
 
 	// ---- console commands ----
@@ -116,7 +121,7 @@ public static class GameHost
 				break;
 			case "touch":
 				GameObject first = Active(a, 1, output), second = Active(a, 2, output);
-				if (first && second) Engine.Touch(first, second);
+				if (first && second) Engine.Touch(first, second, a.Count > 3 && a[3] == "end");
 				break;
 			case "screen":
 				Screen(output);

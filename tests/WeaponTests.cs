@@ -161,10 +161,9 @@ public class WeaponTests : GameTest
 		Run("touch teleport(Clone) ragdoll/legL/legL1", "frames 2");
 		At(wall.transform.position, leg);
 		At(wall.transform.position + apart, body);
-		Engine.Touch(wall, leg.gameObject);
+		Run("touch teleport(Clone)#2 ragdoll/legL/legL1");
 		At(wall.transform.position, leg);
-		Engine.Touch(wall, leg.gameObject, true);
-		Engine.Touch(wall, leg.gameObject);
+		Run("touch teleport(Clone)#2 ragdoll/legL/legL1 end", "touch teleport(Clone)#2 ragdoll/legL/legL1");
 		At(floor, leg);
 	}
 
