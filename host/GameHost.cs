@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Reflection;
 using System.Text;
 using UnityEngine;
@@ -50,8 +51,9 @@ public static class GameHost
 	{
 		int hash = path.LastIndexOf('#');
 		if (hash < 0 || !int.TryParse(path.Substring(hash + 1), out int n)) return GameObject.Find(path);
+		string name = path.Substring(0, hash);
 		foreach (GameObject root in Engine.Roots)
-			if (root.name == path.Substring(0, hash) && root.activeInHierarchy && --n == 0) return root;
+			if (root.name == name && root.activeInHierarchy && --n == 0) return root;
 		return null;
 	}
 
@@ -251,9 +253,9 @@ public static class GameHost
 		}
 	}
 
-	static void Add<K>(Dictionary<K, List<string>> texts, K key, string text)
+	static void Add(Dictionary<GameObject, List<string>> texts, GameObject go, string text)
 	{
-		if (!texts.TryGetValue(key, out List<string> list)) texts[key] = list = new List<string>();
+		if (!texts.TryGetValue(go, out List<string> list)) texts[go] = list = new List<string>();
 		list.Add(text);
 	}
 
@@ -263,15 +265,9 @@ public static class GameHost
 	/// </summary>
 	static void Sounds(StringBuilder output)
 	{
-		var sources = new List<AudioSource>();
-		var clips = new Dictionary<AudioSource, List<string>>();
-		foreach ((AudioSource source, AudioClip clip, bool loop) in AudioSource.log)
-		{
-			if (!clips.ContainsKey(source)) sources.Add(source);
-			Add(clips, source, (clip ? clip.name : "no clip") + (loop ? " (loop)" : ""));
-		}
+		foreach (var plays in AudioSource.log.GroupBy(p => p.source))
+			output.AppendLine(PathOf(plays.Key.transform) + ": " + string.Join(", ", plays.Select(p => (p.clip ? p.clip.name : "no clip") + (p.loop ? " (loop)" : ""))));
 		AudioSource.log.Clear();
-		foreach (AudioSource source in sources) output.AppendLine(PathOf(source.transform) + ": " + string.Join(", ", clips[source]));
 		foreach (KeyValuePair<string, float> f in Scene.Mixer.floats)
 			if (f.Key.EndsWith("Volume")) output.AppendLine("mixer " + f.Key + ": " + f.Value.ToString("0.0", CultureInfo.InvariantCulture) + " dB");
 	}

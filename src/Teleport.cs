@@ -35,11 +35,12 @@ public class Teleport : BaseWeapon
 	protected override void OnTriggerEnter2D(Collider2D _collider)
 	{
 		base.OnTriggerEnter2D(_collider);
-		if (Game.state != Game.PLAY_MODE || _collider.gameObject.tag != "Player" || _collider.gameObject.GetComponent<RagdollPart>().isDead)
+		if (Game.state != Game.PLAY_MODE || _collider.gameObject.tag != "Player")
 			return;
+		RagdollPart entering = _collider.gameObject.GetComponent<RagdollPart>();
 		GameObject partner = GameObject.Find("Managers").GetComponent<TeleportManager>().GetPair(gameObject);
-		Ragdoll ragdoll = _collider.gameObject.GetComponent<RagdollPart>().GetRagdoll();
-		if (!partner || ragdoll.isTeleportation)
+		Ragdoll ragdoll = entering.GetRagdoll();
+		if (entering.isDead || !partner || ragdoll.isTeleportation)
 			return;
 		ragdoll.BeforeTeleportation();
 		m_isExit = false;
