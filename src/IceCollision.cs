@@ -22,7 +22,7 @@ public class IceCollision : MonoBehaviour {
 	}
 
 	void OnTriggerEnter2D(Collider2D _collider){
-		if (_collider.gameObject.tag == "walls"){
+		if (_collider.gameObject.tag == "walls" && m_frost == null){
 			// Removing the rigidbody and collider stops further movement and triggers, so each
 			// projectile sticks once and Dispose starts once per branch.
 			Destroy(this.gameObject.GetComponent<Rigidbody2D>());

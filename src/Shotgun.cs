@@ -114,6 +114,8 @@ public class Shotgun : BaseWeapon
         for (var i = 0; i < m_arrSleeves.Count; i++)
             Destroy(m_arrSleeves[i].gameObject);
         m_arrSleeves.Clear();
+		for (var i = 0; i < m_arrShootAnim.Count; i++)
+			Destroy(m_arrShootAnim[i].gameObject);
 		m_arrShootAnim.Clear();
 		m_attackEnded.Reset();
 	}

@@ -31,10 +31,10 @@ public class Spikes : BaseWeapon
 	private float m_stopingOffset = 0.05f;
 	private string m_bloodState = String.Empty;
     /// <summary>
-    /// Static and decremented in every spike instance's Update, so with several spikes in play it
-    /// counts down that many times faster.
+    /// Static, so the limit is shared by every spike: the game time before which no spike plays
+    /// its attack sound again.
     /// </summary>
-    private static float _soundAttackTimeout = 0.1f;
+    private static float _soundAttackTimeout = 0.0f;
 	
 	protected override void Start()
 	{
@@ -68,7 +68,6 @@ public class Spikes : BaseWeapon
 	protected override void Update()
 	{
 		base.Update();
-		_soundAttackTimeout -= Time.deltaTime;
 		if(m_state == 6)
 			return;
 
@@ -96,9 +95,9 @@ public class Spikes : BaseWeapon
 	{
         if (m_ragdoll.inFatality)
         {
-            for (int i = 0; i < m_arrBodyOnSpikes.Count; i++)
+            for (int i = m_arrBodyOnSpikes.Count - 1; i >= 0; i--)
             {
-                EndAttack(m_arrBodyOnSpikes[i].gameObject, false);
+                EndAttack(m_arrBodyOnSpikes[i].gameObject);
             }
             return;
         }
@@ -148,9 +147,9 @@ public class Spikes : BaseWeapon
 			m_animator.SetBool("stopAttack", false);
 			Achievement97.Progress();
 			// The attack sound plays at most once per 0.8 s timeout.
-			if (_soundAttackTimeout <= 0.0f)
+			if (Time.time >= _soundAttackTimeout)
 			{
-				_soundAttackTimeout = 0.8f;
+				_soundAttackTimeout = Time.time + 0.8f;
 				SoundManager.PlaySoundWeapon(_audioSource, WeaponSoundType.SPIKES_ATTACK, 0.7f, true);
 			}
         }

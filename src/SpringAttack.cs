@@ -25,6 +25,9 @@ public class SpringAttack : MonoBehaviour
 			gameObject.transform.parent.gameObject.GetComponent<Spring>().AttakeRagdoll (_collision.gameObject.GetComponent<RagdollPart>());
 			for(int i = 0; i < m_arrMonstro.Count; i++)
 			{
+				// A monster that came back before its removal is listed twice; it is pushed once.
+				if (m_arrMonstro.IndexOf(m_arrMonstro[i]) < i)
+					continue;
 				// Each tracked monster gets a push of length 4 in the spring's launch direction.
 				m_arrMonstro[i].AddImpulse(gameObject.transform.parent.gameObject.GetComponent<Spring>().impulseDirection.normalized * 4f);
 			}

@@ -257,9 +257,9 @@ public class Suriken : MonoBehaviour {
 
 	IEnumerator HideTrail(TrailRenderer _trail)
 	{
-		// Shrinks the trail by 0.05 per frame until it is below 0.5. Starting from 1 this takes
-		// about ten frames.
-		while(_trail.time >= 0.5f)
+		// Shrinks the trail by 0.05 per frame until it is below 0.5 or re-attached. Starting from 1
+		// this takes about ten frames.
+		while(_trail.time >= 0.5f && _trail.transform.parent == null)
 		{
 			_trail.time -= 0.05f;
 			yield return null;
