@@ -268,7 +268,7 @@ public class Fish : MonoBehaviour {
 	public void StopAttack() {
 		m_ragdollPart = null;
 		m_attacking = false;
-		m_speed = 0.01f;
+		m_speed = 0.005f;
 		NextTarget();
 	}
 
@@ -415,7 +415,7 @@ public class Fish : MonoBehaviour {
 				m_waterPool.GetComponent<WaterPool>().fishOnRagdoll --;
 			}
 			
-			if(transform.position.y < m_poolTopLeftPoint.y - m_poolSize.y ||
+			else if(transform.position.y < m_poolTopLeftPoint.y - m_poolSize.y ||
 			   transform.position.y > m_poolTopLeftPoint.y) {
 				m_localPos.x = transform.position.x - m_poolTopLeftPoint.x;
 				m_localPos.y = transform.position.y - m_poolTopLeftPoint.y;

@@ -264,9 +264,11 @@ public class GridElement : MonoBehaviour
     {
         if (!m_radiusRenderer)
         {
-            // Find returns null when the child is missing, and reading gameObject from it throws
-            // before the check below.
-            m_radiusRenderer = transform.Find("radius_renderer").gameObject;
+            Transform radiusRenderTransf = transform.Find("radius_renderer");
+            if (radiusRenderTransf)
+            {
+                m_radiusRenderer = radiusRenderTransf.gameObject;
+            }
         }
         if (m_radiusRenderer)
         {

@@ -1288,6 +1288,8 @@ public class PlacementGrid : MonoBehaviour
 	{
 		if(obj == null)
 		{
+			// An object destroyed elsewhere still leaves the zone lists, so the clear loops end.
+			DeleteObjectFromLists(obj, true);
 			return;
 		}
 		// The held object is released first so its sorting layers are restored before it is
@@ -1403,9 +1405,9 @@ public class PlacementGrid : MonoBehaviour
 			if(obj.transform.parent == m_block.transform)
 			{
 				DeleteObject(obj);
-				// DeleteObject removes obj from m_objects, so the next object slides into slot i.
-				// Stepping i back makes sure that object is still checked.
-				i--;
+				// DeleteObject removes obj from m_objects, and with it a Tesla or laser partner that
+				// may sit before slot i, so the scan starts again from the first object.
+				i = -1;
 			}
 		}
 	}
@@ -1558,10 +1560,10 @@ public class PlacementGrid : MonoBehaviour
 		// Block faces are tried before walls, floor, roof and centre, so a face under the cursor
 		// wins over any overlapping zone. If several faces contain the cursor, the last match sets
 		// the placement.
+		m_addedToBock = false;
+
 		if(m_block)
 		{
-			m_addedToBock = false;
-
 			if(deleteFromLists)
 			{
 				obj.transform.parent = null;
@@ -2146,13 +2148,19 @@ public class PlacementGrid : MonoBehaviour
 		{
 			GameObject w = m_objects[i];
 
-			// Each weapon is cloned, its grid data copied, and the old one destroyed. The list
-			// then holds only the clones. The renamed object is the original, which is destroyed
+			// Each weapon is cloned, its grid data copied, and the old one destroyed. The lists
+			// then hold only the clones. The renamed object is the original, which is destroyed
 			// in the same pass.
 			GameObject w1 = (GameObject)MonoBehaviour.Instantiate(w, w.transform.position, w.transform.rotation);
 			var   n = w1.GetComponent<GridElement>();
 			n.Init();
 			n.CopyData(w.GetComponent<GridElement>());
+
+			foreach(List<GameObject> zone in new List<GameObject>[] { m_objectsFloor, m_objectsLWall, m_objectsRWall, m_objectsRoof, m_objectsCenter, m_objectsBlock })
+			{
+				int k = zone.IndexOf(w);
+				if(k >= 0) zone[k] = w1;
+			}
 			
 			w.name = "w"+n.GetWeaponType();
 
@@ -2187,6 +2195,7 @@ public class PlacementGrid : MonoBehaviour
 		{
 			GameObject w = m_objects[i];
 
+			DeleteObjectFromLists(w, true);
 			MonoBehaviour.Destroy(w);
 		}
 

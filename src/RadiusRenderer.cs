@@ -40,6 +40,7 @@ public class RadiusRenderer : MonoBehaviour {
         m.Clear();
 
         m.vertices = vertices;
+        m.colors = colors;
 
         m.triangles = indexes;
     }
@@ -73,8 +74,8 @@ public class RadiusRenderer : MonoBehaviour {
 
             vertices[i] = (p1);
             vertices[i + 1] = (p2);
-            colors[i] = new Color();
-            colors[i + 1] = new Color();
+            colors[i] = color;
+            colors[i + 1] = color;
             normals[i] = new Vector3();
             normals[i + 1] = new Vector3();
 
@@ -87,8 +88,10 @@ public class RadiusRenderer : MonoBehaviour {
             int b = i + 1;
             int c = i + 2;
 
-            // Indices wrap to the start, so the last triangles join the end back to the first pair
-            // even when the sweep is under 360.
+            // Indices wrap to the start, so the last triangles join the end back to the first pair;
+            // under 360 they collapse to a point instead, leaving the arc open.
+            if (c >= m_vertCount && DEGREES_TO_DRAW < 360.0f)
+                b = c = i;
             if (b >= m_vertCount)
                 b -= m_vertCount;
             if (c >= m_vertCount)

@@ -345,9 +345,9 @@ public class Water : MonoBehaviour
             }
 
             // Keeps the offset within the 120 wave slots.
-            if (m_indexOffset >= m_wavesLenght.Length - 1)
+            if (m_indexOffset >= m_wavesLenght.Length)
             {
-                m_indexOffset -= m_wavesLenght.Length - 1;
+                m_indexOffset -= m_wavesLenght.Length;
             }
 
             int index = 0;

@@ -31,6 +31,7 @@ public class WaterPool : BaseWeapon
     [SerializeField]
     float m_waterPush;
     float m_blookCoof;
+    RenderTexture m_renderTexture;
 
     protected override void Start()
     {
@@ -42,10 +43,10 @@ public class WaterPool : BaseWeapon
         m_fishAttackDelay = m_attackDelay;
 
         // A pool camera renders into a 256x256 texture, which becomes the water's main texture.
-        RenderTexture rt = new RenderTexture(256, 256, 20);
-        transform.Find("Camera").GetComponent<Camera>().targetTexture = rt;
+        m_renderTexture = new RenderTexture(256, 256, 20);
+        transform.Find("Camera").GetComponent<Camera>().targetTexture = m_renderTexture;
         m_bloodManager = GameObject.Find("DecalManager").GetComponent<DecalManager>();
-        transform.Find("water").gameObject.GetComponent<MeshRenderer>().material.mainTexture = rt;
+        transform.Find("water").gameObject.GetComponent<MeshRenderer>().material.mainTexture = m_renderTexture;
 
         // Frames for the blood to reach full tint, as ammo * delay * 60; for example, ammo 10 with
         // delay 0.5 gives 300. At least one fish must exist here.
@@ -105,6 +106,7 @@ public class WaterPool : BaseWeapon
     void OnDestroy()
     {
 	    DestroyFish();
+	    Destroy(m_renderTexture);
     }
 
     public override void PlayMode()

@@ -132,6 +132,22 @@ public class EffectsTests : GameTest
 		Assert.True(crossbow.activeSelf);
 	}
 
+	/// <summary>
+	/// A fish on a part carried past a corner of its pool, beyond an x and a y edge at once,
+	/// comes off the ragdoll once.
+	/// </summary>
+	[Fact]
+	public void AFishCarriedPastACornerOfItsPoolComesOffTheRagdollOnce()
+	{
+		RoundWith("CreateWhaterBlock 1000 350");
+		WaterPool pool = Get<WaterPool>("water_pool(Clone)");
+		Run("touch water_pool(Clone)/fish(Clone) ragdoll/legL/legL1");
+		Assert.Equal(1, pool.fishOnRagdoll);
+		GameHost.Find("ragdoll/legL/legL1").transform.position = pool.transform.position + new Vector3(-10f, 10f, 0f);
+		Run("frames 1");
+		Assert.Equal(0, pool.fishOnRagdoll);
+	}
+
 	[Fact]
 	public void ZeroGravityFloatsParticlesWhileItLasts()
 	{

@@ -207,6 +207,62 @@ public class WeaponTests : GameTest
 	}
 
 	/// <summary>
+	/// Selling the block sells every weapon on it, also when a Tesla post on it takes its partner
+	/// on the wall along; after that a weapon dragged onto a placed one is still kept off it.
+	/// </summary>
+	[Fact]
+	public void SellingTheBlockSellsAllOnItAndPlacementGoesOnAsBefore()
+	{
+		Building();
+		Run("call PlacementGrid CreateMine");
+		Place(300, 100);
+		Run("call PlacementGrid TrySellSelectedWeapon", "call PlacementGrid CreateBlock");
+		Place(1160, 640);
+		Transform block = GameHost.Find("block(Clone)").transform;
+		Vector3 Face(string side) => Camera.main.WorldToScreenPoint(block.Find(side).GetComponent<BoxCollider2D>().bounds.center);
+		Vector3 right = Face("block_right"), left = Face("block_left");
+		Run("call PlacementGrid CreateLightning");
+		Place(20, 300);
+		Place((int)right.x, (int)right.y);
+		Run("call PlacementGrid CreateCrossbow");
+		Place((int)left.x, (int)left.y);
+		Run("call PlacementGrid TrySellSelectedWeapon", "frames 1");
+		int money = Dollars;
+		Sell(1160, 640);
+		Assert.Equal(money + 50 + 230 + 150, Dollars);
+
+		Run("call PlacementGrid CreateMine");
+		Place(300, 100);
+		Assert.Single(All<GridElement>("mine(Clone)"), e => e.GetState() == GridElement.BUILDING_IDLE);
+	}
+
+	/// <summary>
+	/// Weapons the grid rebuilds or destroys leave its zones: a rebuilt mine is cleared with the
+	/// floor, and a new block offers the face that a destroyed crossbow held.
+	/// </summary>
+	[Fact]
+	public void WeaponsTheGridRebuildsOrDestroysLeaveItsZones()
+	{
+		Building();
+		Run("call PlacementGrid CreateMine");
+		Place(300, 100);
+		Run("call PlacementGrid TrySellSelectedWeapon", "call PlacementGrid DestroyOldCreateNewWeapons", "frames 1");
+		Run("call PlacementGrid ClearFloor", "frames 120");
+		Assert.Empty(All<GridElement>());
+
+		Run("call PlacementGrid CreateBlock");
+		Place(1160, 640);
+		Vector3 face = Camera.main.WorldToScreenPoint(GameHost.Find("block(Clone)").transform.Find("block_right").GetComponent<BoxCollider2D>().bounds.center);
+		Run("call PlacementGrid CreateCrossbow");
+		Place((int)face.x, (int)face.y);
+		Run("call PlacementGrid TrySellSelectedWeapon", "call PlacementGrid DestroyOldWeapons", "frames 1");
+		Run("call PlacementGrid CreateBlock");
+		Place(1160, 640);
+		Run("call PlacementGrid CreateCrossbow", "frames 1");
+		Assert.True(GameHost.Find("block(Clone)").transform.Find("block_right").gameObject.activeSelf);
+	}
+
+	/// <summary>
 	/// A bolt that hits a live part sticks in it and deals the crossbow's damage; the bolt manager
 	/// takes it as a hit and removes it a second later.
 	/// </summary>
