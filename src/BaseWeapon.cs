@@ -310,7 +310,6 @@ public class BaseWeapon : MonoBehaviour {
 			m_dummy = m_ragdoll.GetPartByType (m_targetId);
 		
 			float currDistance = Vector2.Distance (m_center.transform.position, m_dummy.GetPosition ());
-			// The search below only replaces the target if a part is nearer than this.
 			minDistance = currDistance;
 			bool needCurrentPart = false;
 
@@ -324,16 +323,15 @@ public class BaseWeapon : MonoBehaviour {
 				m_targetId = -1;
 				m_dummy = null;
 				isInRadius = false;
+				// The search below starts afresh: the dropped target's distance bounds nothing.
+				minDistance = 99999;
 			}
 		}
 
-		// Picks the nearest part. Once a target id is set, part is no longer reassigned, so later
-		// iterations measure the same part again and cannot beat it.
+		// Picks the nearest part.
 		if (m_targetId == -1) {
 			for (int i = 0; i < m_ragdollParts.Count; i++) {
-				if (m_targetId == -1) {
-					part = m_ragdollParts [i];
-				}
+				part = m_ragdollParts [i];
 
 				float currDistance = Vector2.Distance (m_center.transform.position, part.GetPosition());
 
@@ -390,9 +388,9 @@ public class BaseWeapon : MonoBehaviour {
 			}
 
 
-			// Exact zero is reachable because each step is clamped to 3 degrees and the final step
-			// equals the remainder.
-			if (min == 0) {
+			// The angle read back from the rotation carries float error, so the remainder may never
+			// be exactly zero: within a hundredth of a degree counts as back.
+			if (Mathf.Abs (min) < 0.01f) {
 				ChangeState (S_HIDEN);
 
 				int _placement = m_gridElement.GetMyPlacement ();

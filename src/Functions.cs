@@ -24,13 +24,13 @@ public class Functions : MonoBehaviour
         {
             distance = Vector3.Distance(center, temp[i].GetPosition());
 
-            // The clamp keeps very close parts from dividing by nearly zero. The radius test comes
-            // after it, so a radius below 1 lets no part through.
-            if (distance < 1)
-                distance = 1;
-
             if (distance > radius)
                 continue;
+
+            // The clamp keeps very close parts from dividing by nearly zero; the radius test above
+            // uses the true distance.
+            if (distance < 1)
+                distance = 1;
 
             if (temp[i].isDead == true)
                 continue;
@@ -53,9 +53,11 @@ public class Functions : MonoBehaviour
         {
             Vector2 pos = monsters[i].GetPosition();
 
-            // Monsters have no radius check and no clamp. A monster sitting exactly at the center
-            // gives a division by zero distance.
+            // Monsters have no radius check; the same clamp keeps a monster at the center from
+            // dividing by zero.
             distance = Vector3.Distance(center, pos);
+            if (distance < 1)
+                distance = 1;
             direction = new Vector2(pos.x - center.x, pos.y - center.y);
             direction.Normalize();
             monsters[i].Kick(direction * impulse / distance);

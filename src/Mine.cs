@@ -193,9 +193,9 @@ public class Mine : BaseWeapon
 
 
 
-        // Only live "Player" parts trigger a free, unstuck mine; a stuck mine has a parent and so
-        // ignores later contacts.
-        if ( _collider.gameObject.tag == "Player" && gameObject.transform.parent == null && !m_stuck && !_collider.gameObject.GetComponent<RagdollPart>().isDead) {
+        // Only live "Player" parts trigger a free, unstuck mine; a stuck mine sits on a part and so
+        // ignores later contacts (a mine on a block face is the block's child and still free).
+        if ( _collider.gameObject.tag == "Player" && !gameObject.GetComponentInParent<RagdollPart>() && !m_stuck && !_collider.gameObject.GetComponent<RagdollPart>().isDead) {
             // Centre mines do not explode on touch: they mark themselves stuck right away and
             // start both the stick and boom timers.
             if (m_gridElement.GetMyPlacement() == GridData.zoneCenter) {
@@ -287,8 +287,8 @@ public class Mine : BaseWeapon
     }
 
     /// <summary>
-    /// Restores the pose saved in PlayMode; during "fatality" the blast, parent and pose are left
-    /// alone, but the counter is still decremented if the mine is parented.
+    /// Restores the pose saved in PlayMode; during "fatality" the blast, parent, pose and counter
+    /// are left alone, and the counter is decremented when the mine leaves the part later.
     /// </summary>
     public override void BuildingMode()
     {
@@ -299,13 +299,14 @@ public class Mine : BaseWeapon
 
         m_worked = false;
 
-        if (gameObject.transform.parent != null)
-            m_countMineOnRagdol--;
-
         if (Game.state != "fatality") {
             if (m_boom)
                 m_boom.SetActive(false);
-            gameObject.transform.parent = null;
+            // Only a part lets the mine go; a block keeps the mine on its face.
+            if (gameObject.GetComponentInParent<RagdollPart>()) {
+                m_countMineOnRagdol--;
+                gameObject.transform.parent = null;
+            }
             gameObject.transform.position = m_position;
             gameObject.transform.eulerAngles = m_angle;
         }

@@ -889,16 +889,16 @@ public class Ragdoll : MonoBehaviour
     }
 
     /// <summary>
-    /// The count is clamped to 11 (part count minus one) and to 0 on exit, so unmatched enter or
-    /// exit calls cannot push it out of range.
+    /// The count is clamped to 12 (the part count) and to 0 on exit, so unmatched enter or exit
+    /// calls cannot push it out of range.
     /// </summary>
     public void PartEnterWater()
     {
         m_partsInWater++;
 
-        if(m_partsInWater > m_arrPartOfRagdoll.Count - 1)
+        if(m_partsInWater > m_arrPartOfRagdoll.Count)
         {
-            m_partsInWater = m_arrPartOfRagdoll.Count - 1;
+            m_partsInWater = m_arrPartOfRagdoll.Count;
         }
     }
 

@@ -60,8 +60,7 @@ public class Spring : BaseWeapon
 		{
 		case SpringType.UP:
 			m_animator = transform.Find ("spring_holder").Find ("spring_animation_holder").gameObject.GetComponent<Animator>();
-			// FIST gets no blood animator here, so the SetInteger call below would fail on a null
-			// reference for that type.
+			// FIST gets no blood animator here: the blood calls below skip it for that type.
 			m_bloodAnim = transform.Find ("spring_holder").Find ("spring_animation_holder").Find("spring_platform").Find("blood").GetComponent<Animator>();
 			m_impulsePoint.Set(0, 0);
 			break;
@@ -85,7 +84,8 @@ public class Spring : BaseWeapon
 
 		// Range with int arguments excludes the upper bound, so this picks blood type 1 or 2.
 		int _randomType = UnityEngine.Random.Range (1, 3);
-		m_bloodAnim.SetInteger ("blood_type", _randomType);
+		if (m_bloodAnim)
+			m_bloodAnim.SetInteger ("blood_type", _randomType);
 
 		// Both UP and FIST use the upright holder names, so the bomb and fire objects must exist
 		// under spring_holder for a FIST too.
@@ -271,7 +271,8 @@ public class Spring : BaseWeapon
 		}
 
 		m_bloodProgress = 0;
-		m_bloodAnim.SetFloat ("anim_progress", 0);
+		if (m_bloodAnim)
+			m_bloodAnim.SetFloat ("anim_progress", 0);
 
 		switch(m_type)
 		{
@@ -389,11 +390,9 @@ public class Spring : BaseWeapon
 			Functions.ExplotionDamageAndImpulse (_part.GetRagdoll (), _boomPos, 1.5f, 3f, 10f, m_gridElement.GetWeaponType());
 
 			// Sideways placements show the vertical explosion ring instead of the horizontal one.
-			if (m_gridElement.GetMyPlacement() == 2 || m_gridElement.GetMyPlacement() == 3)
-			{
-				m_boom.transform.Find("ringH").gameObject.SetActive(false);
-				m_boom.transform.Find("ringV").gameObject.SetActive(true);
-			}
+			bool _sideways = m_gridElement.GetMyPlacement() == 2 || m_gridElement.GetMyPlacement() == 3;
+			m_boom.transform.Find("ringH").gameObject.SetActive(!_sideways);
+			m_boom.transform.Find("ringV").gameObject.SetActive(_sideways);
 			SoundManager.PlaySpringExplosion (1f);
 		}
 		
@@ -409,7 +408,8 @@ public class Spring : BaseWeapon
 		
 		// Each shot adds 1/m_maxAmmo, so with 5 ammo the blood reaches 1.0 at the fifth shot.
 		m_bloodProgress += 1f / m_maxAmmo;
-		m_bloodAnim.SetFloat ("anim_progress", m_bloodProgress);
+		if (m_bloodAnim)
+			m_bloodAnim.SetFloat ("anim_progress", m_bloodProgress);
 
 		// On levels above 1 the spent spring arms a bomb, and the next contact after the cooldown
 		// sets it off.

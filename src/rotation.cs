@@ -33,12 +33,12 @@ public class rotation : MonoBehaviour
     }
 
     /// <summary>
-    /// Swaps and negates the velocity components, then moves the body so the anchor lands on _pos
-    /// and turns it 90 degrees about _pos.
+    /// Turns the velocity 90 degrees, then moves the body so the anchor lands on _pos and turns it
+    /// 90 degrees about _pos.
     /// </summary>
     public void Teleport(Vector2 _pos, Vector3 _anhorPos)
     {
-        m_rigidbody.velocity = new Vector2(-m_rigidbody.velocity.y, -m_rigidbody.velocity.x);
+        m_rigidbody.velocity = new Vector2(-m_rigidbody.velocity.y, m_rigidbody.velocity.x);
 
         // Offset from the body's transform to the anchor; subtracting it from _pos puts the anchor
         // at _pos.

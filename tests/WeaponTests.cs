@@ -347,6 +347,63 @@ public class WeaponTests : GameTest
 		Assert.Contains(Get<AudioSource>("ragdoll").played, c => c.name == "barrel_rocket_explode");
 	}
 
+	/// <summary>
+	/// A monster under the ragdoll bites the nearest part, a shin, which is within its reach while
+	/// the head is not.
+	/// </summary>
+	[Fact]
+	public void MonsterBitesTheNearestPart()
+	{
+		Building();
+		Run("call PlacementGrid CreateMonstro");
+		Place(960, 460);
+		Run("call PlacementGrid TrySellSelectedWeapon", "call Game LoadGameScene", "frames 260");
+		Assert.True(Get<RagdollPart>("ragdoll/legL/legL1").GetDamage() > 0);
+		Assert.Equal(0f, Get<RagdollPart>("ragdoll/head").GetDamage());
+	}
+
+	/// <summary>
+	/// A mine going off right where a monster's body is gives that body a finite kick.
+	/// </summary>
+	[Fact]
+	public void MineGoingOffAtAMonsterKicksItFinitely()
+	{
+		Building();
+		Run("call PlacementGrid CreateMonstro");
+		Place(560, 400);
+		Run("call PlacementGrid TrySellSelectedWeapon", "call PlacementGrid CreateMine");
+		Place(960, 110);
+		Run("call PlacementGrid TrySellSelectedWeapon", "call Game LoadGameScene", "frames 60");
+		Rigidbody2D monster = Get<Rigidbody2D>("monstro(Clone)/Bugs");
+		// Physics is not simulated: the monster is put where it has wandered, on the mine.
+		monster.position = GameHost.Find("mine(Clone)").transform.Find("radius_renderer").position;
+		Run("touch mine(Clone) ragdoll/legL/legL1", "frames 2");
+		Assert.False(float.IsNaN(monster.velocity.x) || float.IsNaN(monster.velocity.y), "velocity " + monster.velocity);
+	}
+
+	/// <summary>
+	/// A mine at its top level, on a block's face, is the block's child: it goes off on contact; after
+	/// the round it is still on the block.
+	/// </summary>
+	[Fact]
+	public void MineOnABlockFaceGoesOffAndStaysOnTheBlock()
+	{
+		Building();
+		PlayerMoney.IncEuros(2);
+		Run("call Canvas ShowUpgradesGUI", "call Canvas/UpgradesGUI UpgradeWeapon 0", "call Canvas/UpgradesGUI UpgradeWeapon 0", "call Canvas HideUpgradesGUI");
+		Run("call PlacementGrid CreateBlock");
+		Place(1160, 640);
+		Transform block = GameHost.Find("block(Clone)").transform;
+		Vector3 face = Camera.main.WorldToScreenPoint(block.Find("block_top").GetComponent<BoxCollider2D>().bounds.center);
+		Run("call PlacementGrid CreateMine");
+		Place((int)face.x, (int)face.y);
+		Run("call PlacementGrid TrySellSelectedWeapon", "call Game LoadGameScene", "frames 60");
+		Run("touch mine(Clone) ragdoll/legL/legL1", "frames 2");
+		Assert.True(Get<RagdollPart>("ragdoll/legL/legL1").GetDamage() > 0);
+		Run("call Game StopPlay", "frames 60");
+		Assert.Same(block, Get<Mine>("mine(Clone)").transform.parent);
+	}
+
 	// ---- helpers ----
 
 	/// <summary>
