@@ -14,6 +14,7 @@ public class Achievement8 : BaseAchievement
 	{
 		m_curProgress = 0;
 		m_maxProgress = 1f;
+		m_done = false;
 	}
 	
 	

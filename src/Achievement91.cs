@@ -45,18 +45,18 @@ public class Achievement91 : BaseAchievement {
 	
 	
 	/// <summary>
-	/// Type 17 starts tracking and lowers the start point if the ragdoll is below it; type 36
-	/// changes nothing, any other stops and clears progress.
+	/// Type 17 starts a streak at the ragdoll's position, or lowers the streak's start point if the
+	/// ragdoll is below it; type 36 changes nothing, any other stops and clears progress.
 	/// </summary>
 	public override void OnWeaponAttack( int type )
 	{
 		if( type == 17 ) // propelling
 		{
-			m_started = true;
 			Ragdoll ragdoll = GameObject.Find("Game").GetComponent<Game>().GetRagdoll();
-			// The start point only ever moves down, so the lowest recorded position is used.
-			if( ragdoll.GetPos().y < m_initPos.y )
+			// Within a streak the start point only ever moves down, so its lowest position is used.
+			if( !m_started || ragdoll.GetPos().y < m_initPos.y )
 				m_initPos = ragdoll.GetPos();
+			m_started = true;
 		}
 		else if( type == 36 ) // spawn inflator
 		{

@@ -40,6 +40,11 @@ public class Combo : MonoBehaviour
 		UpdateText();
 	}
 
+	void OnDestroy()
+	{
+		Localization.Instance.OnChangeLang -= UpdateText;
+	}
+
 	void Update()
 	{
 		if( m_visible )

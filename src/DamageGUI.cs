@@ -56,6 +56,11 @@ public class DamageGUI : MonoBehaviour
         Init();         
     }
 
+    private void OnDestroy()
+    {
+        Localization.Instance.OnChangeLang -= UpdateText;
+    }
+
     /// <summary>
     /// Guarded by m_inited so UpdateStats can call it before Start has run; the lookups and the
     /// language handler are added only once.
@@ -103,8 +108,7 @@ public class DamageGUI : MonoBehaviour
         m_recordText = base.transform.Find("record_text").gameObject.GetComponent<Text>();
         m_currDamageText = base.transform.Find("damage_text").gameObject.GetComponent<Text>();
 
-        // The handler is added here and never removed, so Localization keeps a reference to this
-        // component.
+        // The handler is added here and removed in OnDestroy.
         Localization.Instance.OnChangeLang += UpdateText;
 
         UpdateText();

@@ -28,13 +28,17 @@ public class DamageRecord : MonoBehaviour
     /// </summary>
     public void SetXPos(float X, int newMoney)
     {
-        // The triangles are only switched to the flipped side here, never back, so once flipped
-        // they stay that way for later calls.
+        // Each call shows the triangle of its own side.
         if (X > 1550f)
         {
             X -= m_rectTransform.rect.width - 12f;
             m_tri1.SetActive(false );
             m_tri2.SetActive(true);
+        }
+        else
+        {
+            m_tri1.SetActive(true);
+            m_tri2.SetActive(false);
         }
         m_bonus.text = "+ $" + newMoney;
         m_rectTransform.localPosition = new Vector3(X, m_rectTransform.localPosition.y, m_rectTransform.localPosition.z);

@@ -186,7 +186,15 @@ public class GameSave : MonoBehaviour
             bf.Binder = new SaveDataBinder();
             FileStream file = File.Open(Application.persistentDataPath + RELEASE_SAVE_NAME, FileMode.Open);
 
-            m_gameData = bf.Deserialize(file) as GameData;
+            try
+            {
+                m_gameData = bf.Deserialize(file) as GameData;
+            }
+            finally
+            {
+                // Closed even when the file cannot be read, so later saves can write it.
+                file.Close();
+            }
 
             if(cloudSave != null)
             {
@@ -199,8 +207,6 @@ public class GameSave : MonoBehaviour
             {
                 ParseData();
             }
-
-            file.Close();
 
             m_inExitLoadGame = true;
             m_counter = 0;

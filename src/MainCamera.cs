@@ -120,10 +120,12 @@ public class MainCamera : MonoBehaviour {
 	/// CAMERA SCALE TO MENU
 	/// </summary>
 	public void GoToMenu(){
+		StopAllCoroutines();
 		StartCoroutine(CameraScaleToMenu());
 	}
 
 	public void GoToGame(){
+		StopAllCoroutines();
 		StartCoroutine(CameraScaleToGame());
 	}
 
@@ -140,8 +142,7 @@ public class MainCamera : MonoBehaviour {
 	}
 
 	private IEnumerator CameraScaleToGame(){
-		// GoToMenu and GoToGame coroutines are not stopped, so calling both lets them fight until
-		// one reaches its target.
+		// GoToMenu and GoToGame stop the other zoom first, so only the latest one runs.
 		while (m_currentMenuScaler != 1f){
 			m_currentMenuScaler -= 0.02f;
 			if (m_currentMenuScaler < 1f) {

@@ -17,10 +17,10 @@ public class SimpleProgressor : MonoBehaviour {
 	}
 
 	void Update () {
-		// A max of 0 gives Infinity or NaN; the clamps below catch Infinity but NaN passes both
-		// checks.
+		// A max of 0 gives Infinity or NaN; the clamps below catch Infinity, and NaN is taken as
+		// empty.
 		float progress = (float)m_currVal / (float)m_maxVal;
-		if(progress < 0){
+		if(progress < 0 || float.IsNaN(progress)){
 			progress = 0;
 		}
 		if(progress > 1){

@@ -211,9 +211,8 @@ public class SoundManager : MonoBehaviour
 
     static private void checkMuteSFX()
     {
-        // This tests the music volume rather than the effects volume. Since the setters clamp at
-        // -80, only a value loaded below -80.5 from PlayerPrefs can set the flag.
-        if (_musicVolume <= -80.5f)
+        // Effects are muted when their volume is at the -80 dB floor (the slider at zero).
+        if (_sfxVolume <= MIN_SOUND_VOLUME)
         {
             _muteSFX = true;
         }
@@ -536,8 +535,8 @@ public class SoundManager : MonoBehaviour
 
     [SerializeField] private AudioClip _ragdollFireIdle;
     /// <summary>
-    /// countParts is not read. Any call that is not a fresh start, including a call with value true
-    /// while the sound is already playing, stops the loop.
+    /// countParts is not read. Value true starts the loop unless it is already playing; false stops
+    /// it.
     /// </summary>
     public static void PlayRagdollIdleFire(bool value, int countParts)
     {
@@ -553,7 +552,7 @@ public class SoundManager : MonoBehaviour
             _mainRagdollAudioSourceIdle.loop = true;
             _mainRagdollAudioSourceIdle.Play();
         }
-        else
+        else if (!value)
         {
             _mainRagdollAudioSourceIdle.Stop();
         }

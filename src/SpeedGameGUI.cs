@@ -9,6 +9,7 @@ public class SpeedGameGUI : MonoBehaviour
 {
 	//MODEL
 	static Game m_game;
+	static SpeedGameGUI m_instance;
 
 	UnityEngine.UI.Button m_025;
 	UnityEngine.UI.Button m_05;
@@ -35,6 +36,7 @@ public class SpeedGameGUI : MonoBehaviour
 	void Start()
 	{
 		m_game = GameObject.Find("Game").GetComponent<Game>();
+		m_instance = this;
 
 		m_playButton = transform.Find("playButton").gameObject;
 		m_pauseButton = transform.Find("pauseButton").gameObject;
@@ -225,9 +227,10 @@ public class SpeedGameGUI : MonoBehaviour
 	public static void ResetSpeed()
 	{
 		// Does nothing until Start has found Game; after that it sets speed 1 at once with no
-		// fade.
+		// fade, and the buttons show normal speed.
 		if (m_game)
 		{
+			m_instance.ReserButtons(true);
 			m_isPaused = false;
 			m_game.m_timeSpeed = 1;
 

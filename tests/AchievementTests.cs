@@ -83,6 +83,49 @@ public class AchievementTests : GameTest
 	}
 
 	/// <summary>
+	/// "Up the stakes": 7 units up from where the current streak of stake strikes began. A wall
+	/// stake lines the body up with itself; a low one in one round, a high one in the next.
+	/// </summary>
+	[Fact]
+	public void AStakeStreakIsMeasuredFromItsOwnStart()
+	{
+		ComeBackHavingCompleted(0, 41);
+		Assert.Contains("achievement1/caption: Up the stakes", Run("screen"));
+		Run("click 960 540", "key Escape", "frames 120");
+		PlayerMoney.IncDollars(560);
+		Place("CreateStake", 40, 150);
+		Place("CreateStake", 40, 900);
+		GameObject[] stakes = Engine.Roots.Where(r => r.name == "stake(Clone)").ToArray();
+		Run("call PlacementGrid TrySellSelectedWeapon", "call Game LoadGameScene", "frames 60");
+		Strike(stakes[0]);
+		Run("call Game StopPlay", "frames 120", "call Game LoadGameScene", "frames 60");
+		Strike(stakes[1]);
+		Assert.False(GameSave.gameData.m_completedAchievements[42]);
+
+		// The low stake lowers the streak's start; the body is then lifted 7.5 units.
+		Strike(stakes[0]);
+		GameHost.Find("ragdoll").transform.position += new Vector3(0f, 7.5f, 0f);
+		Run("frames 5");
+		Assert.True(GameSave.gameData.m_completedAchievements[42]);
+	}
+
+	/// <summary>
+	/// Number 12 has no achievement class of its own: like an unknown number it takes "Boom", so the
+	/// panel at its place in the order can complete and go on.
+	/// </summary>
+	[Fact]
+	public void TheTwelfthAchievementCompletesWithAMineAndThePanelGoesOn()
+	{
+		ComeBackHavingCompleted(0, 103);
+		Assert.Contains("achievement1/caption: Challenge 12", Run("screen"));
+		Run("click 960 540", "key Escape", "frames 120");
+		PlaceMine(960);
+		Run("call Game LoadGameScene", "frames 60", "touch mine(Clone) ragdoll/legL/legL1", "frames 130");
+		Assert.True(GameSave.gameData.m_completedAchievements[104]);
+		Assert.DoesNotContain("Challenge 12", Run("screen"));
+	}
+
+	/// <summary>
 	/// A player whose save has the achievements at positions first..last of the order complete
 	/// comes back: the first panel shows the first one not complete.
 	/// </summary>
@@ -115,5 +158,18 @@ public class AchievementTests : GameTest
 	{
 		Engine.Touch(mine, GameHost.Find("ragdoll/" + part));
 		Run("frames 10");
+	}
+
+	/// <summary>
+	/// The body passes the stake's sensor, the stake's tip pierces it, then it is let go.
+	/// </summary>
+	void Strike(GameObject stake)
+	{
+		GameObject body = GameHost.Find("ragdoll/body/body0");
+		Engine.Touch(stake.transform.Find("sensor").gameObject, body);
+		Engine.Touch(stake.transform.Find("stake 1/animation/stake").gameObject, body);
+		Run("frames 40");
+		Engine.Touch(stake.transform.Find("sensorDeleteJoints").gameObject, body);
+		Run("frames 5");
 	}
 }

@@ -50,6 +50,13 @@ public class SoundTests : GameTest
 		string sounds = Run("frames 240", "sounds");
 		Assert.Contains("ragdoll/idle_sound: ragdollFireIdle (loop)", sounds);
 		Assert.DoesNotContain("gameMusic", sounds);
+
+		// The ragdoll burns on and off; asking for the loop again while it plays keeps it playing.
+		AudioSource fire = Get<AudioSource>("ragdoll/idle_sound");
+		for (int i = 0; i < 60 && !fire.isPlaying; i++) Run("frames 1");
+		Assert.True(fire.isPlaying);
+		SoundManager.PlayRagdollIdleFire(true, 1);
+		Assert.True(fire.isPlaying);
 	}
 
 	[Fact]
