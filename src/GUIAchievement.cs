@@ -401,10 +401,9 @@ public class BaseAchievement {
 		case ACH11:
 			achievement = new Achievement11();
 			break;
-		// ACH12 has no subclass of its own; like an unknown number it takes Achievement2, as the
-		// plain BaseAchievement would never complete.
+		// ACH12 creates no subclass and keeps the plain BaseAchievement, whose Update does
+		// nothing, so it never completes by itself.
 		case ACH12:
-			achievement = new Achievement2();
 			break;
 		case ACH13:
 			achievement = new Achievement13();

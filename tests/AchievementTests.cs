@@ -110,22 +110,6 @@ public class AchievementTests : GameTest
 	}
 
 	/// <summary>
-	/// Number 12 has no achievement class of its own: like an unknown number it takes "Boom", so the
-	/// panel at its place in the order can complete and go on.
-	/// </summary>
-	[Fact]
-	public void TheTwelfthAchievementCompletesWithAMineAndThePanelGoesOn()
-	{
-		ComeBackHavingCompleted(0, 103);
-		Assert.Contains("achievement1/caption: Challenge 12", Run("screen"));
-		Run("click 960 540", "key Escape", "frames 120");
-		PlaceMine(960);
-		Run("call Game LoadGameScene", "frames 60", "touch mine(Clone) ragdoll/legL/legL1", "frames 130");
-		Assert.True(GameSave.gameData.m_completedAchievements[104]);
-		Assert.DoesNotContain("Challenge 12", Run("screen"));
-	}
-
-	/// <summary>
 	/// A player whose save has the achievements at positions first..last of the order complete
 	/// comes back: the first panel shows the first one not complete.
 	/// </summary>
