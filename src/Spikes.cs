@@ -34,7 +34,7 @@ public class Spikes : BaseWeapon
     /// Static, so the limit is shared by every spike: the game time before which no spike plays
     /// its attack sound again.
     /// </summary>
-    private static float _soundAttackTimeout = 0.0f;
+    private static float _soundAttackTimeout = 0.1f;
 	
 	protected override void Start()
 	{

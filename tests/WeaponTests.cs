@@ -178,7 +178,7 @@ public class WeaponTests : GameTest
 		Run("call PlacementGrid CreateBlock");
 		Place(1160, 640);
 		Transform block = GameHost.Find("block(Clone)").transform;
-		Vector3 face = Camera.main.WorldToScreenPoint(block.Find("block_right").GetComponent<BoxCollider2D>().bounds.center);
+		Vector3 face = BlockFace("block_right");
 		Run("call PlacementGrid CreateCrossbow");
 		Place((int)face.x, (int)face.y);
 		Run("call PlacementGrid TrySellSelectedWeapon", "frames 1");
@@ -218,9 +218,7 @@ public class WeaponTests : GameTest
 		Place(300, 100);
 		Run("call PlacementGrid TrySellSelectedWeapon", "call PlacementGrid CreateBlock");
 		Place(1160, 640);
-		Transform block = GameHost.Find("block(Clone)").transform;
-		Vector3 Face(string side) => Camera.main.WorldToScreenPoint(block.Find(side).GetComponent<BoxCollider2D>().bounds.center);
-		Vector3 right = Face("block_right"), left = Face("block_left");
+		Vector3 right = BlockFace("block_right"), left = BlockFace("block_left");
 		Run("call PlacementGrid CreateLightning");
 		Place(20, 300);
 		Place((int)right.x, (int)right.y);
@@ -252,7 +250,7 @@ public class WeaponTests : GameTest
 
 		Run("call PlacementGrid CreateBlock");
 		Place(1160, 640);
-		Vector3 face = Camera.main.WorldToScreenPoint(GameHost.Find("block(Clone)").transform.Find("block_right").GetComponent<BoxCollider2D>().bounds.center);
+		Vector3 face = BlockFace("block_right");
 		Run("call PlacementGrid CreateCrossbow");
 		Place((int)face.x, (int)face.y);
 		Run("call PlacementGrid TrySellSelectedWeapon", "call PlacementGrid DestroyOldWeapons", "frames 1");
@@ -450,7 +448,7 @@ public class WeaponTests : GameTest
 		Run("call PlacementGrid CreateBlock");
 		Place(1160, 640);
 		Transform block = GameHost.Find("block(Clone)").transform;
-		Vector3 face = Camera.main.WorldToScreenPoint(block.Find("block_top").GetComponent<BoxCollider2D>().bounds.center);
+		Vector3 face = BlockFace("block_top");
 		Run("call PlacementGrid CreateMine");
 		Place((int)face.x, (int)face.y);
 		Run("call PlacementGrid TrySellSelectedWeapon", "call Game LoadGameScene", "frames 60");
@@ -461,6 +459,14 @@ public class WeaponTests : GameTest
 	}
 
 	// ---- helpers ----
+
+	/// <summary>
+	/// The screen point at the centre of a face of the placed block (block_right, block_top, ...).
+	/// </summary>
+	static Vector3 BlockFace(string side)
+	{
+		return Camera.main.WorldToScreenPoint(GameHost.Find("block(Clone)").transform.Find(side).GetComponent<BoxCollider2D>().bounds.center);
+	}
 
 	/// <summary>
 	/// A new player in the building room, the tutorial's first message closed, with money to spend.
