@@ -51,7 +51,7 @@ public class Fish : MonoBehaviour {
 	private float 					m_currentAttakingDaley;
 	private bool 					m_canAttack;
 
-	private float 					m_fishAttackDelay = 0;
+	private float 					m_currentAttackDelay = 0;
 	private int 					m_offset = 0;
 
 	/// <summary>
@@ -380,10 +380,10 @@ public class Fish : MonoBehaviour {
 	void UpdateFhishInBody() {
 	
 		if(m_attack) {
-			m_fishAttackDelay += Time.deltaTime;
+			m_currentAttackDelay += Time.deltaTime;
 
-			if(m_fishAttackDelay >= m_attackDelay) {
-				m_fishAttackDelay = 0;
+			if(m_currentAttackDelay >= m_attackDelay) {
+				m_currentAttackDelay = 0;
 				if(m_ammo > 0) {
 					m_waterPool.GetComponent<WaterPool>().AttackRagdoll(transform.parent.gameObject.GetComponent<RagdollPart>(), 0);
 					m_ammo --;
@@ -433,14 +433,14 @@ public class Fish : MonoBehaviour {
 
 		for(int i = 0; i < t_count; i++) {
 			
-			GameObject temp = _parent.transform.GetChild(i).gameObject;
+			GameObject child = _parent.transform.GetChild(i).gameObject;
 			
-			if(temp.GetComponent<SpriteRenderer>() != null) {
-				SpriteRenderer temp_sprite = temp.GetComponent<SpriteRenderer>();
+			if(child.GetComponent<SpriteRenderer>() != null) {
+				SpriteRenderer temp_sprite = child.GetComponent<SpriteRenderer>();
 				temp_sprite.sortingOrder =  temp_sprite.sortingOrder + 100;
 			}
 			
-			ChangeOrderInLayer(temp);
+			ChangeOrderInLayer(child);
 		}
 	}
 

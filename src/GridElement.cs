@@ -64,21 +64,21 @@ public class GridElement : MonoBehaviour
 
         m_buildingGUI = GameObject.Find("BuildingGUI").GetComponent<BuildingGUI>();
 
-        Transform radiusRenderTransf = transform.Find("radius_renderer");
-        if (radiusRenderTransf)
+        Transform child = transform.Find("radius_renderer");
+        if (child)
         {
-            m_radiusRenderer = radiusRenderTransf.gameObject;
+            m_radiusRenderer = child.gameObject;
         }
-        radiusRenderTransf = transform.Find("selection_renderer");
-        if (radiusRenderTransf)
+        child = transform.Find("selection_renderer");
+        if (child)
         {
-            m_selection = radiusRenderTransf.gameObject;
+            m_selection = child.gameObject;
         }
 
-        radiusRenderTransf = transform.Find("rune_icon");
-        if (radiusRenderTransf)
+        child = transform.Find("rune_icon");
+        if (child)
         {
-            m_rune = radiusRenderTransf.GetComponent<RuneIcon>();
+            m_rune = child.GetComponent<RuneIcon>();
         }
     }
 

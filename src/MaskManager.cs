@@ -12,17 +12,17 @@ public class MaskManager : MonoBehaviour {
 
 	private bool m_hideCam = false;
 
-	private static int m_maskObject = 0;
+	private static int m_needMask = 0;
 	/// <summary>
 	/// Shared count of mask users; at zero or below GenerateMask does nothing and SetOn(true)
 	/// returns early.
 	/// </summary>
 	public static int needMask{
 		get{
-			return m_maskObject;
+			return m_needMask;
 		}
 		set{
-			m_maskObject = value;
+			m_needMask = value;
 		}
 	}
 

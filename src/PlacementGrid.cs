@@ -1472,11 +1472,11 @@ public class PlacementGrid : MonoBehaviour
 
 		for(int i=0; i<m_objects.Count; i++)
 		{
-			GameObject obj1 = m_objects[i];
+			GameObject other = m_objects[i];
 
-			GridElement elem = obj1.GetComponent<GridElement>();
+			GridElement elem = other.GetComponent<GridElement>();
 			
-			if(obj1 != obj && hideQuad)
+			if(other != obj && hideQuad)
 			{
 				elem.SetDrawQuad(false);
 			}
@@ -1484,13 +1484,13 @@ public class PlacementGrid : MonoBehaviour
 			// While the current object sits on a block face, anything already parented to the
 			// block is skipped. Block-mounted weapons are only checked against each other through
 			// bothOnBlock.
-			if(m_addedToBock && obj1.transform.parent == m_block.transform)
+			if(m_addedToBock && other.transform.parent == m_block.transform)
 			{
 				continue;
 			}
 
 			bool bothOnBlock = false;
-			if(m_block && obj1.transform.parent == m_block.transform && obj.transform.parent == m_block.transform)
+			if(m_block && other.transform.parent == m_block.transform && obj.transform.parent == m_block.transform)
 			{
 				bothOnBlock = true;
 			}
@@ -1505,13 +1505,13 @@ public class PlacementGrid : MonoBehaviour
 			
 			// Children of the dragged object, block neighbours and ignoreObj are excluded. The
 			// block's own mounted pieces would otherwise always overlap it.
-			if(obj1 != obj && canCollide && obj1.transform.parent != obj.transform && !bothOnBlock && obj1 != ignoreObj)
+			if(other != obj && canCollide && other.transform.parent != obj.transform && !bothOnBlock && other != ignoreObj)
 			{
-				BoxCollider2D atCollider = obj1.GetComponent<BoxCollider2D>();
+				BoxCollider2D atCollider = other.GetComponent<BoxCollider2D>();
 				
 				if(atCollider.bounds.Intersects(objCollider.bounds))			
 				{
-					obj1.GetComponent<GridElement>().AlreadyPlacedBlink();
+					other.GetComponent<GridElement>().AlreadyPlacedBlink();
 					result = false;
 				}
 			}
@@ -2151,22 +2151,22 @@ public class PlacementGrid : MonoBehaviour
 			// Each weapon is cloned, its grid data copied, and the old one destroyed. The lists
 			// then hold only the clones. The renamed object is the original, which is destroyed
 			// in the same pass.
-			GameObject w1 = (GameObject)MonoBehaviour.Instantiate(w, w.transform.position, w.transform.rotation);
-			var   n = w1.GetComponent<GridElement>();
-			n.Init();
-			n.CopyData(w.GetComponent<GridElement>());
+			GameObject clone = (GameObject)MonoBehaviour.Instantiate(w, w.transform.position, w.transform.rotation);
+			var   elem = clone.GetComponent<GridElement>();
+			elem.Init();
+			elem.CopyData(w.GetComponent<GridElement>());
 
 			foreach(List<GameObject> zone in new List<GameObject>[] { m_objectsFloor, m_objectsLWall, m_objectsRWall, m_objectsRoof, m_objectsCenter, m_objectsBlock })
 			{
 				int k = zone.IndexOf(w);
-				if(k >= 0) zone[k] = w1;
+				if(k >= 0) zone[k] = clone;
 			}
 			
-			w.name = "w"+n.GetWeaponType();
+			w.name = "w"+elem.GetWeaponType();
 
-			DontDestroyOnLoad(w1);
+			DontDestroyOnLoad(clone);
 
-			newListWeapons.Add(w1);
+			newListWeapons.Add(clone);
 
 			MonoBehaviour.Destroy(w);
 		}

@@ -310,8 +310,8 @@ public class WaterPool : BaseWeapon
     /// </summary>
     public void CreateSplash(Rigidbody2D _body)
     {
-        GameObject temp = Instantiate(m_splash);
-        m_arrSplashes.Add(temp.GetComponent<ParticleSystem>());
+        GameObject splash = Instantiate(m_splash);
+        m_arrSplashes.Add(splash.GetComponent<ParticleSystem>());
 
         SoundManager.PlayWaterSplash(1);
 
@@ -325,26 +325,26 @@ public class WaterPool : BaseWeapon
                 topPos.y = transform.position.y;
             }
         }
-        temp.transform.eulerAngles = new Vector3(-90, 90, 0);
+        splash.transform.eulerAngles = new Vector3(-90, 90, 0);
         if (hit.point.y < transform.position.y - 3 && hit.point.x > transform.position.x)
         {
             if (hit.point.x < transform.position.x + 3)
             {
-                temp.transform.eulerAngles = new Vector3(90, -90, -270);
+                splash.transform.eulerAngles = new Vector3(90, -90, -270);
                 topPos.y = transform.position.y - 3;
             }
         }
         if (hit.point.x < transform.position.x && hit.point.y < transform.position.y && hit.point.y > transform.position.y - 3)
         {
-            temp.transform.eulerAngles = new Vector3(0, -90, -270);
+            splash.transform.eulerAngles = new Vector3(0, -90, -270);
             topPos.x = transform.position.x;
         }
         if (hit.point.x > transform.position.x + 3 && hit.point.y < transform.position.y && hit.point.y > transform.position.y - 3)
         {
-            temp.transform.eulerAngles = new Vector3(0, 90, 270);
+            splash.transform.eulerAngles = new Vector3(0, 90, 270);
             topPos.x = transform.position.x + 3;
         }
-        temp.transform.position = topPos;
+        splash.transform.position = topPos;
     }
 
     /// <summary>
