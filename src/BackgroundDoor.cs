@@ -19,7 +19,7 @@ public class BackgroundDoor : MonoBehaviour
         m_anim = gameObject.GetComponent<Animator>();
         // Depends on the exact child path body / GameObject (11) / number; renaming any of them
         // breaks Start.
-        m_ragdollNumber = (RagdollNumber)transform.Find("body").Find("GameObject (11)").Find("number").GetComponent<RagdollNumber>();
+        m_ragdollNumber = transform.Find("body").Find("GameObject (11)").Find("number").GetComponent<RagdollNumber>();
         m_ragdollNumber.UpdateLayer("Back", 4);
         m_game = GameObject.Find("Game").GetComponent<Game>();
     }

@@ -2151,7 +2151,7 @@ public class PlacementGrid : MonoBehaviour
 			// Each weapon is cloned, its grid data copied, and the old one destroyed. The lists
 			// then hold only the clones. The renamed object is the original, which is destroyed
 			// in the same pass.
-			GameObject clone = (GameObject)MonoBehaviour.Instantiate(w, w.transform.position, w.transform.rotation);
+			GameObject clone = MonoBehaviour.Instantiate(w, w.transform.position, w.transform.rotation);
 			var   elem = clone.GetComponent<GridElement>();
 			elem.Init();
 			elem.CopyData(w.GetComponent<GridElement>());
