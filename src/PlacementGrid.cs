@@ -386,7 +386,6 @@ public class PlacementGrid : MonoBehaviour
 				{
 					m_rotationDirrectionB.SetActive(true);
 
-					Vector3 m_worldPos = m_objectUnderMouse.transform.position;
 					Vector3 viewPos = Camera.main.WorldToViewportPoint(m_objectUnderMouse.transform.position);
 	      
 					// Viewport 0..1 is converted to canvas-local pixels centred on 0, divided by
@@ -1392,8 +1391,7 @@ public class PlacementGrid : MonoBehaviour
 		  // m_objects are assumed non-null here.
 		  for(int i=0; i<m_objects.Count; i++)
 		  {
-			GameObject obj1 = m_objects[i];
-			obj1.GetComponent<GridElement>().SetDrawQuad(false);
+			m_objects[i].GetComponent<GridElement>().SetDrawQuad(false);
 		  }
 	}
 	
@@ -1571,8 +1569,7 @@ public class PlacementGrid : MonoBehaviour
 			
 			if(p_left == BLOCK_LEFT && m_blockLeft)
 			{
-				bool e = CheckCursorIn(m_blockLeft);
-				if(e)
+				if(CheckCursorIn(m_blockLeft))
 				{
 					Vector3 screenPos = Camera.main.WorldToScreenPoint(m_blockLeft.transform.position);
 
@@ -1594,8 +1591,7 @@ public class PlacementGrid : MonoBehaviour
 			
 			if(p_right == BLOCK_RIGHT && m_blockRight)
 			{
-				bool e = CheckCursorIn(m_blockRight);
-				if(e)
+				if(CheckCursorIn(m_blockRight))
 				{
 					Vector3 screenPos = Camera.main.WorldToScreenPoint(m_blockRight.transform.position);
 
@@ -1611,8 +1607,7 @@ public class PlacementGrid : MonoBehaviour
 
 			if(p_top == BLOCK_TOP && m_blockTop)
 			{
-				bool e = CheckCursorIn(m_blockTop);
-				if(e)
+				if(CheckCursorIn(m_blockTop))
 				{
 					Vector3 screenPos = Camera.main.WorldToScreenPoint(m_blockTop.transform.position);
 
@@ -1630,8 +1625,7 @@ public class PlacementGrid : MonoBehaviour
 
 			if(p_bottom == BLOCK_BOTTOM && m_blockBottom)
 			{
-				bool e = CheckCursorIn(m_blockBottom);
-				if(e)
+				if(CheckCursorIn(m_blockBottom))
 				{
 					Vector3 screenPos = Camera.main.WorldToScreenPoint(m_blockBottom.transform.position);
 
