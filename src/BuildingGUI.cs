@@ -32,8 +32,8 @@ public class BuildingGUI : MonoBehaviour
 
 	private PlacementGrid p_grid;
 
-	private bool[]		m_gunsOpened = new bool[39];
-	private bool[]		m_gunsNeedToBlink = new bool[39];
+	private bool[]		m_gunsOpened = new bool[PlacementGrid.TOTAL_WEAPONS];
+	private bool[]		m_gunsNeedToBlink = new bool[PlacementGrid.TOTAL_WEAPONS];
 
 	void Start()
 	{
@@ -69,7 +69,7 @@ public class BuildingGUI : MonoBehaviour
 		HideAllWeaponsTabs();
 		ShowExplosives();
 
-		for(int i = 0; i < 39; i++)
+		for(int i = 0; i < PlacementGrid.TOTAL_WEAPONS; i++)
 		{
 			m_gunsOpened[i] = false;
 			m_gunsNeedToBlink[i] = false;

@@ -156,14 +156,14 @@ public class GridElement : MonoBehaviour
     {
         // Paired weapons refund the cost of this part before building the second part, so the pair
         // is charged only once.
-        if (m_weaponType == 8) // teleport
+        if (m_weaponType == PlacementGrid.TELEPORT)
         {
             PlayerMoney.IncDollars(p_grid.GetCost(GetWeaponType()));
             p_grid.CreateTeleport();
             GameObject.Find("Canvas").GetComponent<GUIManager>().HideWeaponPrice();
             m_buildingGUI.DisableTeleportButton();
         }
-        else if (m_weaponType == 13) // lightning
+        else if (m_weaponType == PlacementGrid.LIGHTNING)
         {
             if (LightningManager.needLightning())
             {
@@ -172,7 +172,7 @@ public class GridElement : MonoBehaviour
                 GameObject.Find("Canvas").GetComponent<GUIManager>().HideWeaponPrice();
             }
         }
-		else if (m_weaponType == 34) // mini laser
+		else if (m_weaponType == PlacementGrid.MINI_LASER)
 		{
 			if (MiniLaserManager.needLaser())
 			{
@@ -181,12 +181,12 @@ public class GridElement : MonoBehaviour
                 GameObject.Find("Canvas").GetComponent<GUIManager>().HideWeaponPrice();
 			}
 		}
-        else if (m_weaponType == 11) // block
+        else if (m_weaponType == PlacementGrid.BLOCK)
         {
             m_buildingGUI.DisableBlockButton();
             GameObject.Find("Canvas").GetComponent<GUIManager>().HideWeaponPrice();
         }
-        else if (m_weaponType == 23) // disco
+        else if (m_weaponType == PlacementGrid.DISCO)
         {
             m_buildingGUI.DisableDiscoButton();
             GameObject.Find("Canvas").GetComponent<GUIManager>().HideWeaponPrice();

@@ -267,38 +267,38 @@ public class PlacementGrid : MonoBehaviour
 
 		m_soundManager = GameObject.Find("SoundManager").GetComponent<SoundManager>();
 
-		m_weaponsBaseCost[0 ] = MINE_COST;
-		m_weaponsBaseCost[1 ] = SPRING_COST;
-		m_weaponsBaseCost[2 ] = SPRING_COST;
-		m_weaponsBaseCost[3 ] = SPRING_COST;
-		m_weaponsBaseCost[4 ] = CROSSBOW_COST;
-		m_weaponsBaseCost[5 ] = MINIGUN_COST;
-		m_weaponsBaseCost[6 ] = GUN_COST;
-		m_weaponsBaseCost[7 ] = GRAVITY_COST;
-		m_weaponsBaseCost[8 ] = TELEPORT_COST;
-		m_weaponsBaseCost[9 ] = AXE_COST;
-		m_weaponsBaseCost[10] = SAW_COST;
-		m_weaponsBaseCost[11] = BLOCK_COST;
-		m_weaponsBaseCost[12] = HOOK_COST;
-		m_weaponsBaseCost[13] = LIGHTNING_COST;
-		m_weaponsBaseCost[14] = FIREGUN_COST;
-		m_weaponsBaseCost[15] = ROCKET_COST;
-		m_weaponsBaseCost[17] = STAKE_COST;
-		m_weaponsBaseCost[18] = BARREL_COST;
-		m_weaponsBaseCost[19] = SHOTGUN_COST;
-		m_weaponsBaseCost[21] = WATER_POOL_COST;
-		m_weaponsBaseCost[23] = DISCO_COST;
-		m_weaponsBaseCost[24] = SAWGUN_COST;
-		m_weaponsBaseCost[25] = DEATHRAY_COST;
-		m_weaponsBaseCost[26] = SPICKE_COST;
-		m_weaponsBaseCost[27] = BLACKHOLE_COST;
-		m_weaponsBaseCost[28] = LASER_COST;
-		m_weaponsBaseCost[29] = ZERO_GRAVITY_COST;
-		m_weaponsBaseCost[30] = GRANATOMET_COST;
-		m_weaponsBaseCost[31] = ACID_COST;
-		m_weaponsBaseCost[32] = MONSTRO_COST;
-		m_weaponsBaseCost[33] = ICEGUN_COST;
-		m_weaponsBaseCost[34] = MINI_LASER_COST;
+		m_weaponsBaseCost[MINE] = MINE_COST;
+		m_weaponsBaseCost[SPRING] = SPRING_COST;
+		m_weaponsBaseCost[SPRING_L] = SPRING_COST;
+		m_weaponsBaseCost[SPRING_R] = SPRING_COST;
+		m_weaponsBaseCost[CROSSBOW] = CROSSBOW_COST;
+		m_weaponsBaseCost[MINIGUN] = MINIGUN_COST;
+		m_weaponsBaseCost[GUN] = GUN_COST;
+		m_weaponsBaseCost[GRAVITY] = GRAVITY_COST;
+		m_weaponsBaseCost[TELEPORT] = TELEPORT_COST;
+		m_weaponsBaseCost[AXE] = AXE_COST;
+		m_weaponsBaseCost[SAW] = SAW_COST;
+		m_weaponsBaseCost[BLOCK] = BLOCK_COST;
+		m_weaponsBaseCost[HOOK] = HOOK_COST;
+		m_weaponsBaseCost[LIGHTNING] = LIGHTNING_COST;
+		m_weaponsBaseCost[FIREGUN] = FIREGUN_COST;
+		m_weaponsBaseCost[ROCKET] = ROCKET_COST;
+		m_weaponsBaseCost[STAKE] = STAKE_COST;
+		m_weaponsBaseCost[BARREL] = BARREL_COST;
+		m_weaponsBaseCost[SHOTGUN] = SHOTGUN_COST;
+		m_weaponsBaseCost[WATER_POOL] = WATER_POOL_COST;
+		m_weaponsBaseCost[DISCO] = DISCO_COST;
+		m_weaponsBaseCost[SAWGUN] = SAWGUN_COST;
+		m_weaponsBaseCost[DEATHRAY] = DEATHRAY_COST;
+		m_weaponsBaseCost[SPICKE] = SPICKE_COST;
+		m_weaponsBaseCost[BLACKHOLE] = BLACKHOLE_COST;
+		m_weaponsBaseCost[LASER] = LASER_COST;
+		m_weaponsBaseCost[ZERO_GRAVITY] = ZERO_GRAVITY_COST;
+		m_weaponsBaseCost[GRANATOMET] = GRANATOMET_COST;
+		m_weaponsBaseCost[ACID] = ACID_COST;
+		m_weaponsBaseCost[MONSTRO] = MONSTRO_COST;
+		m_weaponsBaseCost[ICEGUN] = ICEGUN_COST;
+		m_weaponsBaseCost[MINI_LASER] = MINI_LASER_COST;
 
 		m_offsetX = 0;
 		// Reset here because the static is shared and survives scene loads.
@@ -733,7 +733,7 @@ public class PlacementGrid : MonoBehaviour
 
 	public void CreateMine()
 	{
-		CreateObject(0, new Quaternion(), new Vector3(-13,	3, NEW_OBJECT_POZ_Z), true, true);
+		CreateObject(MINE, new Quaternion(), new Vector3(-13,	3, NEW_OBJECT_POZ_Z), true, true);
 	}
 
 	public void CreateRocket()
@@ -743,37 +743,37 @@ public class PlacementGrid : MonoBehaviour
 
 	public void CreateSpring()
 	{
-		CreateObject(1, new Quaternion(), new Vector3(-13,	3, NEW_OBJECT_POZ_Z), true, true);
+		CreateObject(SPRING, new Quaternion(), new Vector3(-13,	3, NEW_OBJECT_POZ_Z), true, true);
 	}
 
 	public void CreateLSpring()
 	{
-		CreateObject(2, new Quaternion(), new Vector3(-13,	3, NEW_OBJECT_POZ_Z), true, true);
+		CreateObject(SPRING_L, new Quaternion(), new Vector3(-13,	3, NEW_OBJECT_POZ_Z), true, true);
 	}
 
 	public void CreateRSpring()
 	{
-		CreateObject(3, new Quaternion(), new Vector3(-13,	3, NEW_OBJECT_POZ_Z), true, true);
+		CreateObject(SPRING_R, new Quaternion(), new Vector3(-13,	3, NEW_OBJECT_POZ_Z), true, true);
 	}
 
 	public void CreateCrossbow()
 	{
-		CreateObject(4, new Quaternion(), new Vector3(-13,	3, NEW_OBJECT_POZ_Z), true, true);
+		CreateObject(CROSSBOW, new Quaternion(), new Vector3(-13,	3, NEW_OBJECT_POZ_Z), true, true);
 	}
 
 	public void CreateMinigun()
 	{
-		CreateObject(5, new Quaternion(), new Vector3(-13,	3, NEW_OBJECT_POZ_Z), true, true);
+		CreateObject(MINIGUN, new Quaternion(), new Vector3(-13,	3, NEW_OBJECT_POZ_Z), true, true);
 	}
 
 	public void CreateGun()
 	{
-		CreateObject(6, new Quaternion(), new Vector3(-13,	3, NEW_OBJECT_POZ_Z), true, true);
+		CreateObject(GUN, new Quaternion(), new Vector3(-13,	3, NEW_OBJECT_POZ_Z), true, true);
 	}
 
 	public void CreateAxe()
 	{
-		CreateObject(9, new Quaternion(), new Vector3(-13,	3, NEW_OBJECT_POZ_Z), true, true);
+		CreateObject(AXE, new Quaternion(), new Vector3(-13,	3, NEW_OBJECT_POZ_Z), true, true);
 	}
 
 	public void CreateSaw()
@@ -783,12 +783,12 @@ public class PlacementGrid : MonoBehaviour
 
 	public void CreateTeleport()
 	{
-		CreateObject(8, new Quaternion(), new Vector3(-13,  3, NEW_OBJECT_POZ_Z), true, true);
+		CreateObject(TELEPORT, new Quaternion(), new Vector3(-13,  3, NEW_OBJECT_POZ_Z), true, true);
 	}
 
 	public void CreateGravity()
 	{
-		CreateObject(7, new Quaternion(), new Vector3(-13,  3, NEW_OBJECT_POZ_Z), true, true);
+		CreateObject(GRAVITY, new Quaternion(), new Vector3(-13,  3, NEW_OBJECT_POZ_Z), true, true);
 	}
 
 	public void CreateBlock()
