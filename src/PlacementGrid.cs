@@ -316,13 +316,13 @@ public class PlacementGrid : MonoBehaviour
 	void Update () 
 	{
 		// This runs even in play mode, before the early return. If any mounted weapon reports
-		// state 2, the block is marked evil.
+		// S_AIM, the block is marked evil.
 		if(m_block)
 		{
 			for(int i=0; i<m_objectsBlock.Count; i++)
 			{
 				var w = m_objectsBlock[i].GetComponent<BaseWeapon>();
-				if(w && w.GetState() == 2)
+				if(w && w.GetState() == BaseWeapon.S_AIM)
 				{
 					m_block.GetComponent<Block>().SetEvil();
 				}
@@ -692,14 +692,14 @@ public class PlacementGrid : MonoBehaviour
 	{
 		if(m_currElement)
 		{
-			m_currElement.SetState(2);
+			m_currElement.SetState(GridElement.BUILDING_IDLE);
 
 			// Placements 6 to 9 are the four block faces. Objects there stay parented to the block
 			// so they move with it; every other placement is detached.
-			if(!((m_currElement.GetMyPlacement() == 9) || (m_currElement.GetMyPlacement() == 6) || (m_currElement.GetMyPlacement() == 7) || (m_currElement.GetMyPlacement() == 8)))
+			if(!((m_currElement.GetMyPlacement() == GridElement.PLACEMENT_BLOCK_BOTTOM) || (m_currElement.GetMyPlacement() == GridElement.PLACEMENT_BLOCK_LEFT) || (m_currElement.GetMyPlacement() == GridElement.PLACEMENT_BLOCK_RIGHT) || (m_currElement.GetMyPlacement() == GridElement.PLACEMENT_BLOCK_TOP)))
 				m_currObject.transform.parent = null;
 
-			if((m_currElement.GetMyPlacement() == 9) || (m_currElement.GetMyPlacement() == 6) || (m_currElement.GetMyPlacement() == 7) || (m_currElement.GetMyPlacement() == 8))
+			if((m_currElement.GetMyPlacement() == GridElement.PLACEMENT_BLOCK_BOTTOM) || (m_currElement.GetMyPlacement() == GridElement.PLACEMENT_BLOCK_LEFT) || (m_currElement.GetMyPlacement() == GridElement.PLACEMENT_BLOCK_RIGHT) || (m_currElement.GetMyPlacement() == GridElement.PLACEMENT_BLOCK_TOP))
 				Achievement33.Progress();
 
 			if(m_currElement.GetWeaponType() == BLOCK)
@@ -1250,30 +1250,30 @@ public class PlacementGrid : MonoBehaviour
 					
 					switch(forcePlacementType)
 					{
-						case 1:
+						case GridElement.PLACEMENT_FLOOR:
 							m_objectsFloor.Add(newObj);
 						break;
 					
-						case 3:
+						case GridElement.PLACEMENT_R_WALL:
 							m_objectsRWall.Add(newObj);
 						break;
 
-						case 2:
+						case GridElement.PLACEMENT_L_WALL:
 							m_objectsLWall.Add(newObj);
 						break;
 
-						case 4:
+						case GridElement.PLACEMENT_CEILING:
 							m_objectsRoof.Add(newObj);
 						break;
 
-						case 5:
+						case GridElement.PLACEMENT_CENTER:
 							m_objectsCenter.Add(newObj);
 						break;
 
-						case 6:
-						case 7:
-						case 8:
-						case 9:
+						case GridElement.PLACEMENT_BLOCK_LEFT:
+						case GridElement.PLACEMENT_BLOCK_RIGHT:
+						case GridElement.PLACEMENT_BLOCK_TOP:
+						case GridElement.PLACEMENT_BLOCK_BOTTOM:
 							m_objectsBlock.Add(newObj);
 							m_objectsCenter.Add(newObj);
 						break;
@@ -1425,7 +1425,7 @@ public class PlacementGrid : MonoBehaviour
 		
 		if(doSelect)
 		{
-			m_currElement.SetState(1);
+			m_currElement.SetState(GridElement.BUILDING_MOVING);
 
 			// The object stays in m_objects while held, but leaves every zone list until it is
 			// snapped again.
@@ -1445,7 +1445,7 @@ public class PlacementGrid : MonoBehaviour
 		}
 		else
 		{
-			m_currElement.SetState(2);
+			m_currElement.SetState(GridElement.BUILDING_IDLE);
 			m_currObject  = null;
 			m_currElement = null;
 		}
@@ -1584,7 +1584,7 @@ public class PlacementGrid : MonoBehaviour
 					obj.transform.localScale = new Vector3(-1, obj.transform.localScale.y, obj.transform.localScale.z);
 					obj.transform.eulerAngles = new Vector3(0,0,0);	
 					
-					m_currElement.SetMyPlacement(6);
+					m_currElement.SetMyPlacement(GridElement.PLACEMENT_BLOCK_LEFT);
 					m_addedToBock = true;
 				}
 			}
@@ -1599,7 +1599,7 @@ public class PlacementGrid : MonoBehaviour
 					m_screenPos.y = screenPos.y - 50 * m_gameScale;
 
 
-					m_currElement.SetMyPlacement(7);
+					m_currElement.SetMyPlacement(GridElement.PLACEMENT_BLOCK_RIGHT);
 					obj.transform.eulerAngles = new Vector3(0,0,0);	
 					m_addedToBock = true;
 				}
@@ -1617,7 +1617,7 @@ public class PlacementGrid : MonoBehaviour
 					obj.transform.eulerAngles = new Vector3(0,0,90);
 					
 					obj.transform.eulerAngles = new Vector3(0,0,90);
-					m_currElement.SetMyPlacement(8);
+					m_currElement.SetMyPlacement(GridElement.PLACEMENT_BLOCK_TOP);
 
 					m_addedToBock = true;
 				}
@@ -1633,7 +1633,7 @@ public class PlacementGrid : MonoBehaviour
 					m_screenPos.y = screenPos.y + 20 * m_gameScale;
 
 					obj.transform.eulerAngles = new Vector3(0,0,-90);
-					m_currElement.SetMyPlacement(9);
+					m_currElement.SetMyPlacement(GridElement.PLACEMENT_BLOCK_BOTTOM);
 
 					m_addedToBock = true;
 				}
@@ -1670,7 +1670,7 @@ public class PlacementGrid : MonoBehaviour
 
 				m_objectsLWall.Add(obj);
 				
-				m_currElement.SetMyPlacement(2);
+				m_currElement.SetMyPlacement(GridElement.PLACEMENT_L_WALL);
 
 				m_currElementInFixedZone = true;
 
@@ -1691,7 +1691,7 @@ public class PlacementGrid : MonoBehaviour
 				
 				m_objectsRWall.Add(obj);
 				
-				m_currElement.SetMyPlacement(3);
+				m_currElement.SetMyPlacement(GridElement.PLACEMENT_R_WALL);
 
 				m_currElementInFixedZone = true;
 
@@ -1715,7 +1715,7 @@ public class PlacementGrid : MonoBehaviour
 				
 				m_objectsFloor.Add(obj);
 				
-				m_currElement.SetMyPlacement(1);
+				m_currElement.SetMyPlacement(GridElement.PLACEMENT_FLOOR);
 
 				m_currElementInFixedZone = true;
 
@@ -1737,7 +1737,7 @@ public class PlacementGrid : MonoBehaviour
 				
 				m_objectsRoof.Add(obj);
 				
-				m_currElement.SetMyPlacement(4);
+				m_currElement.SetMyPlacement(GridElement.PLACEMENT_CEILING);
 				
 				m_currElementInFixedZone = true;
 
@@ -1775,7 +1775,7 @@ public class PlacementGrid : MonoBehaviour
 						m_objectsCenter.Add(obj);
 					}
 					
-					m_currElement.SetMyPlacement(5);
+					m_currElement.SetMyPlacement(GridElement.PLACEMENT_CENTER);
 					
 					return true;
 				}
@@ -2066,19 +2066,19 @@ public class PlacementGrid : MonoBehaviour
 			{
 				// A block face is only switched on while no mounted weapon occupies it. Faces that
 				// are taken keep their previous active state.
-				if(IsBlockZoneAvaible(6))
+				if(IsBlockZoneAvaible(GridElement.PLACEMENT_BLOCK_LEFT))
 				{
 					m_blockLeft.SetActive( (left > 0));
 				}
 
-				if(IsBlockZoneAvaible(7))
+				if(IsBlockZoneAvaible(GridElement.PLACEMENT_BLOCK_RIGHT))
 					m_blockRight.SetActive((right > 0));
 
 				// The top and bottom faces are offered only when the block is at level 2.
-				if(IsBlockZoneAvaible(8))
+				if(IsBlockZoneAvaible(GridElement.PLACEMENT_BLOCK_TOP))
 					m_blockTop.SetActive((top > 0) && (m_block.GetComponent<Block>().GetLevel() == 2));
 
-				if(IsBlockZoneAvaible(9))
+				if(IsBlockZoneAvaible(GridElement.PLACEMENT_BLOCK_BOTTOM))
 					m_blockBottom.SetActive((bottom > 0) && (m_block.GetComponent<Block>().GetLevel() == 2));
 			}
 		}
