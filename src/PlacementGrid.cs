@@ -1853,7 +1853,7 @@ public class PlacementGrid : MonoBehaviour
 	
 	public void ClearFloor()
 	{
-		m_clearScreen.Clear(2);
+		m_clearScreen.Clear(ClearScreen.CLEAR_FLOOR);
 	}
 	
 	public void DoClearFloor()
@@ -1874,7 +1874,7 @@ public class PlacementGrid : MonoBehaviour
 	
 	public void ClearCeiling()
 	{
-		m_clearScreen.Clear(3);
+		m_clearScreen.Clear(ClearScreen.CLEAR_ROOF);
 	}
 	
 	public void DoClearCeiling()
@@ -1894,7 +1894,7 @@ public class PlacementGrid : MonoBehaviour
 
 	public void ClearCenter()
 	{
-		m_clearScreen.Clear(4);
+		m_clearScreen.Clear(ClearScreen.CLEAR_CENTER);
 	}
 	
 	public void DoClearCenter()
@@ -1945,7 +1945,7 @@ public class PlacementGrid : MonoBehaviour
 
 	public void ClearWalls()
 	{
-		m_clearScreen.Clear(5);
+		m_clearScreen.Clear(ClearScreen.CLEAR_WALLS);
 	}
 	
 	public void DoClearWalls()
@@ -1956,18 +1956,17 @@ public class PlacementGrid : MonoBehaviour
 
 	public void ClearAll()
 	{
-		m_clearScreen.Clear(1);
+		m_clearScreen.Clear(ClearScreen.CLEAR_ALL);
 	}
 
 	public void ClearAllLoadSandbox()
 	{
-		// The weapon-type constants are passed as clear modes here; SAW and AXE are 10 and 9.
-		m_clearScreen.Clear(SAW);
+		m_clearScreen.Clear(ClearScreen.CLEAR_LOAD_SANDBOX);
 	}
 
 	public void ClearAllLoadGame()
 	{
-		m_clearScreen.Clear(AXE);
+		m_clearScreen.Clear(ClearScreen.CLEAR_LOAD_GAME);
 	}
 	
 	public void DoCLearAll()

@@ -610,9 +610,9 @@ public class Water : MonoBehaviour
             m_waterPool.CreateSplash(_collider.gameObject.GetComponent<Rigidbody2D>());
 
             RagdollPart rp = _collider.gameObject.GetComponent<RagdollPart>();
-            // Part type 1 starts the underwater sound only while that part is alive.
+            // The head starts the underwater sound only while it is alive.
             rp.EnterWater();
-            if (rp.GetPartType() == 1 && !rp.isDead)
+            if (rp.GetPartType() == RagdollPart.T_HEAD && !rp.isDead)
                 SoundManager.UnderwaterEffect(true);
         }
         // Rays are tracked while they overlap the water, so UpdateTesla can light it up.
@@ -629,7 +629,7 @@ public class Water : MonoBehaviour
             m_waterPool.SpeedDownInWater(_collider.gameObject.GetComponent<Rigidbody2D>(), false);
             RagdollPart rp = _collider.gameObject.GetComponent<RagdollPart>();
             rp.ExitWater();
-            if (rp.GetPartType() == 1)
+            if (rp.GetPartType() == RagdollPart.T_HEAD)
                 SoundManager.UnderwaterEffect(false);
         }
         if (_collider.gameObject.tag == "tesla_ray")
