@@ -2385,10 +2385,9 @@ public class PlacementGrid : MonoBehaviour
 			
 			if(r.sortingLayerName == "Weapons1Front")
 			{
-				// Sprites on this layer are raised by 100 while held, reusing SPRING_COST as the
-				// amount. RestoreSortingLayerRecursively takes off the same 100, so both numbers
-				// must stay equal.
-				r.sortingOrder += SPRING_COST;
+				// Sprites on this layer are raised by 100 while held. RestoreSortingLayerRecursively
+				// takes off the same 100, so both numbers must stay equal.
+				r.sortingOrder += 100;
 			}
 			
 			r.sortingLayerName = name;
@@ -2419,7 +2418,7 @@ public class PlacementGrid : MonoBehaviour
 			m_currObjectSprites[i].sortingLayerName = m_currObjectLayers[i];
 	
 			if(m_currObjectLayers[i] == "Weapons1Front")
-				m_currObjectSprites[i].sortingOrder -= SPRING_COST;	
+				m_currObjectSprites[i].sortingOrder -= 100;	
 		}
 	}
 
