@@ -267,38 +267,38 @@ public class PlacementGrid : MonoBehaviour
 
 		m_soundManager = GameObject.Find("SoundManager").GetComponent<SoundManager>();
 
-		m_weaponsBaseCost[0 ] = MINE_COST;
-		m_weaponsBaseCost[1 ] = SPRING_COST;
-		m_weaponsBaseCost[2 ] = SPRING_COST;
-		m_weaponsBaseCost[3 ] = SPRING_COST;
-		m_weaponsBaseCost[4 ] = CROSSBOW_COST;
-		m_weaponsBaseCost[5 ] = MINIGUN_COST;
-		m_weaponsBaseCost[6 ] = GUN_COST;
-		m_weaponsBaseCost[7 ] = GRAVITY_COST;
-		m_weaponsBaseCost[8 ] = TELEPORT_COST;
-		m_weaponsBaseCost[9 ] = AXE_COST;
-		m_weaponsBaseCost[10] = SAW_COST;
-		m_weaponsBaseCost[11] = BLOCK_COST;
-		m_weaponsBaseCost[12] = HOOK_COST;
-		m_weaponsBaseCost[13] = LIGHTNING_COST;
-		m_weaponsBaseCost[14] = FIREGUN_COST;
-		m_weaponsBaseCost[15] = ROCKET_COST;
-		m_weaponsBaseCost[17] = STAKE_COST;
-		m_weaponsBaseCost[18] = BARREL_COST;
-		m_weaponsBaseCost[19] = SHOTGUN_COST;
-		m_weaponsBaseCost[21] = WATER_POOL_COST;
-		m_weaponsBaseCost[23] = DISCO_COST;
-		m_weaponsBaseCost[24] = SAWGUN_COST;
-		m_weaponsBaseCost[25] = DEATHRAY_COST;
-		m_weaponsBaseCost[26] = SPICKE_COST;
-		m_weaponsBaseCost[27] = BLACKHOLE_COST;
-		m_weaponsBaseCost[28] = LASER_COST;
-		m_weaponsBaseCost[29] = ZERO_GRAVITY_COST;
-		m_weaponsBaseCost[30] = GRANATOMET_COST;
-		m_weaponsBaseCost[31] = ACID_COST;
-		m_weaponsBaseCost[32] = MONSTRO_COST;
-		m_weaponsBaseCost[33] = ICEGUN_COST;
-		m_weaponsBaseCost[34] = MINI_LASER_COST;
+		m_weaponsBaseCost[MINE] = MINE_COST;
+		m_weaponsBaseCost[SPRING] = SPRING_COST;
+		m_weaponsBaseCost[SPRING_L] = SPRING_COST;
+		m_weaponsBaseCost[SPRING_R] = SPRING_COST;
+		m_weaponsBaseCost[CROSSBOW] = CROSSBOW_COST;
+		m_weaponsBaseCost[MINIGUN] = MINIGUN_COST;
+		m_weaponsBaseCost[GUN] = GUN_COST;
+		m_weaponsBaseCost[GRAVITY] = GRAVITY_COST;
+		m_weaponsBaseCost[TELEPORT] = TELEPORT_COST;
+		m_weaponsBaseCost[AXE] = AXE_COST;
+		m_weaponsBaseCost[SAW] = SAW_COST;
+		m_weaponsBaseCost[BLOCK] = BLOCK_COST;
+		m_weaponsBaseCost[HOOK] = HOOK_COST;
+		m_weaponsBaseCost[LIGHTNING] = LIGHTNING_COST;
+		m_weaponsBaseCost[FIREGUN] = FIREGUN_COST;
+		m_weaponsBaseCost[ROCKET] = ROCKET_COST;
+		m_weaponsBaseCost[STAKE] = STAKE_COST;
+		m_weaponsBaseCost[BARREL] = BARREL_COST;
+		m_weaponsBaseCost[SHOTGUN] = SHOTGUN_COST;
+		m_weaponsBaseCost[WATER_POOL] = WATER_POOL_COST;
+		m_weaponsBaseCost[DISCO] = DISCO_COST;
+		m_weaponsBaseCost[SAWGUN] = SAWGUN_COST;
+		m_weaponsBaseCost[DEATHRAY] = DEATHRAY_COST;
+		m_weaponsBaseCost[SPICKE] = SPICKE_COST;
+		m_weaponsBaseCost[BLACKHOLE] = BLACKHOLE_COST;
+		m_weaponsBaseCost[LASER] = LASER_COST;
+		m_weaponsBaseCost[ZERO_GRAVITY] = ZERO_GRAVITY_COST;
+		m_weaponsBaseCost[GRANATOMET] = GRANATOMET_COST;
+		m_weaponsBaseCost[ACID] = ACID_COST;
+		m_weaponsBaseCost[MONSTRO] = MONSTRO_COST;
+		m_weaponsBaseCost[ICEGUN] = ICEGUN_COST;
+		m_weaponsBaseCost[MINI_LASER] = MINI_LASER_COST;
 
 		m_offsetX = 0;
 		// Reset here because the static is shared and survives scene loads.
@@ -316,13 +316,13 @@ public class PlacementGrid : MonoBehaviour
 	void Update () 
 	{
 		// This runs even in play mode, before the early return. If any mounted weapon reports
-		// state 2, the block is marked evil.
+		// S_AIM, the block is marked evil.
 		if(m_block)
 		{
 			for(int i=0; i<m_objectsBlock.Count; i++)
 			{
 				var w = m_objectsBlock[i].GetComponent<BaseWeapon>();
-				if(w && w.GetState() == 2)
+				if(w && w.GetState() == BaseWeapon.S_AIM)
 				{
 					m_block.GetComponent<Block>().SetEvil();
 				}
@@ -386,7 +386,6 @@ public class PlacementGrid : MonoBehaviour
 				{
 					m_rotationDirrectionB.SetActive(true);
 
-					Vector3 m_worldPos = m_objectUnderMouse.transform.position;
 					Vector3 viewPos = Camera.main.WorldToViewportPoint(m_objectUnderMouse.transform.position);
 	      
 					// Viewport 0..1 is converted to canvas-local pixels centred on 0, divided by
@@ -693,14 +692,14 @@ public class PlacementGrid : MonoBehaviour
 	{
 		if(m_currElement)
 		{
-			m_currElement.SetState(2);
+			m_currElement.SetState(GridElement.BUILDING_IDLE);
 
 			// Placements 6 to 9 are the four block faces. Objects there stay parented to the block
 			// so they move with it; every other placement is detached.
-			if(!((m_currElement.GetMyPlacement() == 9) || (m_currElement.GetMyPlacement() == 6) || (m_currElement.GetMyPlacement() == 7) || (m_currElement.GetMyPlacement() == 8)))
+			if(!((m_currElement.GetMyPlacement() == GridElement.PLACEMENT_BLOCK_BOTTOM) || (m_currElement.GetMyPlacement() == GridElement.PLACEMENT_BLOCK_LEFT) || (m_currElement.GetMyPlacement() == GridElement.PLACEMENT_BLOCK_RIGHT) || (m_currElement.GetMyPlacement() == GridElement.PLACEMENT_BLOCK_TOP)))
 				m_currObject.transform.parent = null;
 
-			if((m_currElement.GetMyPlacement() == 9) || (m_currElement.GetMyPlacement() == 6) || (m_currElement.GetMyPlacement() == 7) || (m_currElement.GetMyPlacement() == 8))
+			if((m_currElement.GetMyPlacement() == GridElement.PLACEMENT_BLOCK_BOTTOM) || (m_currElement.GetMyPlacement() == GridElement.PLACEMENT_BLOCK_LEFT) || (m_currElement.GetMyPlacement() == GridElement.PLACEMENT_BLOCK_RIGHT) || (m_currElement.GetMyPlacement() == GridElement.PLACEMENT_BLOCK_TOP))
 				Achievement33.Progress();
 
 			if(m_currElement.GetWeaponType() == BLOCK)
@@ -734,7 +733,7 @@ public class PlacementGrid : MonoBehaviour
 
 	public void CreateMine()
 	{
-		CreateObject(0, new Quaternion(), new Vector3(-13,	3, NEW_OBJECT_POZ_Z), true, true);
+		CreateObject(MINE, new Quaternion(), new Vector3(-13,	3, NEW_OBJECT_POZ_Z), true, true);
 	}
 
 	public void CreateRocket()
@@ -744,37 +743,37 @@ public class PlacementGrid : MonoBehaviour
 
 	public void CreateSpring()
 	{
-		CreateObject(1, new Quaternion(), new Vector3(-13,	3, NEW_OBJECT_POZ_Z), true, true);
+		CreateObject(SPRING, new Quaternion(), new Vector3(-13,	3, NEW_OBJECT_POZ_Z), true, true);
 	}
 
 	public void CreateLSpring()
 	{
-		CreateObject(2, new Quaternion(), new Vector3(-13,	3, NEW_OBJECT_POZ_Z), true, true);
+		CreateObject(SPRING_L, new Quaternion(), new Vector3(-13,	3, NEW_OBJECT_POZ_Z), true, true);
 	}
 
 	public void CreateRSpring()
 	{
-		CreateObject(3, new Quaternion(), new Vector3(-13,	3, NEW_OBJECT_POZ_Z), true, true);
+		CreateObject(SPRING_R, new Quaternion(), new Vector3(-13,	3, NEW_OBJECT_POZ_Z), true, true);
 	}
 
 	public void CreateCrossbow()
 	{
-		CreateObject(4, new Quaternion(), new Vector3(-13,	3, NEW_OBJECT_POZ_Z), true, true);
+		CreateObject(CROSSBOW, new Quaternion(), new Vector3(-13,	3, NEW_OBJECT_POZ_Z), true, true);
 	}
 
 	public void CreateMinigun()
 	{
-		CreateObject(5, new Quaternion(), new Vector3(-13,	3, NEW_OBJECT_POZ_Z), true, true);
+		CreateObject(MINIGUN, new Quaternion(), new Vector3(-13,	3, NEW_OBJECT_POZ_Z), true, true);
 	}
 
 	public void CreateGun()
 	{
-		CreateObject(6, new Quaternion(), new Vector3(-13,	3, NEW_OBJECT_POZ_Z), true, true);
+		CreateObject(GUN, new Quaternion(), new Vector3(-13,	3, NEW_OBJECT_POZ_Z), true, true);
 	}
 
 	public void CreateAxe()
 	{
-		CreateObject(9, new Quaternion(), new Vector3(-13,	3, NEW_OBJECT_POZ_Z), true, true);
+		CreateObject(AXE, new Quaternion(), new Vector3(-13,	3, NEW_OBJECT_POZ_Z), true, true);
 	}
 
 	public void CreateSaw()
@@ -784,12 +783,12 @@ public class PlacementGrid : MonoBehaviour
 
 	public void CreateTeleport()
 	{
-		CreateObject(8, new Quaternion(), new Vector3(-13,  3, NEW_OBJECT_POZ_Z), true, true);
+		CreateObject(TELEPORT, new Quaternion(), new Vector3(-13,  3, NEW_OBJECT_POZ_Z), true, true);
 	}
 
 	public void CreateGravity()
 	{
-		CreateObject(7, new Quaternion(), new Vector3(-13,  3, NEW_OBJECT_POZ_Z), true, true);
+		CreateObject(GRAVITY, new Quaternion(), new Vector3(-13,  3, NEW_OBJECT_POZ_Z), true, true);
 	}
 
 	public void CreateBlock()
@@ -1251,30 +1250,30 @@ public class PlacementGrid : MonoBehaviour
 					
 					switch(forcePlacementType)
 					{
-						case 1:
+						case GridElement.PLACEMENT_FLOOR:
 							m_objectsFloor.Add(newObj);
 						break;
 					
-						case 3:
+						case GridElement.PLACEMENT_R_WALL:
 							m_objectsRWall.Add(newObj);
 						break;
 
-						case 2:
+						case GridElement.PLACEMENT_L_WALL:
 							m_objectsLWall.Add(newObj);
 						break;
 
-						case 4:
+						case GridElement.PLACEMENT_CEILING:
 							m_objectsRoof.Add(newObj);
 						break;
 
-						case 5:
+						case GridElement.PLACEMENT_CENTER:
 							m_objectsCenter.Add(newObj);
 						break;
 
-						case 6:
-						case 7:
-						case 8:
-						case 9:
+						case GridElement.PLACEMENT_BLOCK_LEFT:
+						case GridElement.PLACEMENT_BLOCK_RIGHT:
+						case GridElement.PLACEMENT_BLOCK_TOP:
+						case GridElement.PLACEMENT_BLOCK_BOTTOM:
 							m_objectsBlock.Add(newObj);
 							m_objectsCenter.Add(newObj);
 						break;
@@ -1392,8 +1391,7 @@ public class PlacementGrid : MonoBehaviour
 		  // m_objects are assumed non-null here.
 		  for(int i=0; i<m_objects.Count; i++)
 		  {
-			GameObject obj1 = m_objects[i];
-			obj1.GetComponent<GridElement>().SetDrawQuad(false);
+			m_objects[i].GetComponent<GridElement>().SetDrawQuad(false);
 		  }
 	}
 	
@@ -1427,7 +1425,7 @@ public class PlacementGrid : MonoBehaviour
 		
 		if(doSelect)
 		{
-			m_currElement.SetState(1);
+			m_currElement.SetState(GridElement.BUILDING_MOVING);
 
 			// The object stays in m_objects while held, but leaves every zone list until it is
 			// snapped again.
@@ -1447,7 +1445,7 @@ public class PlacementGrid : MonoBehaviour
 		}
 		else
 		{
-			m_currElement.SetState(2);
+			m_currElement.SetState(GridElement.BUILDING_IDLE);
 			m_currObject  = null;
 			m_currElement = null;
 		}
@@ -1472,11 +1470,11 @@ public class PlacementGrid : MonoBehaviour
 
 		for(int i=0; i<m_objects.Count; i++)
 		{
-			GameObject obj1 = m_objects[i];
+			GameObject other = m_objects[i];
 
-			GridElement elem = obj1.GetComponent<GridElement>();
+			GridElement elem = other.GetComponent<GridElement>();
 			
-			if(obj1 != obj && hideQuad)
+			if(other != obj && hideQuad)
 			{
 				elem.SetDrawQuad(false);
 			}
@@ -1484,13 +1482,13 @@ public class PlacementGrid : MonoBehaviour
 			// While the current object sits on a block face, anything already parented to the
 			// block is skipped. Block-mounted weapons are only checked against each other through
 			// bothOnBlock.
-			if(m_addedToBock && obj1.transform.parent == m_block.transform)
+			if(m_addedToBock && other.transform.parent == m_block.transform)
 			{
 				continue;
 			}
 
 			bool bothOnBlock = false;
-			if(m_block && obj1.transform.parent == m_block.transform && obj.transform.parent == m_block.transform)
+			if(m_block && other.transform.parent == m_block.transform && obj.transform.parent == m_block.transform)
 			{
 				bothOnBlock = true;
 			}
@@ -1505,13 +1503,13 @@ public class PlacementGrid : MonoBehaviour
 			
 			// Children of the dragged object, block neighbours and ignoreObj are excluded. The
 			// block's own mounted pieces would otherwise always overlap it.
-			if(obj1 != obj && canCollide && obj1.transform.parent != obj.transform && !bothOnBlock && obj1 != ignoreObj)
+			if(other != obj && canCollide && other.transform.parent != obj.transform && !bothOnBlock && other != ignoreObj)
 			{
-				BoxCollider2D atCollider = obj1.GetComponent<BoxCollider2D>();
+				BoxCollider2D atCollider = other.GetComponent<BoxCollider2D>();
 				
 				if(atCollider.bounds.Intersects(objCollider.bounds))			
 				{
-					obj1.GetComponent<GridElement>().AlreadyPlacedBlink();
+					other.GetComponent<GridElement>().AlreadyPlacedBlink();
 					result = false;
 				}
 			}
@@ -1571,8 +1569,7 @@ public class PlacementGrid : MonoBehaviour
 			
 			if(p_left == BLOCK_LEFT && m_blockLeft)
 			{
-				bool e = CheckCursorIn(m_blockLeft);
-				if(e)
+				if(CheckCursorIn(m_blockLeft))
 				{
 					Vector3 screenPos = Camera.main.WorldToScreenPoint(m_blockLeft.transform.position);
 
@@ -1587,15 +1584,14 @@ public class PlacementGrid : MonoBehaviour
 					obj.transform.localScale = new Vector3(-1, obj.transform.localScale.y, obj.transform.localScale.z);
 					obj.transform.eulerAngles = new Vector3(0,0,0);	
 					
-					m_currElement.SetMyPlacement(6);
+					m_currElement.SetMyPlacement(GridElement.PLACEMENT_BLOCK_LEFT);
 					m_addedToBock = true;
 				}
 			}
 			
 			if(p_right == BLOCK_RIGHT && m_blockRight)
 			{
-				bool e = CheckCursorIn(m_blockRight);
-				if(e)
+				if(CheckCursorIn(m_blockRight))
 				{
 					Vector3 screenPos = Camera.main.WorldToScreenPoint(m_blockRight.transform.position);
 
@@ -1603,7 +1599,7 @@ public class PlacementGrid : MonoBehaviour
 					m_screenPos.y = screenPos.y - 50 * m_gameScale;
 
 
-					m_currElement.SetMyPlacement(7);
+					m_currElement.SetMyPlacement(GridElement.PLACEMENT_BLOCK_RIGHT);
 					obj.transform.eulerAngles = new Vector3(0,0,0);	
 					m_addedToBock = true;
 				}
@@ -1611,8 +1607,7 @@ public class PlacementGrid : MonoBehaviour
 
 			if(p_top == BLOCK_TOP && m_blockTop)
 			{
-				bool e = CheckCursorIn(m_blockTop);
-				if(e)
+				if(CheckCursorIn(m_blockTop))
 				{
 					Vector3 screenPos = Camera.main.WorldToScreenPoint(m_blockTop.transform.position);
 
@@ -1622,7 +1617,7 @@ public class PlacementGrid : MonoBehaviour
 					obj.transform.eulerAngles = new Vector3(0,0,90);
 					
 					obj.transform.eulerAngles = new Vector3(0,0,90);
-					m_currElement.SetMyPlacement(8);
+					m_currElement.SetMyPlacement(GridElement.PLACEMENT_BLOCK_TOP);
 
 					m_addedToBock = true;
 				}
@@ -1630,8 +1625,7 @@ public class PlacementGrid : MonoBehaviour
 
 			if(p_bottom == BLOCK_BOTTOM && m_blockBottom)
 			{
-				bool e = CheckCursorIn(m_blockBottom);
-				if(e)
+				if(CheckCursorIn(m_blockBottom))
 				{
 					Vector3 screenPos = Camera.main.WorldToScreenPoint(m_blockBottom.transform.position);
 
@@ -1639,7 +1633,7 @@ public class PlacementGrid : MonoBehaviour
 					m_screenPos.y = screenPos.y + 20 * m_gameScale;
 
 					obj.transform.eulerAngles = new Vector3(0,0,-90);
-					m_currElement.SetMyPlacement(9);
+					m_currElement.SetMyPlacement(GridElement.PLACEMENT_BLOCK_BOTTOM);
 
 					m_addedToBock = true;
 				}
@@ -1676,7 +1670,7 @@ public class PlacementGrid : MonoBehaviour
 
 				m_objectsLWall.Add(obj);
 				
-				m_currElement.SetMyPlacement(2);
+				m_currElement.SetMyPlacement(GridElement.PLACEMENT_L_WALL);
 
 				m_currElementInFixedZone = true;
 
@@ -1697,7 +1691,7 @@ public class PlacementGrid : MonoBehaviour
 				
 				m_objectsRWall.Add(obj);
 				
-				m_currElement.SetMyPlacement(3);
+				m_currElement.SetMyPlacement(GridElement.PLACEMENT_R_WALL);
 
 				m_currElementInFixedZone = true;
 
@@ -1721,7 +1715,7 @@ public class PlacementGrid : MonoBehaviour
 				
 				m_objectsFloor.Add(obj);
 				
-				m_currElement.SetMyPlacement(1);
+				m_currElement.SetMyPlacement(GridElement.PLACEMENT_FLOOR);
 
 				m_currElementInFixedZone = true;
 
@@ -1743,7 +1737,7 @@ public class PlacementGrid : MonoBehaviour
 				
 				m_objectsRoof.Add(obj);
 				
-				m_currElement.SetMyPlacement(4);
+				m_currElement.SetMyPlacement(GridElement.PLACEMENT_CEILING);
 				
 				m_currElementInFixedZone = true;
 
@@ -1781,7 +1775,7 @@ public class PlacementGrid : MonoBehaviour
 						m_objectsCenter.Add(obj);
 					}
 					
-					m_currElement.SetMyPlacement(5);
+					m_currElement.SetMyPlacement(GridElement.PLACEMENT_CENTER);
 					
 					return true;
 				}
@@ -1859,7 +1853,7 @@ public class PlacementGrid : MonoBehaviour
 	
 	public void ClearFloor()
 	{
-		m_clearScreen.Clear(2);
+		m_clearScreen.Clear(ClearScreen.CLEAR_FLOOR);
 	}
 	
 	public void DoClearFloor()
@@ -1880,7 +1874,7 @@ public class PlacementGrid : MonoBehaviour
 	
 	public void ClearCeiling()
 	{
-		m_clearScreen.Clear(3);
+		m_clearScreen.Clear(ClearScreen.CLEAR_ROOF);
 	}
 	
 	public void DoClearCeiling()
@@ -1900,7 +1894,7 @@ public class PlacementGrid : MonoBehaviour
 
 	public void ClearCenter()
 	{
-		m_clearScreen.Clear(4);
+		m_clearScreen.Clear(ClearScreen.CLEAR_CENTER);
 	}
 	
 	public void DoClearCenter()
@@ -1951,7 +1945,7 @@ public class PlacementGrid : MonoBehaviour
 
 	public void ClearWalls()
 	{
-		m_clearScreen.Clear(5);
+		m_clearScreen.Clear(ClearScreen.CLEAR_WALLS);
 	}
 	
 	public void DoClearWalls()
@@ -1962,18 +1956,17 @@ public class PlacementGrid : MonoBehaviour
 
 	public void ClearAll()
 	{
-		m_clearScreen.Clear(1);
+		m_clearScreen.Clear(ClearScreen.CLEAR_ALL);
 	}
 
 	public void ClearAllLoadSandbox()
 	{
-		// The weapon-type constants are passed as clear modes here; SAW and AXE are 10 and 9.
-		m_clearScreen.Clear(SAW);
+		m_clearScreen.Clear(ClearScreen.CLEAR_LOAD_SANDBOX);
 	}
 
 	public void ClearAllLoadGame()
 	{
-		m_clearScreen.Clear(AXE);
+		m_clearScreen.Clear(ClearScreen.CLEAR_LOAD_GAME);
 	}
 	
 	public void DoCLearAll()
@@ -2072,19 +2065,19 @@ public class PlacementGrid : MonoBehaviour
 			{
 				// A block face is only switched on while no mounted weapon occupies it. Faces that
 				// are taken keep their previous active state.
-				if(IsBlockZoneAvaible(6))
+				if(IsBlockZoneAvaible(GridElement.PLACEMENT_BLOCK_LEFT))
 				{
 					m_blockLeft.SetActive( (left > 0));
 				}
 
-				if(IsBlockZoneAvaible(7))
+				if(IsBlockZoneAvaible(GridElement.PLACEMENT_BLOCK_RIGHT))
 					m_blockRight.SetActive((right > 0));
 
 				// The top and bottom faces are offered only when the block is at level 2.
-				if(IsBlockZoneAvaible(8))
+				if(IsBlockZoneAvaible(GridElement.PLACEMENT_BLOCK_TOP))
 					m_blockTop.SetActive((top > 0) && (m_block.GetComponent<Block>().GetLevel() == 2));
 
-				if(IsBlockZoneAvaible(9))
+				if(IsBlockZoneAvaible(GridElement.PLACEMENT_BLOCK_BOTTOM))
 					m_blockBottom.SetActive((bottom > 0) && (m_block.GetComponent<Block>().GetLevel() == 2));
 			}
 		}
@@ -2151,22 +2144,22 @@ public class PlacementGrid : MonoBehaviour
 			// Each weapon is cloned, its grid data copied, and the old one destroyed. The lists
 			// then hold only the clones. The renamed object is the original, which is destroyed
 			// in the same pass.
-			GameObject w1 = (GameObject)MonoBehaviour.Instantiate(w, w.transform.position, w.transform.rotation);
-			var   n = w1.GetComponent<GridElement>();
-			n.Init();
-			n.CopyData(w.GetComponent<GridElement>());
+			GameObject clone = MonoBehaviour.Instantiate(w, w.transform.position, w.transform.rotation);
+			var   elem = clone.GetComponent<GridElement>();
+			elem.Init();
+			elem.CopyData(w.GetComponent<GridElement>());
 
 			foreach(List<GameObject> zone in new List<GameObject>[] { m_objectsFloor, m_objectsLWall, m_objectsRWall, m_objectsRoof, m_objectsCenter, m_objectsBlock })
 			{
 				int k = zone.IndexOf(w);
-				if(k >= 0) zone[k] = w1;
+				if(k >= 0) zone[k] = clone;
 			}
 			
-			w.name = "w"+n.GetWeaponType();
+			w.name = "w"+elem.GetWeaponType();
 
-			DontDestroyOnLoad(w1);
+			DontDestroyOnLoad(clone);
 
-			newListWeapons.Add(w1);
+			newListWeapons.Add(clone);
 
 			MonoBehaviour.Destroy(w);
 		}
@@ -2392,10 +2385,9 @@ public class PlacementGrid : MonoBehaviour
 			
 			if(r.sortingLayerName == "Weapons1Front")
 			{
-				// Sprites on this layer are raised by 100 while held, reusing SPRING_COST as the
-				// amount. RestoreSortingLayerRecursively takes off the same 100, so both numbers
-				// must stay equal.
-				r.sortingOrder += SPRING_COST;
+				// Sprites on this layer are raised by 100 while held. RestoreSortingLayerRecursively
+				// takes off the same 100, so both numbers must stay equal.
+				r.sortingOrder += 100;
 			}
 			
 			r.sortingLayerName = name;
@@ -2426,7 +2418,7 @@ public class PlacementGrid : MonoBehaviour
 			m_currObjectSprites[i].sortingLayerName = m_currObjectLayers[i];
 	
 			if(m_currObjectLayers[i] == "Weapons1Front")
-				m_currObjectSprites[i].sortingOrder -= SPRING_COST;	
+				m_currObjectSprites[i].sortingOrder -= 100;	
 		}
 	}
 
