@@ -311,15 +311,15 @@ public class BaseWeapon : MonoBehaviour {
 		
 			float currDistance = Vector2.Distance (m_center.transform.position, m_dummy.GetPosition ());
 			minDistance = currDistance;
-			bool needCurrentPart = false;
+			bool dropTarget = false;
 
 			if (currDistance > m_followRadius) {
-				needCurrentPart = true;
+				dropTarget = true;
 			}
 			if (m_dummy.isDead) {
-				needCurrentPart = true;
+				dropTarget = true;
 			}
-			if (needCurrentPart) {
+			if (dropTarget) {
 				m_targetId = -1;
 				m_dummy = null;
 				isInRadius = false;
@@ -374,17 +374,17 @@ public class BaseWeapon : MonoBehaviour {
 
 	private void UpdateHide() {
 		if (m_weaponObj) {
-			float a = m_initRotation;
+			float initRotation = m_initRotation;
 			// Two candidate turns to the initial angle, direct and wrapped by 360; the shorter one
 			// is used.
-			float b = a - m_weaponObj.transform.eulerAngles.z;
-			float d = a + (360 - m_weaponObj.transform.eulerAngles.z );
+			float direct = initRotation - m_weaponObj.transform.eulerAngles.z;
+			float wrapped = initRotation + (360 - m_weaponObj.transform.eulerAngles.z );
 
 			float min = 0;
-			if (Mathf.Abs(b) < Mathf.Abs (d)) {
-				min = b;
+			if (Mathf.Abs(direct) < Mathf.Abs (wrapped)) {
+				min = direct;
 			} else {
-				min = d;
+				min = wrapped;
 			}
 
 
@@ -419,10 +419,10 @@ public class BaseWeapon : MonoBehaviour {
 		if (m_inHideFromScene) {
 
 			transform.position += m_hideStep * Time.deltaTime;
-			float z_dist = Vector3.Distance (transform.position, m_basePos);
+			float dist = Vector3.Distance (transform.position, m_basePos);
 			// The weapon slides along its local -X until 2 units from its base position, then the
 			// hider's doors close and it deactivates.
-			if (z_dist > 2) {
+			if (dist > 2) {
 				m_inHideFromScene = false;
 				m_hider.GetComponent<WeaponHider> ().CloseDoors ();
 				gameObject.SetActive (false);
@@ -497,18 +497,18 @@ public class BaseWeapon : MonoBehaviour {
 		m_curr = m_weaponObj.transform.TransformVector (Vector3.right);
 		m_lastAim = m_target;
 
-		float temp = Vector3.Dot (m_target, m_curr);
+		float cos = Vector3.Dot (m_target, m_curr);
 
-		temp /= (m_target.magnitude * m_curr.magnitude);
+		cos /= (m_target.magnitude * m_curr.magnitude);
 
-		// Clamp the dot product to 1 to avoid NaN from float error: (int)temp is 1 only when temp
+		// Clamp the dot product to 1 to avoid NaN from float error: (int)cos is 1 only when cos
 		// is at least 1.
-		float nd = Mathf.Acos ( temp );
-		bool sameDir = (int)temp == 1;
+		float radians = Mathf.Acos ( cos );
+		bool sameDir = (int)cos == 1;
 		if (sameDir) {
-			nd = 0;
+			radians = 0;
 		}
-		float angle = nd * 180 / (float)Math.PI;
+		float angle = radians * 180 / (float)Math.PI;
 
 		m_cross = Vector3.Cross (m_target, m_curr);
 
