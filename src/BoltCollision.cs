@@ -25,7 +25,7 @@ public class BoltCollision : MonoBehaviour {
 			Stick();
 			// Parented so the bolt stays in the part as the ragdoll moves.
 			transform.parent = _collider.gameObject.transform;
-			m_crossbow.DeadDamage(part);
+			m_crossbow.DealDamage(part);
 			GameObject.Find("Managers").GetComponent<CrossbowBoltManager>().AddAsHit(gameObject, true);
 		} else if (_collider.gameObject.tag == "walls") {
 			Stick();

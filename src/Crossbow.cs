@@ -121,7 +121,7 @@ public class Crossbow : BaseWeapon {
     /// Dead parts are ignored. Otherwise base attack damage is applied with distance 0, m_ammo goes
     /// up by one, and blood sprays along m_lastAim.
     /// </summary>
-    public void DeadDamage(RagdollPart _part)
+    public void DealDamage(RagdollPart _part)
     {
         if (_part.isDead)
         {

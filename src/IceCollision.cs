@@ -50,10 +50,10 @@ public class IceCollision : MonoBehaviour {
 	private void CreateFrost(Bounds _bounds){
 		// Picks child 0, 1 or 2 (max is exclusive for ints); frost prefab children at index 3 or
 		// above are always hidden.
-		int counter = Random.Range(0,3);
+		int shownChild = Random.Range(0,3);
 		m_frost = Instantiate(m_frostPref);
 		for (int i=0; i<m_frost.transform.childCount;i++){
-			if (i!=counter){
+			if (i!=shownChild){
 				m_frost.transform.GetChild(i).gameObject.SetActive(false);
 			}
 		}

@@ -138,9 +138,9 @@ public class Mine : BaseWeapon
 
         GameObject.Find("DecalManager").GetComponent<DecalManager>().SpawnExplotionDecal(transform.position, 0.5f);
 
-        Vector3 tmpDir = new Vector3 (1, 0, 0);
-		tmpDir = transform.TransformVector (tmpDir);
-        GameObject.Find("DecalManager").GetComponent<DecalManager>().SpawnMinigunBlood(_part.transform.position, tmpDir);
+        Vector3 bloodDir = new Vector3 (1, 0, 0);
+		bloodDir = transform.TransformVector (bloodDir);
+        GameObject.Find("DecalManager").GetComponent<DecalManager>().SpawnMinigunBlood(_part.transform.position, bloodDir);
         Achievement3.Progress();
 
         m_worked = true;

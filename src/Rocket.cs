@@ -26,7 +26,7 @@ public class Rocket : BaseWeapon {
 	private List<GameObject> m_arrRocketsBullet =new List<GameObject>();
 	private float m_reloadTime;
 
-	RocketBulletManager m_arrBulletManager;
+	RocketBulletManager m_bulletManager;
 
 	protected override void Start() {
 		// These must be found before base.Start, because InitLevel, called from it, toggles
@@ -64,7 +64,7 @@ public class Rocket : BaseWeapon {
 		m_progressor = m_weaponObj.transform.Find ("move").Find ("bazooka_inside").Find ("wheel")
 			.Find ("bar").Find ("progressor").GetComponent<SimpleProgressor> ();
 
-		m_arrBulletManager = GameObject.Find ("Managers").GetComponent<RocketBulletManager> ();
+		m_bulletManager = GameObject.Find ("Managers").GetComponent<RocketBulletManager> ();
 	}
 
 	public override void InitLevel(int lvl) {
@@ -170,7 +170,7 @@ public class Rocket : BaseWeapon {
 		// Kept so BuildingMode can destroy bullets still in flight.
 		m_arrRocketsBullet.Add (bullet);
 
-		m_arrBulletManager.AddBullet (bullet);
+		m_bulletManager.AddBullet (bullet);
 
 
 		SetNextRocket ();

@@ -9,7 +9,7 @@ public class Sawgun : BaseWeapon
 	private Animator m_railsAnim;
     [SerializeField]
     private GameObject m_suriken;
-    private RagdollPart m_ragdollToAttack;
+    private RagdollPart m_partToAttack;
 	private SimpleProgressor m_progressor;
 #pragma warning restore 0649
 
@@ -47,7 +47,7 @@ public class Sawgun : BaseWeapon
 
     protected override void Attack(RagdollPart _part, float distance)
     {
-        m_ragdollToAttack = _part;
+        m_partToAttack = _part;
         ChangeState(2);
         m_mainAnim.SetTrigger("attack");
         m_railsAnim.SetTrigger("attack");
@@ -103,8 +103,8 @@ public class Sawgun : BaseWeapon
         newSuriken.transform.position = pos;
         // Aim at the part stored by Attack. After normalizing, the push is always 1600 whatever
         // the distance.
-        Vector2 direction = new Vector2(m_ragdollToAttack.GetPosition().x - newSuriken.transform.position.x,
-                                              m_ragdollToAttack.GetPosition().y - newSuriken.transform.position.y);
+        Vector2 direction = new Vector2(m_partToAttack.GetPosition().x - newSuriken.transform.position.x,
+                                              m_partToAttack.GetPosition().y - newSuriken.transform.position.y);
 		direction.Normalize();
         newSuriken.GetComponent<Suriken>().SetSawgun(this);
         newSuriken.GetComponent<Rigidbody2D>().AddForce(direction * 1600);

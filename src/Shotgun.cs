@@ -76,10 +76,10 @@ public class Shotgun : BaseWeapon
         
         // Blood is sprayed along the last aim direction as soon as the shot starts, before damage
         // lands.
-        Vector3 angle = m_lastAim;
-        var degree = LightingSegment.GetAngle(angle);
-        angle = LightingSegment.SetAngle(angle, degree);
-        GameObject.Find("DecalManager").GetComponent<DecalManager>().SpawnMinigunBlood(_part.transform.position, angle);
+        Vector3 aim = m_lastAim;
+        var degree = LightingSegment.GetAngle(aim);
+        aim = LightingSegment.SetAngle(aim, degree);
+        GameObject.Find("DecalManager").GetComponent<DecalManager>().SpawnMinigunBlood(_part.transform.position, aim);
     }
 	
 	/// <summary>

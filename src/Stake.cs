@@ -132,16 +132,16 @@ public class Stake : BaseWeapon
 		
 		Attack(_body.GetComponent<RagdollPart>(), 0);
 		
-		float _deltaTime = 0.02f;
+		float _fixDelay = 0.02f;
 		
 		// A body within 2 units is welded sooner, after 0.005 s instead of 0.02 s, presumably
 		// because the stake reaches it faster.
 		if (Vector2.Distance(transform.position, m_ragdoll.mainBody.GetPosition()) < 2f)
 		{
-			_deltaTime = 0.005f;
+			_fixDelay = 0.005f;
 		}
 		
-		StartCoroutine(Fix(_deltaTime));
+		StartCoroutine(Fix(_fixDelay));
 		SetBlood ();
 
 		Vector3 _bloodDirection = transform.TransformVector (new Vector3(1, 0, 0));
