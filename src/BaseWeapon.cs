@@ -130,8 +130,8 @@ public class BaseWeapon : MonoBehaviour {
 		if (m_gridElement != null) {
 			int _weaponType = m_gridElement.GetWeaponType ();
 			// Weapon types 2 and 3 read their upgrade level from type 1's slot.
-			if (_weaponType == 2 || _weaponType == 3) {
-				_weaponType = 1;
+			if (_weaponType == PlacementGrid.SPRING_L || _weaponType == PlacementGrid.SPRING_R) {
+				_weaponType = PlacementGrid.SPRING;
 			}
 
 			InitLevel (m_upgradesGUI.GetWeaponLevel (_weaponType ));
@@ -217,7 +217,7 @@ public class BaseWeapon : MonoBehaviour {
 			m_reloaded = false;
 			m_delay = 0;
 
-			if (m_gridElement && m_gridElement.GetWeaponType() == 9 && !m_axeDelayInited) {
+			if (m_gridElement && m_gridElement.GetWeaponType() == PlacementGrid.AXE && !m_axeDelayInited) {
 				m_axeDelayInited = true;
 				InitAxeDelay ();
 			}
@@ -396,7 +396,7 @@ public class BaseWeapon : MonoBehaviour {
 				int _placement = m_gridElement.GetMyPlacement ();
 
 				// Placements 6 to 9 get no hider; the weapon then stays hidden in place.
-				if (_placement != 9 && _placement != 6 && _placement != 7 && _placement != 8) {
+				if (_placement != GridElement.PLACEMENT_BLOCK_BOTTOM && _placement != GridElement.PLACEMENT_BLOCK_LEFT && _placement != GridElement.PLACEMENT_BLOCK_RIGHT && _placement != GridElement.PLACEMENT_BLOCK_TOP) {
 					WeaponsHideManager manager = GameObject.Find ("WeaponsHideManager").GetComponent<WeaponsHideManager> ();
 					m_hider = manager.CreateHider (transform.position, transform.rotation);
 					m_hider.GetComponent<WeaponHider>().InitWeapon(this, transform.localScale.x);
@@ -460,11 +460,11 @@ public class BaseWeapon : MonoBehaviour {
 			}
 			// Weapon type 4 counts toward achievements while the ragdoll is on spikes and for hits
 			// on part type 1.
-			if (m_gridElement.GetWeaponType () == 4) {
+			if (m_gridElement.GetWeaponType () == PlacementGrid.CROSSBOW) {
 				if (m_ragdoll.IsOnSpikes ()) {
 					Achievement9.Progress ();
 				}
-				if (_part.GetPartType () == 1) {
+				if (_part.GetPartType () == RagdollPart.T_HEAD) {
 					Achievement10.Progress ();
 				}
 			}

@@ -43,7 +43,7 @@ public class Crossbow : BaseWeapon {
                 // Level 2 raises the max-ammo multiplier to 1.5 and changes the grid placement
                 // mode. Level 1 keeps the defaults.
                 m_maxAmmoMultipler = 1.5f;
-                m_gridElement.SetMyPlacementMode(253);
+                m_gridElement.SetMyPlacementMode(GridData.zoneAllForBoss);
                 break;
         }
         m_grid.SetZonesVisible(true, false);
@@ -65,7 +65,7 @@ public class Crossbow : BaseWeapon {
         m_frontAnim.SetTrigger("attack");
         m_backAnim.SetTrigger("attack");
 
-        ChangeState(2);
+        ChangeState(S_AIM);
         if (m_ammo == 0)
         {
             m_frontAnim.SetBool("ammoEmpty", true);
@@ -128,7 +128,7 @@ public class Crossbow : BaseWeapon {
             return;
         }
         base.Attack(_part, 0);
-        ChangeState(2);
+        ChangeState(S_AIM);
         m_ammo++;
 
         Vector3 _aim = m_lastAim;

@@ -79,7 +79,7 @@ public class Rocket : BaseWeapon {
 
 			// Level 2 loads a second rocket and holds 1.5 times the base ammo.
 			m_maxAmmoMultipler *= 1.5F;
-			m_gridElement.SetMyPlacementMode (253);
+			m_gridElement.SetMyPlacementMode (GridData.zoneAllForBoss);
 			break;
 		}
 		m_grid.SetZonesVisible (true, false);

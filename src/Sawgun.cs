@@ -39,7 +39,7 @@ public class Sawgun : BaseWeapon
 			break;
 			case 2:
 				m_damage = m_baseDamage * 1.3f;
-				m_gridElement.SetMyPlacementMode(249 + 4);
+				m_gridElement.SetMyPlacementMode(GridData.zoneAllForBoss);
 			break;
 		}
 		m_grid.SetZonesVisible(true, false);
@@ -48,7 +48,7 @@ public class Sawgun : BaseWeapon
     protected override void Attack(RagdollPart _part, float distance)
     {
         m_partToAttack = _part;
-        ChangeState(2);
+        ChangeState(S_AIM);
         m_mainAnim.SetTrigger("attack");
         m_railsAnim.SetTrigger("attack");
 		m_progressor.SetVals(m_ammo, m_maxAmmo);
@@ -130,7 +130,7 @@ public class Sawgun : BaseWeapon
         else
         {
             base.Attack(_part, 0);
-            ChangeState(2);
+            ChangeState(S_AIM);
             m_ammo++;
         }
     }

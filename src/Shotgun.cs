@@ -44,7 +44,7 @@ public class Shotgun : BaseWeapon
 			break;
 			case 2:
 				m_damage = m_baseDamage * 1.3f;
-				m_gridElement.SetMyPlacementMode(249 + 4);
+				m_gridElement.SetMyPlacementMode(GridData.zoneAllForBoss);
 			break;
 		}
 		m_grid.SetZonesVisible(true, false);
@@ -72,7 +72,7 @@ public class Shotgun : BaseWeapon
     {
         m_partToDamage = _part;
         m_animator.SetBool("attack", true);
-        ChangeState(2);
+        ChangeState(S_AIM);
         
         // Blood is sprayed along the last aim direction as soon as the shot starts, before damage
         // lands.
@@ -89,7 +89,7 @@ public class Shotgun : BaseWeapon
 	private void DealDamage()
 	{
 		base.Attack(m_partToDamage, 0);
-        ChangeState(2);
+        ChangeState(S_AIM);
 		m_progressor.SetVals(m_ammo, m_maxAmmo);
         CreateSleeves();
         Achievement73.Progress();
@@ -152,7 +152,7 @@ public class Shotgun : BaseWeapon
         go.transform.localEulerAngles = m_weaponObj.transform.localEulerAngles + transform.localEulerAngles;
 		// In placement 3 the flash is mirrored: z becomes 180 minus the weapon angle, and the
 		// parent rotation is left out.
-		if(GetComponent<GridElement>().GetMyPlacement() == 3)
+		if(GetComponent<GridElement>().GetMyPlacement() == GridElement.PLACEMENT_R_WALL)
 			go.transform.localEulerAngles = new Vector3(go.transform.localEulerAngles.x, go.transform.localEulerAngles.y, 180 - m_weaponObj.transform.localEulerAngles.z);
 	}
 
@@ -176,7 +176,7 @@ public class Shotgun : BaseWeapon
         Vector3 force = Vector3.up;
         // Shells are pushed up, rotated by the weapon angle. Placement 3 negates it and leaves out
         // the parent rotation, matching the mirrored flash.
-        if (GetComponent<GridElement>().GetMyPlacement() == 3)
+        if (GetComponent<GridElement>().GetMyPlacement() == GridElement.PLACEMENT_R_WALL)
         {
             force = Quaternion.Euler(0, 0, -m_weaponObj.transform.localEulerAngles.z) * force;
         }

@@ -68,7 +68,7 @@ public class Spikes : BaseWeapon
 	protected override void Update()
 	{
 		base.Update();
-		if(m_state == 6)
+		if(m_state == S_HIDEN)
 			return;
 
         UpdateAfterAttack();
@@ -85,7 +85,7 @@ public class Spikes : BaseWeapon
     protected override void FixedUpdate()
     {
         base.FixedUpdate();
-		if(m_state == 6)
+		if(m_state == S_HIDEN)
 			return;
 
         UpdateStopingBodyOnWalls();
@@ -108,7 +108,7 @@ public class Spikes : BaseWeapon
 
     public void StartAttack(GameObject _body)
     {
-		if(m_state == 6)
+		if(m_state == S_HIDEN)
  			return;
 		// New bodies are not taken while the spikes are retracting.
 		if(m_updateAfterAttack)
@@ -128,7 +128,7 @@ public class Spikes : BaseWeapon
 
         m_arrBodyOnSpikes.Add(_body.gameObject.GetComponent<Rigidbody2D>());
 
-		if(m_gridElement.GetMyPlacement() == 2 || m_gridElement.GetMyPlacement() == 3)
+		if(m_gridElement.GetMyPlacement() == GridElement.PLACEMENT_L_WALL || m_gridElement.GetMyPlacement() == GridElement.PLACEMENT_R_WALL)
 		{
 			_body.gameObject.GetComponent<Rigidbody2D>().drag = 700;
 			_body.gameObject.GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezePositionY | RigidbodyConstraints2D.FreezeRotation;
@@ -193,7 +193,7 @@ public class Spikes : BaseWeapon
 
 	public void EndAttack(GameObject _body, bool _isDeleteFromArr = true)
     {
-		if(m_state == 6)
+		if(m_state == S_HIDEN)
  			return;
 		// Ignored while retracting or when nothing is held.
 		if(m_updateAfterAttack || m_arrBodyOnSpikes.Count == 0)
@@ -256,7 +256,7 @@ public class Spikes : BaseWeapon
     {
         if(m_arrBodyOnSpikes.Count > 0)
         {
-            if (m_placement == 2 || m_placement == 3)
+            if (m_placement == GridElement.PLACEMENT_L_WALL || m_placement == GridElement.PLACEMENT_R_WALL)
             {
                 m_currentStoppingTime += Time.deltaTime;
                 if(m_currentStoppingTime >= m_stopingOffset)
@@ -303,18 +303,18 @@ public class Spikes : BaseWeapon
 			}
         }
 
-        // Out of ammo and retracted: every body is released and the weapon enters state 6, which
+        // Out of ammo and retracted: every body is released and the weapon enters S_HIDEN, which
         // stops Update and FixedUpdate.
         if (m_ammo <= 0 && !m_showed)
         {
-            if (m_state != 6)
+            if (m_state != S_HIDEN)
             {
                 while (m_arrBodyOnSpikes.Count > 0)
                 {
                     EndAttack(m_arrBodyOnSpikes[0].gameObject);
                 }
                 m_arrBodyOnSpikes.Clear();
-                ChangeState(6);
+                ChangeState(S_HIDEN);
             }
         }
     }

@@ -296,14 +296,14 @@ public class Spring : BaseWeapon
 	{
 		switch (gameObject.GetComponent<GridElement>().GetMyPlacement())
 		{
-		case 1:
+		case GridElement.PLACEMENT_FLOOR:
 			phBody.GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezePositionX;
 			m_springImpulse.y = SPRING_IMPULSE;			
 			if (m_type == SpringType.LEFT) m_addImpulseDirection.Set(-1, 1);
 			if (m_type == SpringType.RIGHT) m_addImpulseDirection.Set(1, 1);
 			if (m_type == SpringType.UP) m_addImpulseDirection.Set(0, 1);
 			break;
-		case 4:
+		case GridElement.PLACEMENT_CEILING:
 			phBody.GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezePositionX;
 			m_springImpulse.y = -SPRING_IMPULSE;	
 			if (m_type == SpringType.LEFT) {
@@ -314,7 +314,7 @@ public class Spring : BaseWeapon
 				m_addImpulseDirection.Set(-1, -1);}
 			if (m_type == SpringType.UP) m_addImpulseDirection.Set(0, -1);
 			break;
-		case 2:
+		case GridElement.PLACEMENT_L_WALL:
 			phBody.GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezePositionY;
 			m_springImpulse.x = SPRING_IMPULSE;	
 			if (m_type == SpringType.LEFT) {
@@ -327,7 +327,7 @@ public class Spring : BaseWeapon
             }
             if (m_type == SpringType.UP) m_addImpulseDirection.Set(1, 0);
             break;
-        case 3:
+        case GridElement.PLACEMENT_R_WALL:
             phBody.GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezePositionY;
             m_springImpulse.x = -SPRING_IMPULSE;
             if (m_type == SpringType.LEFT)
@@ -390,7 +390,7 @@ public class Spring : BaseWeapon
 			Functions.ExplotionDamageAndImpulse (_part.GetRagdoll (), _boomPos, 1.5f, 3f, 10f, m_gridElement.GetWeaponType());
 
 			// Sideways placements show the vertical explosion ring instead of the horizontal one.
-			bool _sideways = m_gridElement.GetMyPlacement() == 2 || m_gridElement.GetMyPlacement() == 3;
+			bool _sideways = m_gridElement.GetMyPlacement() == GridElement.PLACEMENT_L_WALL || m_gridElement.GetMyPlacement() == GridElement.PLACEMENT_R_WALL;
 			m_boom.transform.Find("ringH").gameObject.SetActive(!_sideways);
 			m_boom.transform.Find("ringV").gameObject.SetActive(_sideways);
 			SoundManager.PlaySpringExplosion (1f);

@@ -90,7 +90,7 @@ public class Stake : BaseWeapon
 	IEnumerator Fix(float _time)
 	{
 		yield return new WaitForSeconds(_time);
-		if (m_gridElement.GetMyPlacement() == 1 || m_gridElement.GetMyPlacement() == 4)
+		if (m_gridElement.GetMyPlacement() == GridElement.PLACEMENT_FLOOR || m_gridElement.GetMyPlacement() == GridElement.PLACEMENT_CEILING)
 		{
 			m_ragdoll.mainBody.rigidbody.position = new Vector2(m_stakeImg.transform.position.x, m_ragdoll.mainBody.rigidbody.position.y);
 		}
@@ -175,7 +175,7 @@ public class Stake : BaseWeapon
 		
 		Rigidbody2D _bRigidbody2D = _body.GetComponent<Rigidbody2D>();
 		
-		if (m_gridElement.GetMyPlacement() == 1 || m_gridElement.GetMyPlacement() == 4)
+		if (m_gridElement.GetMyPlacement() == GridElement.PLACEMENT_FLOOR || m_gridElement.GetMyPlacement() == GridElement.PLACEMENT_CEILING)
 		{
 			m_ragdoll.mainBody.rigidbody.position = new Vector2(m_stakeImg.transform.position.x, m_ragdoll.mainBody.rigidbody.position.y);
 		}
