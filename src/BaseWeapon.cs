@@ -337,8 +337,7 @@ public class BaseWeapon : MonoBehaviour {
 
 				if (currDistance < minDistance) {
 					minDistance = currDistance;
-					int id = part.GetPartType ();
-					m_targetId = id;
+					m_targetId = part.GetPartType ();
 					m_dummy = part;
 				}
 			}

@@ -163,10 +163,9 @@ public class MiniLaser : BaseWeapon
         m_mesh.Clear();
         if (m_main && m_drawRay)
         {
-            Vector3 tmpVec = connectedLaser.transform.Find("radius_renderer").transform.position;
             // The far end is the partner's radius_renderer in this post's local space, so the quad
             // runs along local x from m_start, with the length of the span.
-            m_end = transform.InverseTransformPoint(tmpVec);
+            m_end = transform.InverseTransformPoint(connectedLaser.transform.Find("radius_renderer").transform.position);
 
             m_direction = m_end - m_start;
 
@@ -291,8 +290,7 @@ public class MiniLaser : BaseWeapon
     {
         m_rayCreated = true;
 
-        Vector3 tmpLocalPos = transform.Find("radius_renderer").localPosition;
-        m_start = tmpLocalPos;
+        m_start = transform.Find("radius_renderer").localPosition;
 
         SetupTriangles();
 

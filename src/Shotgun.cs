@@ -145,8 +145,7 @@ public class Shotgun : BaseWeapon
 	private void CreateShootAnim()
 	{
 		GameObject go = Instantiate(m_shoot);
-		Vector3 pos = m_weaponObj.transform.TransformPoint(new Vector3(1.3f, 0.1f, 0));
-		go.transform.position = pos;
+		go.transform.position = m_weaponObj.transform.TransformPoint(new Vector3(1.3f, 0.1f, 0));
 		m_arrShootAnim.Add(go.GetComponent<ParticleSystem>());
         
         go.transform.localEulerAngles = m_weaponObj.transform.localEulerAngles + transform.localEulerAngles;
@@ -169,8 +168,7 @@ public class Shotgun : BaseWeapon
 
         m_arrSleeves.Add(sleeve);
 
-        Vector3 pos = m_weaponObj.transform.TransformPoint(new Vector3(0.25f, 0f, 0f));
-        sleeve.transform.position = pos;
+        sleeve.transform.position = m_weaponObj.transform.TransformPoint(new Vector3(0.25f, 0f, 0f));
 
         Rigidbody2D sleeveRB = sleeve.GetComponent<Rigidbody2D>();
         Vector3 force = Vector3.up;
