@@ -293,7 +293,7 @@ public class BaseWeapon : MonoBehaviour {
 			return;
 		}
 		float minDistance = 99999;
-		bool isAttacking = false;
+		bool isFollowing = false;
 
 		m_isInAttackRadius = false;
 		m_isInFollowRadius = false;
@@ -357,7 +357,7 @@ public class BaseWeapon : MonoBehaviour {
 
 		if (isInRadius) {
 			result = FollowAsFireWeapon (m_dummy);
-			isAttacking = true;
+			isFollowing = true;
 			m_isInFollowRadius = true;
 		}
 
@@ -368,7 +368,7 @@ public class BaseWeapon : MonoBehaviour {
 			Attack (m_dummy, minDistance);
 		}
 
-		m_needGoToIdle = isAttacking;
+		m_needGoToIdle = isFollowing;
 	}
 
 	private void UpdateHide() {
