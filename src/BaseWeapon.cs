@@ -130,8 +130,8 @@ public class BaseWeapon : MonoBehaviour {
 		if (m_gridElement != null) {
 			int _weaponType = m_gridElement.GetWeaponType ();
 			// Weapon types 2 and 3 read their upgrade level from type 1's slot.
-			if (_weaponType == 2 || _weaponType == 3) {
-				_weaponType = 1;
+			if (_weaponType == PlacementGrid.SPRING_L || _weaponType == PlacementGrid.SPRING_R) {
+				_weaponType = PlacementGrid.SPRING;
 			}
 
 			InitLevel (m_upgradesGUI.GetWeaponLevel (_weaponType ));
@@ -217,7 +217,7 @@ public class BaseWeapon : MonoBehaviour {
 			m_reloaded = false;
 			m_delay = 0;
 
-			if (m_gridElement && m_gridElement.GetWeaponType() == 9 && !m_axeDelayInited) {
+			if (m_gridElement && m_gridElement.GetWeaponType() == PlacementGrid.AXE && !m_axeDelayInited) {
 				m_axeDelayInited = true;
 				InitAxeDelay ();
 			}
@@ -293,7 +293,7 @@ public class BaseWeapon : MonoBehaviour {
 			return;
 		}
 		float minDistance = 99999;
-		bool isAttacking = false;
+		bool isFollowing = false;
 
 		m_isInAttackRadius = false;
 		m_isInFollowRadius = false;
@@ -311,15 +311,15 @@ public class BaseWeapon : MonoBehaviour {
 		
 			float currDistance = Vector2.Distance (m_center.transform.position, m_dummy.GetPosition ());
 			minDistance = currDistance;
-			bool needCurrentPart = false;
+			bool dropTarget = false;
 
 			if (currDistance > m_followRadius) {
-				needCurrentPart = true;
+				dropTarget = true;
 			}
 			if (m_dummy.isDead) {
-				needCurrentPart = true;
+				dropTarget = true;
 			}
-			if (needCurrentPart) {
+			if (dropTarget) {
 				m_targetId = -1;
 				m_dummy = null;
 				isInRadius = false;
@@ -337,8 +337,7 @@ public class BaseWeapon : MonoBehaviour {
 
 				if (currDistance < minDistance) {
 					minDistance = currDistance;
-					int id = part.GetPartType ();
-					m_targetId = id;
+					m_targetId = part.GetPartType ();
 					m_dummy = part;
 				}
 			}
@@ -358,7 +357,7 @@ public class BaseWeapon : MonoBehaviour {
 
 		if (isInRadius) {
 			result = FollowAsFireWeapon (m_dummy);
-			isAttacking = true;
+			isFollowing = true;
 			m_isInFollowRadius = true;
 		}
 
@@ -369,22 +368,22 @@ public class BaseWeapon : MonoBehaviour {
 			Attack (m_dummy, minDistance);
 		}
 
-		m_needGoToIdle = isAttacking;
+		m_needGoToIdle = isFollowing;
 	}
 
 	private void UpdateHide() {
 		if (m_weaponObj) {
-			float a = m_initRotation;
+			float initRotation = m_initRotation;
 			// Two candidate turns to the initial angle, direct and wrapped by 360; the shorter one
 			// is used.
-			float b = a - m_weaponObj.transform.eulerAngles.z;
-			float d = a + (360 - m_weaponObj.transform.eulerAngles.z );
+			float direct = initRotation - m_weaponObj.transform.eulerAngles.z;
+			float wrapped = initRotation + (360 - m_weaponObj.transform.eulerAngles.z );
 
 			float min = 0;
-			if (Mathf.Abs(b) < Mathf.Abs (d)) {
-				min = b;
+			if (Mathf.Abs(direct) < Mathf.Abs (wrapped)) {
+				min = direct;
 			} else {
-				min = d;
+				min = wrapped;
 			}
 
 
@@ -396,7 +395,7 @@ public class BaseWeapon : MonoBehaviour {
 				int _placement = m_gridElement.GetMyPlacement ();
 
 				// Placements 6 to 9 get no hider; the weapon then stays hidden in place.
-				if (_placement != 9 && _placement != 6 && _placement != 7 && _placement != 8) {
+				if (_placement != GridElement.PLACEMENT_BLOCK_BOTTOM && _placement != GridElement.PLACEMENT_BLOCK_LEFT && _placement != GridElement.PLACEMENT_BLOCK_RIGHT && _placement != GridElement.PLACEMENT_BLOCK_TOP) {
 					WeaponsHideManager manager = GameObject.Find ("WeaponsHideManager").GetComponent<WeaponsHideManager> ();
 					m_hider = manager.CreateHider (transform.position, transform.rotation);
 					m_hider.GetComponent<WeaponHider>().InitWeapon(this, transform.localScale.x);
@@ -419,10 +418,10 @@ public class BaseWeapon : MonoBehaviour {
 		if (m_inHideFromScene) {
 
 			transform.position += m_hideStep * Time.deltaTime;
-			float z_dist = Vector3.Distance (transform.position, m_basePos);
+			float dist = Vector3.Distance (transform.position, m_basePos);
 			// The weapon slides along its local -X until 2 units from its base position, then the
 			// hider's doors close and it deactivates.
-			if (z_dist > 2) {
+			if (dist > 2) {
 				m_inHideFromScene = false;
 				m_hider.GetComponent<WeaponHider> ().CloseDoors ();
 				gameObject.SetActive (false);
@@ -460,11 +459,11 @@ public class BaseWeapon : MonoBehaviour {
 			}
 			// Weapon type 4 counts toward achievements while the ragdoll is on spikes and for hits
 			// on part type 1.
-			if (m_gridElement.GetWeaponType () == 4) {
+			if (m_gridElement.GetWeaponType () == PlacementGrid.CROSSBOW) {
 				if (m_ragdoll.IsOnSpikes ()) {
 					Achievement9.Progress ();
 				}
-				if (_part.GetPartType () == 1) {
+				if (_part.GetPartType () == RagdollPart.T_HEAD) {
 					Achievement10.Progress ();
 				}
 			}
@@ -497,18 +496,18 @@ public class BaseWeapon : MonoBehaviour {
 		m_curr = m_weaponObj.transform.TransformVector (Vector3.right);
 		m_lastAim = m_target;
 
-		float temp = Vector3.Dot (m_target, m_curr);
+		float cos = Vector3.Dot (m_target, m_curr);
 
-		temp /= (m_target.magnitude * m_curr.magnitude);
+		cos /= (m_target.magnitude * m_curr.magnitude);
 
-		// Clamp the dot product to 1 to avoid NaN from float error: (int)temp is 1 only when temp
+		// Clamp the dot product to 1 to avoid NaN from float error: (int)cos is 1 only when cos
 		// is at least 1.
-		float nd = Mathf.Acos ( temp );
-		bool sameDir = (int)temp == 1;
+		float radians = Mathf.Acos ( cos );
+		bool sameDir = (int)cos == 1;
 		if (sameDir) {
-			nd = 0;
+			radians = 0;
 		}
-		float angle = nd * 180 / (float)Math.PI;
+		float angle = radians * 180 / (float)Math.PI;
 
 		m_cross = Vector3.Cross (m_target, m_curr);
 
