@@ -11,7 +11,7 @@ public class Cartoon : MonoBehaviour
     {
         // The hit block sits on the Canvas, not under the cartoon, so End has to destroy it
         // separately.
-        m_hitBlock = Instantiate(m_cartoonHitBlockPrefab, GameObject.Find("Canvas").transform) as GameObject;
+        m_hitBlock = Instantiate(m_cartoonHitBlockPrefab, GameObject.Find("Canvas").transform);
         transform.localPosition = new Vector3(0, 0, 3);
 	}
 	

@@ -23,7 +23,7 @@ public class DamagesManager : MonoBehaviour
     {
         // Keeps the prefab's depth so pop-ups draw on the same layer wherever they hit.
         Vector3 spawnPos = new Vector3(pos.x, pos.y, m_damageDone_prefab.transform.position.z);
-        GameObject dmgDone = (GameObject)Instantiate(m_damageDone_prefab, spawnPos, new Quaternion(), transform);
+        GameObject dmgDone = Instantiate(m_damageDone_prefab, spawnPos, new Quaternion(), transform);
         dmgDone.GetComponent<DamageDone>().Init(damage);
         
     }

@@ -126,7 +126,7 @@ public class Game : MonoBehaviour
     #region Methods
     public void CreateRagdoll()
     {
-        m_ragdollObj = Instantiate(ragdoll_prefab, new Vector3(0, 1.8f, 0), Quaternion.identity) as GameObject;
+        m_ragdollObj = Instantiate(ragdoll_prefab, new Vector3(0, 1.8f, 0), Quaternion.identity);
         m_ragdollObj.name = "ragdoll";
 
         m_ragdollScript = m_ragdollObj.GetComponent<Ragdoll>();
