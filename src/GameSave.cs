@@ -175,7 +175,7 @@ public class GameSave : MonoBehaviour
             cloudSave = JsonUtility.FromJson<GameData>(gameDataJson);
         }
 
-        bool useLocalSave = false;
+        bool useCloudSave = false;
         bool needSave = false;
         if (File.Exists(Application.persistentDataPath + RELEASE_SAVE_NAME))
         {
@@ -200,10 +200,10 @@ public class GameSave : MonoBehaviour
             {
                 // True when the cloud copy is newer, in which case the local data is not applied
                 // and the cloud branch below applies it instead.
-                useLocalSave = cloudSave.m_version > m_gameData.m_version;
+                useCloudSave = cloudSave.m_version > m_gameData.m_version;
             }
 
-            if (!useLocalSave)
+            if (!useCloudSave)
             {
                 ParseData();
             }
@@ -213,7 +213,7 @@ public class GameSave : MonoBehaviour
             needSave = true;
         }
 
-        if (cloudSave != null && useLocalSave)
+        if (cloudSave != null && useCloudSave)
         {
             IN_LOAD_GAME = true;
             m_gameData = cloudSave;

@@ -46,13 +46,13 @@ public class MainCamera : MonoBehaviour {
 				
 		m_camera.orthographicSize = realOrtSize;
 		// Full view height in pixels at 100 pixels per unit, e.g. size 5.4 gives 1080.
-		float globalHalfY = m_camera.orthographicSize * 2.0f * 100f; //because 1 unit  = 100 pixel
-		float globalHalfX = globalHalfY * m_camera.aspect; //because resolution
+		float viewHeight = m_camera.orthographicSize * 2.0f * 100f; //because 1 unit  = 100 pixel
+		float viewWidth = viewHeight * m_camera.aspect; //because resolution
 
-		GAME_SCALE_X = Screen.width / globalHalfX;
+		GAME_SCALE_X = Screen.width / viewWidth;
 		// Half the gap between view and canvas size in pixels, zero when they match.
-		HALF_DELTA_Y = (globalHalfY - rect.sizeDelta.y)/2f;
-		HALF_DELTA_X = (globalHalfX - rect.sizeDelta.x)/2f;
+		HALF_DELTA_Y = (viewHeight - rect.sizeDelta.y)/2f;
+		HALF_DELTA_X = (viewWidth - rect.sizeDelta.x)/2f;
 		REAL_WIDTH   = rect.sizeDelta.x;
 		REAL_HEIGHT  = rect.sizeDelta.y;	
 	}

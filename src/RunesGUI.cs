@@ -233,12 +233,12 @@ public class RunesGUI : MonoBehaviour {
 
 
 	//HIGHLIGHT RUNE
-	public void _LocalHighlightRune(int m_placeRuneId, bool flag){
+	public void _LocalHighlightRune(int id, bool flag){
 		// Both slots are checked on their own, so if both hold the same id both are highlighted.
-		if(m_runeSlot1.GetId() == m_placeRuneId){
+		if(m_runeSlot1.GetId() == id){
 			m_runeSlot1.SetHighlight(flag);
 		}
-		if(m_runeSlot2.GetId() == m_placeRuneId){
+		if(m_runeSlot2.GetId() == id){
 			m_runeSlot2.SetHighlight(flag);
 		}
 	}
