@@ -206,9 +206,9 @@ public class DamageGUI : MonoBehaviour
     /// Fraction 1 gives level 0, 0.5 gives int(1.5) = 1, 0 gives 3; a negative fraction gives a
     /// level above 3, and a zero max health gives a non-finite value before the cast.
     /// </summary>
-    private void SetAnimVal (Animator a , float val)
+    private void SetAnimVal (Animator anim , float val)
     {
-        a.SetInteger("dmg_lvl" , (int)(STEPS_COUNT * (1f-val)));
+        anim.SetInteger("dmg_lvl" , (int)(STEPS_COUNT * (1f-val)));
     }
 
     public void Reset()

@@ -62,7 +62,7 @@ public class Game : MonoBehaviour
     MaskManager m_maskManager;
     static GAME_STATE m_gameState = GAME_STATE.NONE;
 
-    int temp = 0;
+    int fixedStep = 0;
 
     [HideInInspector]
     public static bool needSinglePrint = false;
@@ -120,7 +120,7 @@ public class Game : MonoBehaviour
     {
         BaseWeapon.NEED_PRINT = true;
 
-        temp++;
+        fixedStep++;
     }
     #endregion
     #region Methods

@@ -126,16 +126,16 @@ public class HealthGUI : MonoBehaviour
 	{
 		m_greenBar.transform.localScale = new Vector3(prc, m_greenBar.transform.localScale.y, m_greenBar.transform.localScale.z);
 		float xPos = prc * ((RectTransform)m_greenBar.transform).rect.width;
-		float xPos2 = (prc + recordPrc) * ((RectTransform)m_greenBar.transform).rect.width;
-		m_greenGradient.transform.localPosition = new Vector3(xPos2, m_greenGradient.transform.localPosition.y, m_greenGradient.transform.localPosition.z);
+		float damageEndX = (prc + recordPrc) * ((RectTransform)m_greenBar.transform).rect.width;
+		m_greenGradient.transform.localPosition = new Vector3(damageEndX, m_greenGradient.transform.localPosition.y, m_greenGradient.transform.localPosition.z);
 		// The damage label follows the bar's end 20 units back, but never further left than its
 		// own width.
-		float xPos3 = Mathf.Max (((RectTransform)m_damage.transform).rect.width, xPos2 - 20);
-		m_damage.transform.localPosition = new Vector3(xPos3, m_damage.transform.localPosition.y, m_damage.transform.localPosition.z);
+		float labelX = Mathf.Max (((RectTransform)m_damage.transform).rect.width, damageEndX - 20);
+		m_damage.transform.localPosition = new Vector3(labelX, m_damage.transform.localPosition.y, m_damage.transform.localPosition.z);
 
 		m_recordBar.transform.localScale = new Vector3(recordPrc, m_recordBar.transform.localScale.y, m_recordBar.transform.localScale.z);
 		m_recordBar.transform.localPosition = new Vector3(xPos, m_recordBar.transform.localPosition.y, m_recordBar.transform.localPosition.z);
-		CheckOpenedWeapons (xPos2);
+		CheckOpenedWeapons (damageEndX);
 	}
 
 	public int GetRecordDamage()
