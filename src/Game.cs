@@ -96,8 +96,7 @@ public class Game : MonoBehaviour
         //PlatformService test
         if (SteamManager.Initialized)
         {
-            string name = Steamworks.SteamFriends.GetPersonaName();
-            Debug.Log(name);
+            Debug.Log(Steamworks.SteamFriends.GetPersonaName());
         }
     }
     #endregion

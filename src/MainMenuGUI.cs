@@ -209,8 +209,7 @@ public class MainMenuGUI : MonoBehaviour
 
 	public void SetLanguage(Dropdown _dropDown)
 	{
-		int val = _dropDown.value;
-		Localization.currentLanguage = (Language)val;
+		Localization.currentLanguage = (Language)_dropDown.value;
 	}
 
 	void ShowOptions(bool _val)
@@ -296,8 +295,7 @@ public class MainMenuGUI : MonoBehaviour
 					m_game.StopPlayWithMode (7);
 					dontNeedRagdoll = true;
 				} else {
-					PlacementGrid pg = GameObject.Find ("PlacementGrid").GetComponent<PlacementGrid> ();
-					pg.ClearAllLoadSandbox ();
+					GameObject.Find ("PlacementGrid").GetComponent<PlacementGrid> ().ClearAllLoadSandbox ();
 				}
 				m_guiManager.GetBaseGUI ().SetVisibleAchievements (0);
 				m_guiManager.GetBaseGUI ().ShowSendboxLabel ();
@@ -309,8 +307,7 @@ public class MainMenuGUI : MonoBehaviour
 					m_game.StopPlayWithMode (8);
 					dontNeedRagdoll = true;
 				} else {
-					PlacementGrid pg = GameObject.Find ("PlacementGrid").GetComponent<PlacementGrid> ();
-					pg.ClearAllLoadGame ();
+					GameObject.Find ("PlacementGrid").GetComponent<PlacementGrid> ().ClearAllLoadGame ();
 				}
 				m_guiManager.GetBaseGUI ().ResetAchievements ();
 				m_guiManager.GetBaseGUI ().SetVisibleAchievements (4);
@@ -369,8 +366,7 @@ public class MainMenuGUI : MonoBehaviour
 
     public GameObject CreateCartoon()
     {
-	    GameObject go = Object.Instantiate(m_cartoon, m_game.transform);
-	    return go;
+	    return Object.Instantiate(m_cartoon, m_game.transform);
     }
 
     public void UpdateSandboxButtonVisiblity()

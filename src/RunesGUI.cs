@@ -152,10 +152,8 @@ public class RunesGUI : MonoBehaviour {
 	/// must exist in the scene.
 	/// </summary>
 	static public void HighlightRune(int id, bool flag){
-		RunesGUI runesGUI = GameObject.Find("RunesGUI").GetComponent<RunesGUI>();
-		runesGUI._LocalHighlightRune(id, flag);
-		BaseGUI gui = GameObject.Find("BaseGUI").GetComponent<BaseGUI>();
-		gui.HighlightRune(id, flag);
+		GameObject.Find("RunesGUI").GetComponent<RunesGUI>()._LocalHighlightRune(id, flag);
+		GameObject.Find("BaseGUI").GetComponent<BaseGUI>().HighlightRune(id, flag);
 	}
 
 	/// <summary>

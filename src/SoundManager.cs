@@ -243,8 +243,7 @@ public class SoundManager : MonoBehaviour
     /// </summary>
     public static float DecibelToLinear(float dB)
     {
-        float linear = Mathf.Pow(10.0f, dB / 20.0f);
-        return linear;
+        return Mathf.Pow(10.0f, dB / 20.0f);
     }
 
     /// <summary>
@@ -359,9 +358,8 @@ public class SoundManager : MonoBehaviour
             audioSource.pitch = defaultPitch;
         }
         int idSound = UnityEngine.Random.Range(0, size);
-        AudioClip sound = audioClips[idSound];
 
-        audioSource.clip = sound;
+        audioSource.clip = audioClips[idSound];
         audioSource.loop = true;
         audioSource.volume = volume;
         audioSource.Play();
@@ -558,8 +556,6 @@ public class SoundManager : MonoBehaviour
         }
 
         // The clamp always gives 0.5, so the volume is fixed.
-        float step = Mathf.Clamp(0.5f, 0.1f, 1);
-
-        _mainRagdollAudioSourceIdle.volume = step;
+        _mainRagdollAudioSourceIdle.volume = Mathf.Clamp(0.5f, 0.1f, 1);
     }
 }
