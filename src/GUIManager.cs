@@ -351,8 +351,8 @@ public class GUIManager : MonoBehaviour
             default:
                 // Any stage past 7 means the tutorial is finished: achievement 4 opens once and
                 // start game shows.
-                if (!GameSave.IsSteamAchievementOpened(4))
-                    GameSave.OpenSteamAchievement(4);
+                if (!GameSave.IsSteamAchievementOpened(GameSave.A_TUTORIAL_COMPLETED))
+                    GameSave.OpenSteamAchievement(GameSave.A_TUTORIAL_COMPLETED);
 
                 GetBuildingGUI().ShowStartGame();
                 break;

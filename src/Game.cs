@@ -213,13 +213,13 @@ public class Game : MonoBehaviour
         Quaternion rot;
         rot = new Quaternion();
         rot.eulerAngles = new Vector3(0, 0, 90);
-        p_grid.CreateObject(5, rot, new Vector3(0, -4.5f, 0), false);
-        p_grid.CreateObject(5, rot, new Vector3(-1, -4.5f, 0), false);
-        p_grid.CreateObject(4, rot, new Vector3(1, -4.5f, 0), false);
-        p_grid.CreateObject(4, rot, new Vector3(-2, -4.5f, 0), false);
+        p_grid.CreateObject(PlacementGrid.MINIGUN, rot, new Vector3(0, -4.5f, 0), false);
+        p_grid.CreateObject(PlacementGrid.MINIGUN, rot, new Vector3(-1, -4.5f, 0), false);
+        p_grid.CreateObject(PlacementGrid.CROSSBOW, rot, new Vector3(1, -4.5f, 0), false);
+        p_grid.CreateObject(PlacementGrid.CROSSBOW, rot, new Vector3(-2, -4.5f, 0), false);
 
         rot.eulerAngles = new Vector3(0, 0, 0);
-        p_grid.CreateObject(11, rot, new Vector3(-8, 3.6f, 0), false);
+        p_grid.CreateObject(PlacementGrid.BLOCK, rot, new Vector3(-8, 3.6f, 0), false);
     }
     #endregion
 

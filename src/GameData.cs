@@ -13,7 +13,7 @@ public class GameData
         m_objects = new List<ObjectType>();
         m_objectsSandbox = new List<ObjectType>();
         m_upgrades = new List<int>();
-        m_completedAchievements = new bool[132];
+        m_completedAchievements = new bool[BaseAchievement.TOTAL_ACHIEVEMENTS];
         m_completedSteamAchievements = new bool[GameSave.TOTAL_STEAM_ACHIEVEMENTS];
     }
 

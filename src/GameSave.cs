@@ -74,7 +74,7 @@ public class GameSave : MonoBehaviour
     /// Sized 132 to match GameData's array and the loops in GetCompletedAchievementNum; ids at or
     /// above 132 throw IndexOutOfRangeException.
     /// </summary>
-    private static bool[] m_completedAchievements = new bool[132];
+    private static bool[] m_completedAchievements = new bool[BaseAchievement.TOTAL_ACHIEVEMENTS];
 
 
     private void Awake()
@@ -323,7 +323,7 @@ public class GameSave : MonoBehaviour
     {
         m_gameData.m_upgrades.Clear();
         // Copies exactly 39 levels; the input array must hold at least 39 entries or this throws.
-        for (int i = 0; i < 39; i++)
+        for (int i = 0; i < PlacementGrid.TOTAL_WEAPONS; i++)
         {
             m_gameData.m_upgrades.Add(upgrades[i]);
         }
@@ -378,7 +378,7 @@ public class GameSave : MonoBehaviour
 	public static uint GetCompletedAchievementNum()
 	{
 		uint num = 0;
-		for(int i = 0; i < 132; ++i)
+		for(int i = 0; i < BaseAchievement.TOTAL_ACHIEVEMENTS; ++i)
 		{
 			if(m_completedAchievements[i])
 			{

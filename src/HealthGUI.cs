@@ -156,7 +156,7 @@ public class HealthGUI : MonoBehaviour
 		m_damageRecord = val;
 		// Uses a fixed full-bar value instead of the ragdoll's health, since no ragdoll may be set
 		// yet; 8050 gives half the bar width.
-		float prc = m_damageRecord / 16100f;
+		float prc = m_damageRecord / Ragdoll.TOTAL_HEALTH_NORMAL_RAGDOLL;
 		if (prc > 1f)
 		{
 			prc = 1f;

@@ -80,7 +80,7 @@ public class MainCamera : MonoBehaviour {
 		m_shakeTime  = MAX_SHAKE_TIME;
 		m_inShake    = true;
 		m_shakeForce = 0.028f;
-		if (weaponType == 18){
+		if (weaponType == PlacementGrid.BARREL){
 			m_shakeForce = 0.05f;
 		}
 	}

@@ -189,20 +189,20 @@ public class MainMenuGUI : MonoBehaviour
 		{
 			// Slider ranges run from -80 dB to each channel's ceiling, converted to linear, so
 			// slider values match SoundManager's stored decibel volumes.
-			_mainSoundSlider.minValue = SoundManager.DecibelToLinear(-80f);
-			_mainSoundSlider.maxValue = SoundManager.DecibelToLinear(0f);
+			_mainSoundSlider.minValue = SoundManager.DecibelToLinear(SoundManager.MIN_MAIN_VOLUME);
+			_mainSoundSlider.maxValue = SoundManager.DecibelToLinear(SoundManager.MAX_MAIN_VOLUME);
 			_mainSoundSlider.value = SoundManager.DecibelToLinear(SoundManager.mainVolume);
 		}
 		if(_sfxSlider!= null)
 		{
-			_sfxSlider.minValue = SoundManager.DecibelToLinear(-80f);
-			_sfxSlider.maxValue = SoundManager.DecibelToLinear(5f);
+			_sfxSlider.minValue = SoundManager.DecibelToLinear(SoundManager.MIN_SOUND_VOLUME);
+			_sfxSlider.maxValue = SoundManager.DecibelToLinear(SoundManager.MAX_SOUND_VOLUME);
 			_sfxSlider.value = SoundManager.DecibelToLinear(SoundManager.sfxVolume);
 		}
 		if(_musicSlider!= null)
 		{
-			_musicSlider.minValue = SoundManager.DecibelToLinear(-80f);
-			_musicSlider.maxValue = SoundManager.DecibelToLinear(-5f);
+			_musicSlider.minValue = SoundManager.DecibelToLinear(SoundManager.MIN_MUSIC_VOLUME);
+			_musicSlider.maxValue = SoundManager.DecibelToLinear(SoundManager.MAX_MUSIC_VOLUME);
 			_musicSlider.value = SoundManager.DecibelToLinear(SoundManager.musicVolume);
 		}
 	}
@@ -292,7 +292,7 @@ public class MainMenuGUI : MonoBehaviour
 			// of cleared, and then no new ragdoll is spawned.
 			if (!m_wasInSandbox) {
 				if (Game.state == "play") {
-					m_game.StopPlayWithMode (7);
+					m_game.StopPlayWithMode (ClearScreen.LOAD_SANDBOX);
 					dontNeedRagdoll = true;
 				} else {
 					GameObject.Find ("PlacementGrid").GetComponent<PlacementGrid> ().ClearAllLoadSandbox ();
@@ -304,7 +304,7 @@ public class MainMenuGUI : MonoBehaviour
 			m_guiManager.GetAchievementProgress ().Show ();
 			if (m_wasInSandbox) {
 				if (Game.state == "play") {
-					m_game.StopPlayWithMode (8);
+					m_game.StopPlayWithMode (ClearScreen.LOAD_GAME);
 					dontNeedRagdoll = true;
 				} else {
 					GameObject.Find ("PlacementGrid").GetComponent<PlacementGrid> ().ClearAllLoadGame ();
