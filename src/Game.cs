@@ -93,7 +93,7 @@ public class Game : MonoBehaviour
         // have run first.
         StartCoroutine(FirstChangeGameState());
 
-        //PlatformService test
+        //Steam test
         if (SteamManager.Initialized)
         {
             Debug.Log(Steamworks.SteamFriends.GetPersonaName());
