@@ -20,7 +20,7 @@ public class Combo : MonoBehaviour
 
 	private float 	m_totalDamage = 0f;
 	private float 	m_currInitDamage = 0f;
-	private float 	m_initDamageTime = 0.5f;
+	private float 	m_initDamageTime = INIT_DAMAGE_TIME_MAX;
 	private const float INIT_DAMAGE_TIME_MAX = 0.5f;
 	private float 	m_initDamage = 0f;
 	private bool 	m_inInitDamage = true;
@@ -66,7 +66,7 @@ public class Combo : MonoBehaviour
 					m_visible = false;
 					m_dmg = 0f;
 					m_currInitDamage = 0f;
-					m_initDamageTime = 0.5f;
+					m_initDamageTime = INIT_DAMAGE_TIME_MAX;
 					m_totalDamage = 0f;
 					m_anim.SetBool("visible", false);
 					m_inInitDamage = true;
@@ -79,7 +79,7 @@ public class Combo : MonoBehaviour
 			m_initDamageTime -= Time.deltaTime;
 			if( m_initDamageTime < 0f )
 			{
-				m_initDamageTime = 0.5f;
+				m_initDamageTime = INIT_DAMAGE_TIME_MAX;
 				m_currInitDamage = 0f;
 			}
 		}
