@@ -62,7 +62,7 @@ public class Game : MonoBehaviour
     MaskManager m_maskManager;
     static GAME_STATE m_gameState = GAME_STATE.NONE;
 
-    int temp = 0;
+    int fixedStep = 0;
 
     [HideInInspector]
     public static bool needSinglePrint = false;
@@ -93,11 +93,10 @@ public class Game : MonoBehaviour
         // have run first.
         StartCoroutine(FirstChangeGameState());
 
-        //PlatformService test
+        //Steam test
         if (SteamManager.Initialized)
         {
-            string name = Steamworks.SteamFriends.GetPersonaName();
-            Debug.Log(name);
+            Debug.Log(Steamworks.SteamFriends.GetPersonaName());
         }
     }
     #endregion
@@ -120,13 +119,13 @@ public class Game : MonoBehaviour
     {
         BaseWeapon.NEED_PRINT = true;
 
-        temp++;
+        fixedStep++;
     }
     #endregion
     #region Methods
     public void CreateRagdoll()
     {
-        m_ragdollObj = Instantiate(ragdoll_prefab, new Vector3(0, 1.8f, 0), Quaternion.identity) as GameObject;
+        m_ragdollObj = Instantiate(ragdoll_prefab, new Vector3(0, 1.8f, 0), Quaternion.identity);
         m_ragdollObj.name = "ragdoll";
 
         m_ragdollScript = m_ragdollObj.GetComponent<Ragdoll>();
@@ -214,13 +213,13 @@ public class Game : MonoBehaviour
         Quaternion rot;
         rot = new Quaternion();
         rot.eulerAngles = new Vector3(0, 0, 90);
-        p_grid.CreateObject(5, rot, new Vector3(0, -4.5f, 0), false);
-        p_grid.CreateObject(5, rot, new Vector3(-1, -4.5f, 0), false);
-        p_grid.CreateObject(4, rot, new Vector3(1, -4.5f, 0), false);
-        p_grid.CreateObject(4, rot, new Vector3(-2, -4.5f, 0), false);
+        p_grid.CreateObject(PlacementGrid.MINIGUN, rot, new Vector3(0, -4.5f, 0), false);
+        p_grid.CreateObject(PlacementGrid.MINIGUN, rot, new Vector3(-1, -4.5f, 0), false);
+        p_grid.CreateObject(PlacementGrid.CROSSBOW, rot, new Vector3(1, -4.5f, 0), false);
+        p_grid.CreateObject(PlacementGrid.CROSSBOW, rot, new Vector3(-2, -4.5f, 0), false);
 
         rot.eulerAngles = new Vector3(0, 0, 0);
-        p_grid.CreateObject(11, rot, new Vector3(-8, 3.6f, 0), false);
+        p_grid.CreateObject(PlacementGrid.BLOCK, rot, new Vector3(-8, 3.6f, 0), false);
     }
     #endregion
 

@@ -74,7 +74,7 @@ public class GameSave : MonoBehaviour
     /// Sized 132 to match GameData's array and the loops in GetCompletedAchievementNum; ids at or
     /// above 132 throw IndexOutOfRangeException.
     /// </summary>
-    private static bool[] m_completedAchievements = new bool[132];
+    private static bool[] m_completedAchievements = new bool[BaseAchievement.TOTAL_ACHIEVEMENTS];
 
 
     private void Awake()
@@ -175,7 +175,7 @@ public class GameSave : MonoBehaviour
             cloudSave = JsonUtility.FromJson<GameData>(gameDataJson);
         }
 
-        bool useLocalSave = false;
+        bool useCloudSave = false;
         bool needSave = false;
         if (File.Exists(Application.persistentDataPath + RELEASE_SAVE_NAME))
         {
@@ -200,10 +200,10 @@ public class GameSave : MonoBehaviour
             {
                 // True when the cloud copy is newer, in which case the local data is not applied
                 // and the cloud branch below applies it instead.
-                useLocalSave = cloudSave.m_version > m_gameData.m_version;
+                useCloudSave = cloudSave.m_version > m_gameData.m_version;
             }
 
-            if (!useLocalSave)
+            if (!useCloudSave)
             {
                 ParseData();
             }
@@ -213,7 +213,7 @@ public class GameSave : MonoBehaviour
             needSave = true;
         }
 
-        if (cloudSave != null && useLocalSave)
+        if (cloudSave != null && useCloudSave)
         {
             IN_LOAD_GAME = true;
             m_gameData = cloudSave;
@@ -323,7 +323,7 @@ public class GameSave : MonoBehaviour
     {
         m_gameData.m_upgrades.Clear();
         // Copies exactly 39 levels; the input array must hold at least 39 entries or this throws.
-        for (int i = 0; i < 39; i++)
+        for (int i = 0; i < PlacementGrid.TOTAL_WEAPONS; i++)
         {
             m_gameData.m_upgrades.Add(upgrades[i]);
         }
@@ -378,7 +378,7 @@ public class GameSave : MonoBehaviour
 	public static uint GetCompletedAchievementNum()
 	{
 		uint num = 0;
-		for(int i = 0; i < 132; ++i)
+		for(int i = 0; i < BaseAchievement.TOTAL_ACHIEVEMENTS; ++i)
 		{
 			if(m_completedAchievements[i])
 			{

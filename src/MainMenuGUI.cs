@@ -189,28 +189,27 @@ public class MainMenuGUI : MonoBehaviour
 		{
 			// Slider ranges run from -80 dB to each channel's ceiling, converted to linear, so
 			// slider values match SoundManager's stored decibel volumes.
-			_mainSoundSlider.minValue = SoundManager.DecibelToLinear(-80f);
-			_mainSoundSlider.maxValue = SoundManager.DecibelToLinear(0f);
+			_mainSoundSlider.minValue = SoundManager.DecibelToLinear(SoundManager.MIN_MAIN_VOLUME);
+			_mainSoundSlider.maxValue = SoundManager.DecibelToLinear(SoundManager.MAX_MAIN_VOLUME);
 			_mainSoundSlider.value = SoundManager.DecibelToLinear(SoundManager.mainVolume);
 		}
 		if(_sfxSlider!= null)
 		{
-			_sfxSlider.minValue = SoundManager.DecibelToLinear(-80f);
-			_sfxSlider.maxValue = SoundManager.DecibelToLinear(5f);
+			_sfxSlider.minValue = SoundManager.DecibelToLinear(SoundManager.MIN_SOUND_VOLUME);
+			_sfxSlider.maxValue = SoundManager.DecibelToLinear(SoundManager.MAX_SOUND_VOLUME);
 			_sfxSlider.value = SoundManager.DecibelToLinear(SoundManager.sfxVolume);
 		}
 		if(_musicSlider!= null)
 		{
-			_musicSlider.minValue = SoundManager.DecibelToLinear(-80f);
-			_musicSlider.maxValue = SoundManager.DecibelToLinear(-5f);
+			_musicSlider.minValue = SoundManager.DecibelToLinear(SoundManager.MIN_MUSIC_VOLUME);
+			_musicSlider.maxValue = SoundManager.DecibelToLinear(SoundManager.MAX_MUSIC_VOLUME);
 			_musicSlider.value = SoundManager.DecibelToLinear(SoundManager.musicVolume);
 		}
 	}
 
 	public void SetLanguage(Dropdown _dropDown)
 	{
-		int val = _dropDown.value;
-		Localization.currentLanguage = (Language)val;
+		Localization.currentLanguage = (Language)_dropDown.value;
 	}
 
 	void ShowOptions(bool _val)
@@ -293,11 +292,10 @@ public class MainMenuGUI : MonoBehaviour
 			// of cleared, and then no new ragdoll is spawned.
 			if (!m_wasInSandbox) {
 				if (Game.state == "play") {
-					m_game.StopPlayWithMode (7);
+					m_game.StopPlayWithMode (ClearScreen.LOAD_SANDBOX);
 					dontNeedRagdoll = true;
 				} else {
-					PlacementGrid pg = GameObject.Find ("PlacementGrid").GetComponent<PlacementGrid> ();
-					pg.ClearAllLoadSandbox ();
+					GameObject.Find ("PlacementGrid").GetComponent<PlacementGrid> ().ClearAllLoadSandbox ();
 				}
 				m_guiManager.GetBaseGUI ().SetVisibleAchievements (0);
 				m_guiManager.GetBaseGUI ().ShowSendboxLabel ();
@@ -306,11 +304,10 @@ public class MainMenuGUI : MonoBehaviour
 			m_guiManager.GetAchievementProgress ().Show ();
 			if (m_wasInSandbox) {
 				if (Game.state == "play") {
-					m_game.StopPlayWithMode (8);
+					m_game.StopPlayWithMode (ClearScreen.LOAD_GAME);
 					dontNeedRagdoll = true;
 				} else {
-					PlacementGrid pg = GameObject.Find ("PlacementGrid").GetComponent<PlacementGrid> ();
-					pg.ClearAllLoadGame ();
+					GameObject.Find ("PlacementGrid").GetComponent<PlacementGrid> ().ClearAllLoadGame ();
 				}
 				m_guiManager.GetBaseGUI ().ResetAchievements ();
 				m_guiManager.GetBaseGUI ().SetVisibleAchievements (4);
@@ -369,8 +366,7 @@ public class MainMenuGUI : MonoBehaviour
 
     public GameObject CreateCartoon()
     {
-	    GameObject go = Object.Instantiate(m_cartoon, m_game.transform);
-	    return go;
+	    return Object.Instantiate(m_cartoon, m_game.transform);
     }
 
     public void UpdateSandboxButtonVisiblity()

@@ -152,10 +152,8 @@ public class RunesGUI : MonoBehaviour {
 	/// must exist in the scene.
 	/// </summary>
 	static public void HighlightRune(int id, bool flag){
-		RunesGUI runesGUI = GameObject.Find("RunesGUI").GetComponent<RunesGUI>();
-		runesGUI._LocalHighlightRune(id, flag);
-		BaseGUI gui = GameObject.Find("BaseGUI").GetComponent<BaseGUI>();
-		gui.HighlightRune(id, flag);
+		GameObject.Find("RunesGUI").GetComponent<RunesGUI>()._LocalHighlightRune(id, flag);
+		GameObject.Find("BaseGUI").GetComponent<BaseGUI>().HighlightRune(id, flag);
 	}
 
 	/// <summary>
@@ -233,12 +231,12 @@ public class RunesGUI : MonoBehaviour {
 
 
 	//HIGHLIGHT RUNE
-	public void _LocalHighlightRune(int m_placeRuneId, bool flag){
+	public void _LocalHighlightRune(int id, bool flag){
 		// Both slots are checked on their own, so if both hold the same id both are highlighted.
-		if(m_runeSlot1.GetId() == m_placeRuneId){
+		if(m_runeSlot1.GetId() == id){
 			m_runeSlot1.SetHighlight(flag);
 		}
-		if(m_runeSlot2.GetId() == m_placeRuneId){
+		if(m_runeSlot2.GetId() == id){
 			m_runeSlot2.SetHighlight(flag);
 		}
 	}
