@@ -40,7 +40,7 @@ public class Achievement60 : BaseAchievement {
 	public static void Progress()
 	{
 		m_done = true;
-		if( !GameSave.IsSteamAchievementOpened( 15 ))
-			GameSave.OpenSteamAchievement( 15 );
+		if( !GameSave.IsSteamAchievementOpened( GameSave.A_Gravitality ))
+			GameSave.OpenSteamAchievement( GameSave.A_Gravitality );
 	}
 }

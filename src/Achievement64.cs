@@ -34,7 +34,7 @@ public class Achievement64 : BaseAchievement {
 	public static void Progress()
 	{
 		m_done = true;
-		if( !GameSave.IsSteamAchievementOpened( 16 ))
-			GameSave.OpenSteamAchievement( 16 );
+		if( !GameSave.IsSteamAchievementOpened( GameSave.A_Maceality ))
+			GameSave.OpenSteamAchievement( GameSave.A_Maceality );
 	}
 }

@@ -34,7 +34,7 @@ public class Achievement68 : BaseAchievement {
 	public static void Progress()
 	{
 		m_done = true;
-		if( !GameSave.IsSteamAchievementOpened( 17 ))
-			GameSave.OpenSteamAchievement( 17 );
+		if( !GameSave.IsSteamAchievementOpened( GameSave.A_Shurikenality ))
+			GameSave.OpenSteamAchievement( GameSave.A_Shurikenality );
 	}
 }

@@ -54,16 +54,16 @@ public class Achievement7 : BaseAchievement {
 	{
 		switch( type )
 		{
-		case 2:
+		case GridElement.PLACEMENT_L_WALL:
 			m_lWall = true;
 			break;
-		case 3:
+		case GridElement.PLACEMENT_R_WALL:
 			m_rWall = true;
 			break;
-		case 4:
+		case GridElement.PLACEMENT_CEILING:
 			m_roof = true;
 			break;
-		case 1:
+		case GridElement.PLACEMENT_FLOOR:
 			m_floor = true;
 			break;
 		}

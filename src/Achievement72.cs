@@ -34,7 +34,7 @@ public class Achievement72 : BaseAchievement {
 	public static void Progress()
 	{
 		m_done = true;
-		if( !GameSave.IsSteamAchievementOpened( 18 ))
-			GameSave.OpenSteamAchievement( 18 );
+		if( !GameSave.IsSteamAchievementOpened( GameSave.A_Piranhality ))
+			GameSave.OpenSteamAchievement( GameSave.A_Piranhality );
 	}
 }

@@ -34,7 +34,7 @@ public class Achievement76 : BaseAchievement {
 	public static void Progress()
 	{
 		m_done = true;
-		if( !GameSave.IsSteamAchievementOpened( 19 ))
-			GameSave.OpenSteamAchievement( 19 );
+		if( !GameSave.IsSteamAchievementOpened( GameSave.A_Shotgunality ))
+			GameSave.OpenSteamAchievement( GameSave.A_Shotgunality );
 	}
 }

@@ -34,7 +34,7 @@ public class Achievement8 : BaseAchievement
 	public static void Complete()
 	{
 		m_done = true;
-		if( !GameSave.IsSteamAchievementOpened( 34 ))
-			GameSave.OpenSteamAchievement( 34 );
+		if( !GameSave.IsSteamAchievementOpened( GameSave.A_Springality ))
+			GameSave.OpenSteamAchievement( GameSave.A_Springality );
 	}
 }

@@ -34,7 +34,7 @@ public class Achievement80 : BaseAchievement {
 	public static void Progress()
 	{
 		m_done = true;
-		if( !GameSave.IsSteamAchievementOpened( 20 ))
-			GameSave.OpenSteamAchievement( 20 );
+		if( !GameSave.IsSteamAchievementOpened( GameSave.A_Discality ))
+			GameSave.OpenSteamAchievement( GameSave.A_Discality );
 	}
 }

@@ -34,7 +34,7 @@ public class Achievement84 : BaseAchievement {
 	public static void Progress()
 	{
 		m_done = true;
-		if( !GameSave.IsSteamAchievementOpened( 21 ))
-			GameSave.OpenSteamAchievement( 21 );
+		if( !GameSave.IsSteamAchievementOpened( GameSave.A_Laserality ))
+			GameSave.OpenSteamAchievement( GameSave.A_Laserality );
 	}
 }

@@ -34,7 +34,7 @@ public class Achievement88 : BaseAchievement {
 	public static void Progress()
 	{
 		m_done = true;
-		if( !GameSave.IsSteamAchievementOpened( 22 ))
-			GameSave.OpenSteamAchievement( 22 );
+		if( !GameSave.IsSteamAchievementOpened( GameSave.A_Fatality ))
+			GameSave.OpenSteamAchievement( GameSave.A_Fatality );
 	}
 }

@@ -49,10 +49,10 @@ public class Achievement90 : BaseAchievement {
 	/// </summary>
 	public override void OnWeaponAttack( int type )
 	{
-		if( type == 36 ) // spawn inflator
+		if( type == PlacementGrid.WALLS_WEAPONS )
 		{
 		}
-		else if( type == 17 ) // propelling
+		else if( type == PlacementGrid.STAKE )
 		{
 		}
 		else

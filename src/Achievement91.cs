@@ -50,7 +50,7 @@ public class Achievement91 : BaseAchievement {
 	/// </summary>
 	public override void OnWeaponAttack( int type )
 	{
-		if( type == 17 ) // propelling
+		if( type == PlacementGrid.STAKE )
 		{
 			Ragdoll ragdoll = GameObject.Find("Game").GetComponent<Game>().GetRagdoll();
 			// Within a streak the start point only ever moves down, so its lowest position is used.
@@ -58,7 +58,7 @@ public class Achievement91 : BaseAchievement {
 				m_initPos = ragdoll.GetPos();
 			m_started = true;
 		}
-		else if( type == 36 ) // spawn inflator
+		else if( type == PlacementGrid.WALLS_WEAPONS )
 		{
 		}
 		else

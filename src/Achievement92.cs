@@ -34,7 +34,7 @@ public class Achievement92 : BaseAchievement {
 	public static void Progress()
 	{
 		m_done = true;
-		if( !GameSave.IsSteamAchievementOpened( 23 ))
-			GameSave.OpenSteamAchievement( 23 );
+		if( !GameSave.IsSteamAchievementOpened( GameSave.A_Stakeality ))
+			GameSave.OpenSteamAchievement( GameSave.A_Stakeality );
 	}
 }

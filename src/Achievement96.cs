@@ -34,7 +34,7 @@ public class Achievement96 : BaseAchievement {
 	public static void Progress()
 	{
 		m_done = true;
-		if( !GameSave.IsSteamAchievementOpened( 24 ))
-			GameSave.OpenSteamAchievement( 24 );
+		if( !GameSave.IsSteamAchievementOpened( GameSave.A_Poisonality ))
+			GameSave.OpenSteamAchievement( GameSave.A_Poisonality );
 	}
 }

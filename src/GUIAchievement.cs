@@ -1004,16 +1004,16 @@ public class GUIAchievement : MonoBehaviour {
 					
 					// Platform achievement 1 opens on the first completion; 2 and 3 get the
 					// completed count against targets of 60 and 120.
-					if (!GameSave.IsSteamAchievementOpened(1)) {
-						GameSave.OpenSteamAchievement(1, 0, 0);
+					if (!GameSave.IsSteamAchievementOpened(GameSave.A_FIRST_ACHIEVEMENT)) {
+						GameSave.OpenSteamAchievement(GameSave.A_FIRST_ACHIEVEMENT, 0, 0);
 					}
-					if (!GameSave.IsSteamAchievementOpened(2)) {
+					if (!GameSave.IsSteamAchievementOpened(GameSave.A_HALF)) {
 						uint ID = GameSave.GetCompletedAchievementNum();
-						GameSave.OpenSteamAchievement(2, ID, 60);
+						GameSave.OpenSteamAchievement(GameSave.A_HALF, ID, 60);
 					}
-					if (!GameSave.IsSteamAchievementOpened(3)) {
+					if (!GameSave.IsSteamAchievementOpened(GameSave.A_ALL_ACHIEVEMENTS)) {
 						uint ID = GameSave.GetCompletedAchievementNum();
-						GameSave.OpenSteamAchievement(3, ID, 120);
+						GameSave.OpenSteamAchievement(GameSave.A_ALL_ACHIEVEMENTS, ID, 120);
 					}
 					m_animator.SetTrigger("completed");
 					// Stops further updates so the reward is paid once until NextAchievement runs.
