@@ -1008,12 +1008,10 @@ public class GUIAchievement : MonoBehaviour {
 						GameSave.OpenSteamAchievement(GameSave.A_FIRST_ACHIEVEMENT, 0, 0);
 					}
 					if (!GameSave.IsSteamAchievementOpened(GameSave.A_HALF)) {
-						uint ID = GameSave.GetCompletedAchievementNum();
-						GameSave.OpenSteamAchievement(GameSave.A_HALF, ID, 60);
+						GameSave.OpenSteamAchievement(GameSave.A_HALF, GameSave.GetCompletedAchievementNum(), 60);
 					}
 					if (!GameSave.IsSteamAchievementOpened(GameSave.A_ALL_ACHIEVEMENTS)) {
-						uint ID = GameSave.GetCompletedAchievementNum();
-						GameSave.OpenSteamAchievement(GameSave.A_ALL_ACHIEVEMENTS, ID, 120);
+						GameSave.OpenSteamAchievement(GameSave.A_ALL_ACHIEVEMENTS, GameSave.GetCompletedAchievementNum(), 120);
 					}
 					m_animator.SetTrigger("completed");
 					// Stops further updates so the reward is paid once until NextAchievement runs.
