@@ -343,15 +343,15 @@ public class BaseAchievement {
 			return null;
 		}
 		number = ACHIEVEMENTS_ORDER[order];
-		BaseAchievement a = CreateByNumber(number, order);
-		a.m_number = number;
+		BaseAchievement achievement = CreateByNumber(number, order);
+		achievement.m_number = number;
 		if (order < COMPLETED_ACHIEVEMENTS) {
-			a.ForceComplete();
+			achievement.ForceComplete();
 		}
 		// Advances past this position; GameSave may move it further, for example over entries
 		// already saved as complete.
 		NEXT_ID = GameSave.GetNextAchievementId(NEXT_ID + 1);
-		return a;
+		return achievement;
 	}
 
 	/// <summary>
