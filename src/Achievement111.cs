@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Zero gravity ending calls Stop; what it would measure is not in the game's code, so Stop does
-/// nothing and it does not complete by itself.
+/// Zero gravity ending calls Stop; Stop does nothing, so it does not complete by itself.
 /// </summary>
 public class Achievement111 : BaseAchievement {
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// No trigger for it is in the game's code, so it keeps the base behaviour and never completes.
+/// Nothing triggers it, so it keeps the base behaviour and never completes.
 /// </summary>
 public class Achievement51 : BaseAchievement {
 

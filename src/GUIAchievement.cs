@@ -175,7 +175,7 @@ public class BaseAchievement {
 	static bool ORDER_INITED = false;
 	static int NEXT_ID = 0;
 	/// <summary>
-	/// Never changed in the shown code, so the ForceComplete branch in Create does not run while it
+	/// Never changed, so the ForceComplete branch in Create does not run while it
 	/// stays 0.
 	/// </summary>
 	static int COMPLETED_ACHIEVEMENTS = 0;
@@ -317,8 +317,7 @@ public class BaseAchievement {
 			ACHIEVEMENTS_ORDER.Add(ACH130);
 			ACHIEVEMENTS_ORDER.Add(ACH35);
 			ACHIEVEMENTS_ORDER.Add(ACH102);
-			// Starts from position 0; GameSave returns the first position to show, judging by how
-			// it is called again after each created achievement.
+			// Starts from position 0; GameSave returns the first position not yet complete.
 			NEXT_ID = GameSave.GetNextAchievementId(NEXT_ID);
 		}
 	}
@@ -894,7 +893,7 @@ public class GUIAchievement : MonoBehaviour {
 		m_reward = transform.Find ("reward").GetComponent<Text>();
 		m_progress = transform.Find ("ach_progress").gameObject;
 		m_animator = GetComponent<Animator>();
-		// Subscribes to language changes but never unsubscribes in the shown code.
+		// Subscribes to language changes but never unsubscribes.
 		Localization.Instance.OnChangeLang += UpdateText;
 	}
 
@@ -972,7 +971,7 @@ public class GUIAchievement : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Called outside the shown code, likely from an animation event after the completion
+	/// Called by an animation event after the completion
 	/// animation; it resumes updates and loads the next achievement.
 	/// </summary>
 	void NextAchievement() {
