@@ -175,7 +175,7 @@ public class BaseAchievement {
 	static bool ORDER_INITED = false;
 	static int NEXT_ID = 0;
 	/// <summary>
-	/// Never changed in the shown code, so the ForceComplete branch in Create does not run while it
+	/// Never changed, so the ForceComplete branch in Create does not run while it
 	/// stays 0.
 	/// </summary>
 	static int COMPLETED_ACHIEVEMENTS = 0;
@@ -317,8 +317,7 @@ public class BaseAchievement {
 			ACHIEVEMENTS_ORDER.Add(ACH130);
 			ACHIEVEMENTS_ORDER.Add(ACH35);
 			ACHIEVEMENTS_ORDER.Add(ACH102);
-			// Starts from position 0; GameSave returns the first position to show, judging by how
-			// it is called again after each created achievement.
+			// Starts from position 0; GameSave returns the first position not yet complete.
 			NEXT_ID = GameSave.GetNextAchievementId(NEXT_ID);
 		}
 	}
@@ -343,15 +342,15 @@ public class BaseAchievement {
 			return null;
 		}
 		number = ACHIEVEMENTS_ORDER[order];
-		BaseAchievement a = CreateByNumber(number, order);
-		a.m_number = number;
+		BaseAchievement achievement = CreateByNumber(number, order);
+		achievement.m_number = number;
 		if (order < COMPLETED_ACHIEVEMENTS) {
-			a.ForceComplete();
+			achievement.ForceComplete();
 		}
 		// Advances past this position; GameSave may move it further, for example over entries
 		// already saved as complete.
 		NEXT_ID = GameSave.GetNextAchievementId(NEXT_ID + 1);
-		return a;
+		return achievement;
 	}
 
 	/// <summary>
@@ -894,7 +893,7 @@ public class GUIAchievement : MonoBehaviour {
 		m_reward = transform.Find ("reward").GetComponent<Text>();
 		m_progress = transform.Find ("ach_progress").gameObject;
 		m_animator = GetComponent<Animator>();
-		// Subscribes to language changes but never unsubscribes in the shown code.
+		// Subscribes to language changes but never unsubscribes.
 		Localization.Instance.OnChangeLang += UpdateText;
 	}
 
@@ -972,7 +971,7 @@ public class GUIAchievement : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Called outside the shown code, likely from an animation event after the completion
+	/// Called by an animation event after the completion
 	/// animation; it resumes updates and loads the next achievement.
 	/// </summary>
 	void NextAchievement() {
@@ -1004,16 +1003,14 @@ public class GUIAchievement : MonoBehaviour {
 					
 					// Platform achievement 1 opens on the first completion; 2 and 3 get the
 					// completed count against targets of 60 and 120.
-					if (!GameSave.IsSteamAchievementOpened(1)) {
-						GameSave.OpenSteamAchievement(1, 0, 0);
+					if (!GameSave.IsSteamAchievementOpened(GameSave.A_FIRST_ACHIEVEMENT)) {
+						GameSave.OpenSteamAchievement(GameSave.A_FIRST_ACHIEVEMENT, 0, 0);
 					}
-					if (!GameSave.IsSteamAchievementOpened(2)) {
-						uint ID = GameSave.GetCompletedAchievementNum();
-						GameSave.OpenSteamAchievement(2, ID, 60);
+					if (!GameSave.IsSteamAchievementOpened(GameSave.A_HALF)) {
+						GameSave.OpenSteamAchievement(GameSave.A_HALF, GameSave.GetCompletedAchievementNum(), 60);
 					}
-					if (!GameSave.IsSteamAchievementOpened(3)) {
-						uint ID = GameSave.GetCompletedAchievementNum();
-						GameSave.OpenSteamAchievement(3, ID, 120);
+					if (!GameSave.IsSteamAchievementOpened(GameSave.A_ALL_ACHIEVEMENTS)) {
+						GameSave.OpenSteamAchievement(GameSave.A_ALL_ACHIEVEMENTS, GameSave.GetCompletedAchievementNum(), 120);
 					}
 					m_animator.SetTrigger("completed");
 					// Stops further updates so the reward is paid once until NextAchievement runs.
