@@ -29,7 +29,7 @@ public class EexplosionGenerator : MonoBehaviour {
 
             m_time = 0;
 
-            m_f = (GameObject)Instantiate(m_exp, transform.position, transform.rotation);
+            m_f = Instantiate(m_exp, transform.position, transform.rotation);
             m_f.transform.parent = transform;
 
         }

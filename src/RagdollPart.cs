@@ -598,7 +598,7 @@ public class RagdollPart : MonoBehaviour {
             Vector2 impulse = (GetPosition() - _collision.gameObject.transform.position);
             impulse.Normalize();
             SetImpuls(impulse * bulletStat.m_impulse);
-            m_ragdoll.DealDamage(m_type, bulletStat.m_damage, (int)bulletStat.m_type, impulse * bulletStat.m_impulse, false, null);
+            m_ragdoll.DealDamage(m_type, bulletStat.m_damage, bulletStat.m_type, impulse * bulletStat.m_impulse, false, null);
         }
         
         else if (_collision.gameObject.tag == "saw")

@@ -115,7 +115,7 @@ public class Springality : MonoBehaviour
     IEnumerator CreateWord()
     {
         yield return new WaitForSeconds(1);
-        GameObject word = Instantiate(m_word) as GameObject;
+        GameObject word = Instantiate(m_word);
         word.transform.position = Vector3.zero;
 
         FatalitySound.PlayFatalitySound(FatalitySoundType.SPRINGALITY_TEXT, null, 1);

@@ -45,7 +45,7 @@ public class Stakality : MonoBehaviour
     {
         yield return new WaitForSeconds(0.5f);
 
-        GameObject blood = Instantiate(m_blood) as GameObject;
+        GameObject blood = Instantiate(m_blood);
         blood.transform.position = m_mainBody.transform.position;
 
         // From the trigger, the caption follows at 0.2 s after the attack and the flesh sound at
@@ -69,7 +69,7 @@ public class Stakality : MonoBehaviour
     IEnumerator CreateWord()
     {
         yield return new WaitForSeconds(0.2f);
-        GameObject word = Instantiate(m_word) as GameObject;
+        GameObject word = Instantiate(m_word);
         word.transform.position = Vector3.zero;
 
         FatalitySound.PlayFatalitySound(FatalitySoundType.STAKEALITY_TEXT, null, 1);

@@ -137,7 +137,7 @@ public class Wallality : MonoBehaviour
 
     void CreateText()
     {
-        GameObject text = Instantiate(m_text) as GameObject;
+        GameObject text = Instantiate(m_text);
         text.transform.position = Vector3.zero;
 
         FatalitySound.PlayFatalitySound(FatalitySoundType.WALLALITY_TEXT, null, 1);
