@@ -440,7 +440,7 @@ public class RagdollPart : MonoBehaviour {
                 if (m_burnDamageTime > BURN_DAMAGE_DELAY)
                 {
                     m_burnDamageTime -= BURN_DAMAGE_DELAY;
-                    m_ragdoll.DealDamage(m_type, BURN_DAMAGE, 16, new Vector2(0, 1), false, null);
+                    m_ragdoll.DealDamage(m_type, BURN_DAMAGE, PlacementGrid.PERIODIC_FIRE, new Vector2(0, 1), false, null);
                 }
                     
 
@@ -470,7 +470,7 @@ public class RagdollPart : MonoBehaviour {
                 if (m_freezDamageTime > FREEZ_DAMAGE_DELAY)
                 {
                     m_freezDamageTime -= FREEZ_DAMAGE_DELAY;
-                    m_ragdoll.DealDamage(m_type, FREEZ_DAMAGE, 38, new Vector2(0, 1), false, null);
+                    m_ragdoll.DealDamage(m_type, FREEZ_DAMAGE, PlacementGrid.PERIODIC_ICE, new Vector2(0, 1), false, null);
                 }
 
                 if (m_freezTime > MAX_FREEZ_TIME)
@@ -507,7 +507,7 @@ public class RagdollPart : MonoBehaviour {
                 if (m_acidDamageTime > ACID_DAMAGE_DELAY)
                 {
                     m_acidDamageTime -= ACID_DAMAGE_DELAY;
-                    m_ragdoll.DealDamage(m_type, ACID_DAMAGE, 37, new Vector2(0, 1), false, null);
+                    m_ragdoll.DealDamage(m_type, ACID_DAMAGE, PlacementGrid.PERIODIC_ACID, new Vector2(0, 1), false, null);
                 }
             }
             else if (m_acidSprite.color.a > 0)
@@ -528,9 +528,8 @@ public class RagdollPart : MonoBehaviour {
             
             if (m_shockDamageTime > SHOCK_DAMAGE_DELAY)
             {
-                // The subtraction equals SHOCK_DAMAGE_DELAY, so shock deals 1 damage per second.
-                m_shockDamageTime -= 1;
-                m_ragdoll.DealDamage(m_type, SHOCK_DAMAGE, 35, new Vector2(0, 1), false, null);
+                m_shockDamageTime -= SHOCK_DAMAGE_DELAY;
+                m_ragdoll.DealDamage(m_type, SHOCK_DAMAGE, PlacementGrid.PERIODIC_SHOCK, new Vector2(0, 1), false, null);
             }
             if(m_shockTime > MAX_SHOCK_TIME)
             {
@@ -643,7 +642,7 @@ public class RagdollPart : MonoBehaviour {
                 }
                 else
                 {
-                    m_ragdoll.DealDamage(m_type, dmg, 36, new Vector2(0, 1), false, WallManager.fakeWall);
+                    m_ragdoll.DealDamage(m_type, dmg, PlacementGrid.WALLS_WEAPONS, new Vector2(0, 1), false, WallManager.fakeWall);
                 }
 
                 GameObject.Find("DecalManager").GetComponent<DecalManager>().SpawnAllBlood(transform.position, vel, 1, true, true);
@@ -687,7 +686,7 @@ public class RagdollPart : MonoBehaviour {
 
         if(m_type == T_HEAD)
         {
-            if(weaponType == 9)
+            if(weaponType == PlacementGrid.AXE)
             {
                 Achievement22.Progress();
             }
@@ -810,14 +809,14 @@ public class RagdollPart : MonoBehaviour {
         //  weapons stuff
         switch (weaponType)
         {
-            case 31:
+            case PlacementGrid.ACID:
                 StartAcid(0);
                 break;
 
-            case 19:
-            case 5:
+            case PlacementGrid.SHOTGUN:
+            case PlacementGrid.MINIGUN:
 
-                if(weaponType == 5)
+                if(weaponType == PlacementGrid.MINIGUN)
                 {
                     Achievement13.Progress(_damage);
                 }
@@ -835,9 +834,9 @@ public class RagdollPart : MonoBehaviour {
                 }
                 break;
 
-            case 21:
-            case 9:
-            case 10:
+            case PlacementGrid.WATER_POOL:
+            case PlacementGrid.AXE:
+            case PlacementGrid.SAW:
                 m_bladesDamage += _damage;
                 if (m_bladesDamage > m_maxHealth * 0.05f && m_bladesLevel == 0)
                 {
@@ -851,11 +850,11 @@ public class RagdollPart : MonoBehaviour {
                 }
                 break;
             
-            case 25:
+            case PlacementGrid.DEATHRAY:
                 StartBurn(MAX_BURN_TIME * 0.8f);
                 break;
 
-            case 14:
+            case PlacementGrid.FIREGUN:
                 {
                     if (m_ragdoll.IsOnSpikes())
                     {
@@ -878,7 +877,7 @@ public class RagdollPart : MonoBehaviour {
                 }
                 break;
 
-            case 27:
+            case PlacementGrid.BLACKHOLE:
                 {
                     Blackhole bh = weap.GetComponent<Blackhole>();
                     if (bh.GetLevel() == 2)
@@ -888,17 +887,17 @@ public class RagdollPart : MonoBehaviour {
                 }
                 break;
 
-            case 23:
+            case PlacementGrid.DISCO:
                 Achievement79.Progress(_damage);
                 StartBurn(MAX_BURN_TIME * 0.9f);
                 break;
 
-            case 28:
-            case 34:
+            case PlacementGrid.LASER:
+            case PlacementGrid.MINI_LASER:
                 StartBurn(MAX_BURN_TIME * 0.9f);
                 break;
 
-            case 13:
+            case PlacementGrid.LIGHTNING:
                 {
                     Tesla tesla = weap.GetComponent<Tesla>();
                     if(tesla.GetLevel() == 2)
@@ -920,7 +919,7 @@ public class RagdollPart : MonoBehaviour {
 
                 break;
 
-        case 33:
+        case PlacementGrid.ICEGUN:
             {
                 icegun ice = weap.GetComponent<icegun>();
                 if (ice.GetLevel() == 2)
