@@ -243,14 +243,14 @@ public class Ragdoll : MonoBehaviour
         {
             float total = GetTotalDamage();
 
-            if (total >= 20000f && GameSave.IsSteamAchievementOpened(31) == false)
+            if (total >= 20000f && GameSave.IsSteamAchievementOpened(GameSave.A_D20000) == false)
             {
-                GameSave.OpenSteamAchievement(31);
+                GameSave.OpenSteamAchievement(GameSave.A_D20000);
             }
 
-            if (total >= 30000f && GameSave.IsSteamAchievementOpened(32) == false)
+            if (total >= 30000f && GameSave.IsSteamAchievementOpened(GameSave.A_D30000) == false)
             {
-                GameSave.OpenSteamAchievement(32);
+                GameSave.OpenSteamAchievement(GameSave.A_D30000);
             }
         }
         

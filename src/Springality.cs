@@ -63,7 +63,7 @@ public class Springality : MonoBehaviour
         // Any other value leaves m_direction at zero, so the later impulses push nothing.
         switch (m_spring.GetComponent<GridElement>().GetMyPlacement())
         {
-            case 1:
+            case GridElement.PLACEMENT_FLOOR:
                 m_direction.Set(0, 1);
                 transform.eulerAngles = new Vector3(0, 0, 90);
                 pos.x++;
@@ -73,7 +73,7 @@ public class Springality : MonoBehaviour
                 // on the other axis.
                 fixPos.y = m_mainBody.position.y;
                 break;
-            case 4:
+            case GridElement.PLACEMENT_CEILING:
                 m_direction.Set(0, -1);
                 transform.eulerAngles = new Vector3(0, 0, 270);
                 pos.x--;
@@ -81,7 +81,7 @@ public class Springality : MonoBehaviour
                 fixPos.Set(pos.x, pos.y);
                 fixPos.y = m_mainBody.position.y;
                 break;
-            case 2:
+            case GridElement.PLACEMENT_L_WALL:
                 m_direction.Set(1, 0);
                 transform.eulerAngles = new Vector3(0, 0, 0);
                 pos.y--;
@@ -91,7 +91,7 @@ public class Springality : MonoBehaviour
                 // Placements 2 and 3 turn on the "onWalls" animation state, which 1 and 4 do not.
                 transform.Find("spring_holder").Find("spring_animation_holder").gameObject.GetComponent<Animator>().SetBool("onWalls", true);
                 break;
-            case 3:
+            case GridElement.PLACEMENT_R_WALL:
                 m_direction.Set(-1, 0);
                 transform.eulerAngles = new Vector3(0, 0, 180);
                 pos.y--;
@@ -128,7 +128,7 @@ public class Springality : MonoBehaviour
     {
         yield return null;
         m_mainBody.isKinematic = false;
-        if (m_spring.GetComponent<GridElement>().GetMyPlacement() == 1 || m_spring.GetComponent<GridElement>().GetMyPlacement() == 4)
+        if (m_spring.GetComponent<GridElement>().GetMyPlacement() == GridElement.PLACEMENT_FLOOR || m_spring.GetComponent<GridElement>().GetMyPlacement() == GridElement.PLACEMENT_CEILING)
         {
             m_mainBody.constraints = RigidbodyConstraints2D.FreezeRotation | RigidbodyConstraints2D.FreezePositionX;
         }
@@ -214,19 +214,19 @@ public class Springality : MonoBehaviour
         // it.
         switch (m_spring.GetComponent<GridElement>().GetMyPlacement())
         {
-            case 1:
+            case GridElement.PLACEMENT_FLOOR:
                 p.x += Random.Range(-1f, 1f);
                 p.y += Random.Range(0, 0.5f);
                 break;
-            case 4:
+            case GridElement.PLACEMENT_CEILING:
                 p.x += Random.Range(-1f, 1f);
                 p.y += Random.Range(0, 0.5f);
                 break;
-            case 2:
+            case GridElement.PLACEMENT_L_WALL:
                 p.x += Random.Range(0, 0.5f);
                 p.y += Random.Range(-1f, 1f);
                 break;
-            case 3:
+            case GridElement.PLACEMENT_R_WALL:
                 p.x += Random.Range(0, 0.5f);
                 p.y += Random.Range(-1f, 1f);
                 break;
