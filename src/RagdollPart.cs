@@ -637,8 +637,7 @@ public class RagdollPart : MonoBehaviour {
 
                 if(_collision.gameObject.name == "block(Clone)")
                 {
-                    // T_LEG_R_0 is passed here as the weapon type value (11), not as a part.
-                    m_ragdoll.DealDamage(m_type, dmg, T_LEG_R_0, new Vector2(0, 1), false, _collision.gameObject);
+                    m_ragdoll.DealDamage(m_type, dmg, PlacementGrid.BLOCK, new Vector2(0, 1), false, _collision.gameObject);
                 }
                 else
                 {
@@ -743,7 +742,7 @@ public class RagdollPart : MonoBehaviour {
 
             m_realHealth = 0;
 
-            bool m_isDeadByDamage = true;
+            bool isDeadByDamage = true;
 
             //  check fattality
             if(m_type == T_BODY_0)
@@ -757,7 +756,7 @@ public class RagdollPart : MonoBehaviour {
                 else
                 {
                     m_realHealth = 1; //  protecnt body from damage at ragdoll alive
-                    m_isDeadByDamage = false;
+                    isDeadByDamage = false;
                 }
             }
 
@@ -771,7 +770,7 @@ public class RagdollPart : MonoBehaviour {
                 Achievement95.Progress();
             }
 
-            if(m_isDeadByDamage)
+            if(isDeadByDamage)
             {
                 SetDead(weaponType);
             }
