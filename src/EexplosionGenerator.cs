@@ -6,7 +6,7 @@ public class EexplosionGenerator : MonoBehaviour {
 
     float m_time;
 
-    GameObject m_f;
+    GameObject m_explosion;
 
 
 	// Use this for initialization
@@ -22,15 +22,15 @@ public class EexplosionGenerator : MonoBehaviour {
         // Every 1.5 seconds the previous explosion is removed and a new one is made as a child.
         if(m_time > 1.5) { 
 
-            if(m_f)
+            if(m_explosion)
             {
-                Destroy(m_f);
+                Destroy(m_explosion);
             }
 
             m_time = 0;
 
-            m_f = Instantiate(m_exp, transform.position, transform.rotation);
-            m_f.transform.parent = transform;
+            m_explosion = Instantiate(m_exp, transform.position, transform.rotation);
+            m_explosion.transform.parent = transform;
 
         }
 

@@ -19,10 +19,10 @@ public class Functions : MonoBehaviour
         float distance = 0;
         Vector2 direction = new Vector2(ragdoll.mainBody.GetPosition().x - center.x, ragdoll.mainBody.GetPosition().y - center.y);
         direction.Normalize();
-        List<RagdollPart> temp = new List<RagdollPart>(ragdoll.GetPartsOfRagdoll());
-        for (int i = 0; i < temp.Count; i++)
+        List<RagdollPart> parts = new List<RagdollPart>(ragdoll.GetPartsOfRagdoll());
+        for (int i = 0; i < parts.Count; i++)
         {
-            distance = Vector3.Distance(center, temp[i].GetPosition());
+            distance = Vector3.Distance(center, parts[i].GetPosition());
 
             if (distance > radius)
                 continue;
@@ -32,20 +32,20 @@ public class Functions : MonoBehaviour
             if (distance < 1)
                 distance = 1;
 
-            if (temp[i].isDead == true)
+            if (parts[i].isDead == true)
                 continue;
 
             // A fatality empties the alive list: the parts left take no more of the blast.
-            if (!ragdoll.GetPartsOfRagdoll().Contains(temp[i]))
+            if (!ragdoll.GetPartsOfRagdoll().Contains(parts[i]))
                 continue;
 
-            temp[i].ResetSpeed();
-            direction = new Vector2(temp[i].GetPosition().x - center.x, temp[i].GetPosition().y - center.y);
+            parts[i].ResetSpeed();
+            direction = new Vector2(parts[i].GetPosition().x - center.x, parts[i].GetPosition().y - center.y);
             direction.Normalize();
-            temp[i].SetImpuls(direction * impulse / distance);
+            parts[i].SetImpuls(direction * impulse / distance);
             float _damage = Mathf.CeilToInt(damage / distance);
 
-            ragdoll.DealDamage(temp[i].GetPartType(), _damage, weaponType, direction * impulse / distance, false);
+            ragdoll.DealDamage(parts[i].GetPartType(), _damage, weaponType, direction * impulse / distance, false);
         }
         PlacementGrid grid = GameObject.Find("PlacementGrid").GetComponent<PlacementGrid>();
         List<Monstro> monsters = grid.GetAllMonsters();
@@ -69,13 +69,13 @@ public class Functions : MonoBehaviour
 
     public static void ChangeLayer(GameObject _object, string _layer)
     {
-        GameObject temp = null;
+        GameObject child = null;
         _object.layer = LayerMask.NameToLayer(_layer);
         for (int i = 0; i < _object.transform.childCount; i++)
         {
-            temp = _object.transform.GetChild(i).gameObject;
-            temp.layer = LayerMask.NameToLayer(_layer);
-            ChangeLayer(temp, _layer);
+            child = _object.transform.GetChild(i).gameObject;
+            child.layer = LayerMask.NameToLayer(_layer);
+            ChangeLayer(child, _layer);
         }
     }
     #endregion

@@ -15,7 +15,7 @@ public class rotation : MonoBehaviour
     /// Orbits the body around the world origin by the current angle, then steps the angle by 0.1
     /// degrees and wraps it past 360.
     /// </summary>
-    private void F()
+    private void Orbit()
     {
         Vector2 anchorPoint = new Vector2(0, 0);
         Quaternion rotation = Quaternion.identity;
