@@ -182,12 +182,12 @@ public class Springality : MonoBehaviour
         // With the int overload, Random.Range(-1, 2) gives -1, 0 or 1, and Random.Range(2, 4)
         // gives 2 or 3. If both axes come out 0, normalized stays zero and that part gets no
         // impulse.
-        Vector2 temp = new Vector2(Random.Range(-1, 2), Random.Range(-1, 2));
-        r.GetPartByType((int)RagdollsList.FRAME).SetImpuls(temp.normalized * Random.Range(2, 4));
-        temp.Set(Random.Range(-1, 2), Random.Range(-1, 2));
-        r.GetPartByType((int)RagdollsList.TYPE_1_TRIANGLE).SetImpuls(temp.normalized * Random.Range(2, 4));
-        temp.Set(Random.Range(-1, 2), Random.Range(-1, 2));
-        r.GetPartByType((int)RagdollsList.TYPE_2_TRIANGLE).SetImpuls(temp.normalized * Random.Range(2, 4));
+        Vector2 dir = new Vector2(Random.Range(-1, 2), Random.Range(-1, 2));
+        r.GetPartByType((int)RagdollsList.FRAME).SetImpuls(dir.normalized * Random.Range(2, 4));
+        dir.Set(Random.Range(-1, 2), Random.Range(-1, 2));
+        r.GetPartByType((int)RagdollsList.TYPE_1_TRIANGLE).SetImpuls(dir.normalized * Random.Range(2, 4));
+        dir.Set(Random.Range(-1, 2), Random.Range(-1, 2));
+        r.GetPartByType((int)RagdollsList.TYPE_2_TRIANGLE).SetImpuls(dir.normalized * Random.Range(2, 4));
 
         // This makes 20 blood spawns, all with particles.
         for (int i = 0; i < 10; i++)
@@ -202,11 +202,11 @@ public class Springality : MonoBehaviour
         // Random.Range(1, 100) gives 1 to 99, so just over half the rolls (51 to 99) land above 50
         // and choose the upward tilt.
         int rand = Random.Range(1, 100);
-        Vector3 i = new Vector3(-1, 0, 0);
+        Vector3 dir = new Vector3(-1, 0, 0);
         if (rand > 50)
-            i.y = 0.5f;
+            dir.y = 0.5f;
         else
-            i.y = -0.5f;
+            dir.y = -0.5f;
         Vector3 p = new Vector3();
 
         p += m_ragdoll.GetPos();
@@ -231,7 +231,7 @@ public class Springality : MonoBehaviour
                 p.y += Random.Range(-1f, 1f);
                 break;
         }
-        m_bloodManager.SpawnAllBlood(p, i, 1, true, _withParticle);
+        m_bloodManager.SpawnAllBlood(p, dir, 1, true, _withParticle);
     }
     #endregion
 }

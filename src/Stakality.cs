@@ -116,17 +116,17 @@ public class Stakality : MonoBehaviour
     void SpawnBlood(bool _withParticle)
     {
         int rand = Random.Range(1, 100);
-        Vector3 i = new Vector3(-1, 0, 0);
+        Vector3 dir = new Vector3(-1, 0, 0);
         if (rand > 50)
-            i.y = 0.5f;
+            dir.y = 0.5f;
         else
-            i.y = -0.5f;
+            dir.y = -0.5f;
         Vector3 p = new Vector3();
 
         p += m_ragdoll.GetPos();
         p.x += Random.Range(-1f, 1f);
         p.y += Random.Range(-1f, 1f);
 
-        m_bloodManager.SpawnAllBlood(p, i, 1, true, _withParticle);
+        m_bloodManager.SpawnAllBlood(p, dir, 1, true, _withParticle);
     }
 }
