@@ -47,8 +47,7 @@ public class Functions : MonoBehaviour
 
             ragdoll.DealDamage(parts[i].GetPartType(), _damage, weaponType, direction * impulse / distance, false);
         }
-        PlacementGrid grid = GameObject.Find("PlacementGrid").GetComponent<PlacementGrid>();
-        List<Monstro> monsters = grid.GetAllMonsters();
+        List<Monstro> monsters = GameObject.Find("PlacementGrid").GetComponent<PlacementGrid>().GetAllMonsters();
         for (int i = 0; i < monsters.Count; i++)
         {
             Vector2 pos = monsters[i].GetPosition();
@@ -63,8 +62,7 @@ public class Functions : MonoBehaviour
             monsters[i].Kick(direction * impulse / distance);
         }
 
-        MainCamera mc = GameObject.Find("Main Camera").GetComponent<MainCamera>();
-        mc.Shake(weaponType);
+        GameObject.Find("Main Camera").GetComponent<MainCamera>().Shake(weaponType);
     }
 
     public static void ChangeLayer(GameObject _object, string _layer)

@@ -155,8 +155,7 @@ public class Ragdoll : MonoBehaviour
 
         m_decalManager = GameObject.Find("DecalManager").GetComponent<DecalManager>();
         m_fatalityManager = GameObject.Find("FatalityManager").GetComponent<FatalityManager>();
-		GameObject	background =GameObject.Find( "ZeroGEffect");
-        m_zeroGEffect = background.GetComponent<ZeroGEffect>();
+        m_zeroGEffect = GameObject.Find( "ZeroGEffect").GetComponent<ZeroGEffect>();
 
         // The ragdoll survives scene loads, so Init must not run twice on the same object or the
         // part lists would double.
@@ -531,10 +530,7 @@ public class Ragdoll : MonoBehaviour
         Achievement102.Progress(newTotalHp / total);
 
 
-        float delDmg = newTotalHp - oldTotal;
-
-
-        return delDmg;
+        return newTotalHp - oldTotal;
     }
 
     /// <summary>
@@ -580,31 +576,26 @@ public class Ragdoll : MonoBehaviour
 
     public float GetBodyMaxHealth() { return m_body0.GetMaxHealth() + m_body1.GetMaxHealth() + m_body2.GetMaxHealth(); }
     public float GetCurrBodyHealth() {
-        float res = m_body0.GetCurrHealth() + m_body1.GetCurrHealth() + m_body2.GetCurrHealth();
-        return res;
+        return m_body0.GetCurrHealth() + m_body1.GetCurrHealth() + m_body2.GetCurrHealth();
     }
 
     public float GetHeadMaxHealth() { return m_head.GetMaxHealth(); }
     public float GetCurrHeadHealth() { 
-        float res = m_head.GetCurrHealth();
-        return res;
+        return m_head.GetCurrHealth();
     }
 
     public float GetLHandMaxHealth() { return m_armL0.GetMaxHealth() + m_armL1.GetMaxHealth(); }
     public float GetCurrLHandHealth() {
-        float res = m_armL0.GetCurrHealth() + m_armL1.GetCurrHealth();
-        return res;
+        return m_armL0.GetCurrHealth() + m_armL1.GetCurrHealth();
     }
 
     public float GetLLeg0MaxHealth() { return m_legL0.GetMaxHealth(); }
     public float GetLLeg1MaxHealth() { return m_legL1.GetMaxHealth(); }
     public float GetCurrLLeg0Health() {
-        float res = m_legL0.GetCurrHealth();
-        return res;
+        return m_legL0.GetCurrHealth();
     }
     public float GetCurrLLeg1Health() {
-        float res = m_legL1.GetCurrHealth();
-        return res;
+        return m_legL1.GetCurrHealth();
     }
 
 
@@ -612,17 +603,14 @@ public class Ragdoll : MonoBehaviour
     public float GetRHand1MaxHealth() { return m_armR1.GetMaxHealth(); }
 
     public float GetCurrRHandHealth() {
-        float res = m_armR0.GetCurrHealth() + m_armR1.GetCurrHealth();
-        return res;
+        return m_armR0.GetCurrHealth() + m_armR1.GetCurrHealth();
     }
 
     public float GetCurrRHand0Health() {
-        float res = m_armR0.GetCurrHealth();
-        return res;
+        return m_armR0.GetCurrHealth();
     }
     public float GetCurrRHand1Health() {
-        float res = m_armR1.GetCurrHealth();
-        return res;
+        return m_armR1.GetCurrHealth();
     }
 
     public float GetLHand0MaxHealth() { return m_armL0.GetMaxHealth(); }
@@ -630,24 +618,20 @@ public class Ragdoll : MonoBehaviour
 
 
     public float GetCurrLHand0Health() {
-        float res = m_armL0.GetCurrHealth();
-        return res;
+        return m_armL0.GetCurrHealth();
     }
     public float GetCurrLHand1Health() {
-        float res = m_armL1.GetCurrHealth();
-        return res;
+        return m_armL1.GetCurrHealth();
     }
 
     public float GetRLeg0MaxHealth() { return m_legR0.GetMaxHealth(); }
     public float GetRLeg1MaxHealth() { return m_legR1.GetMaxHealth(); }
 
     public float GetCurrRLeg0Health() {
-        float res = m_legR0.GetCurrHealth();
-        return res;
+        return m_legR0.GetCurrHealth();
     }
     public float GetCurrRLeg1Health() {
-        float res = m_legR1.GetCurrHealth();
-        return res;
+        return m_legR1.GetCurrHealth();
     }
     //////////////////////////////////////
 
@@ -884,8 +868,7 @@ public class Ragdoll : MonoBehaviour
 
     public void SetId(int i)
     {
-        RagdollNumber number = transform.Find("body").Find("body0").Find("number").GetComponent<RagdollNumber>();
-        number.UpdateNumber(i);
+        transform.Find("body").Find("body0").Find("number").GetComponent<RagdollNumber>().UpdateNumber(i);
     }
 
     /// <summary>
@@ -1176,8 +1159,7 @@ public class Ragdoll : MonoBehaviour
 
         // The ratio is over all twelve parts, dead ones included. For example, 3 poisoned parts
         // gives 0.25.
-        float prc = (float)c/(float)m_arrPartOfRagdoll.Count;
-        return prc;
+        return (float)c/(float)m_arrPartOfRagdoll.Count;
     }
 
 
