@@ -372,7 +372,7 @@ public class Ragdoll : MonoBehaviour
 
         // Summed maximum health, used as the divisor for achievement progress: 16100 in play mode.
         float total = GetTotalHealth();
-        float oldTotal = GetTotalDamage();
+        float oldTotalDamage = GetTotalDamage();
 
         
         switch (partType)
@@ -525,12 +525,12 @@ public class Ragdoll : MonoBehaviour
                     break;
         }
 
-        float newTotalHp = GetTotalDamage();
+        float newTotalDamage = GetTotalDamage();
         // Reports the damaged share of total health, for example 8050 / 16100 = 0.5.
-        Achievement102.Progress(newTotalHp / total);
+        Achievement102.Progress(newTotalDamage / total);
 
 
-        return newTotalHp - oldTotal;
+        return newTotalDamage - oldTotalDamage;
     }
 
     /// <summary>

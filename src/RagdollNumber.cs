@@ -3,18 +3,18 @@ using UnityEngine;
 public class RagdollNumber : MonoBehaviour {
 	
 	private TextMesh m_text;
-	private Renderer m_r;
+	private Renderer m_renderer;
 
 	void Awake () {
-		m_r = GetComponent<Renderer>();
+		m_renderer = GetComponent<Renderer>();
 		// Default layer and order until UpdateLayer overrides them.
-		m_r.sortingOrder = 6;
-		m_r.sortingLayerName = "Ragdoll";
+		m_renderer.sortingOrder = 6;
+		m_renderer.sortingLayerName = "Ragdoll";
 	}
 
-	public void UpdateLayer(string name, int id){
-		m_r.sortingOrder = id;
-		m_r.sortingLayerName = name;
+	public void UpdateLayer(string layerName, int order){
+		m_renderer.sortingOrder = order;
+		m_renderer.sortingLayerName = layerName;
 	}
 
 	public void UpdateNumber (int n) {

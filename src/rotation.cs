@@ -42,11 +42,11 @@ public class rotation : MonoBehaviour
 
         // Offset from the body's transform to the anchor; subtracting it from _pos puts the anchor
         // at _pos.
-        Vector2 dist = _anhorPos - gameObject.GetComponent<Rigidbody2D>().transform.position;
+        Vector2 offset = _anhorPos - gameObject.GetComponent<Rigidbody2D>().transform.position;
 
-        gameObject.GetComponent<Rigidbody2D>().MovePosition(_pos - dist);
+        gameObject.GetComponent<Rigidbody2D>().MovePosition(_pos - offset);
 
-        Vector2 _point = _pos - dist;
+        Vector2 _point = _pos - offset;
         Vector2 _anchorPoint = _pos;
 
         Quaternion rotation = Quaternion.identity;
