@@ -54,23 +54,23 @@ public class Wallality : MonoBehaviour
             m_block = _wall;
             ChangeLayer(_wall, "fatality");
 
-            BoxCollider2D bounds = m_block.GetComponent<BoxCollider2D>();
+            BoxCollider2D blockCollider = m_block.GetComponent<BoxCollider2D>();
             // The ragdoll position is checked against each side of the block's collider bounds.
             // Several triggers can fire if it lies off a corner.
-            if (m_ragdoll.GetPos().x > bounds.bounds.max.x)
+            if (m_ragdoll.GetPos().x > blockCollider.bounds.max.x)
             {
                 m_signAnimator.SetTrigger("right");
                 m_sign.transform.localScale = new Vector3(-1, 1, 1);
             }
-            if (m_ragdoll.GetPos().x < bounds.bounds.min.x)
+            if (m_ragdoll.GetPos().x < blockCollider.bounds.min.x)
             {
                 m_signAnimator.SetTrigger("right");
             }
-            if (m_ragdoll.GetPos().y > bounds.bounds.max.y)
+            if (m_ragdoll.GetPos().y > blockCollider.bounds.max.y)
             {
                 m_signAnimator.SetTrigger("bottom");
             }
-            if (m_ragdoll.GetPos().y < bounds.bounds.min.y)
+            if (m_ragdoll.GetPos().y < blockCollider.bounds.min.y)
             {
                 m_signAnimator.SetTrigger("top");
             }
