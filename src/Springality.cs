@@ -63,7 +63,7 @@ public class Springality : MonoBehaviour
         // Any other value leaves m_direction at zero, so the later impulses push nothing.
         switch (m_spring.GetComponent<GridElement>().GetMyPlacement())
         {
-            case 1:
+            case GridElement.PLACEMENT_FLOOR:
                 m_direction.Set(0, 1);
                 transform.eulerAngles = new Vector3(0, 0, 90);
                 pos.x++;
@@ -73,7 +73,7 @@ public class Springality : MonoBehaviour
                 // on the other axis.
                 fixPos.y = m_mainBody.position.y;
                 break;
-            case 4:
+            case GridElement.PLACEMENT_CEILING:
                 m_direction.Set(0, -1);
                 transform.eulerAngles = new Vector3(0, 0, 270);
                 pos.x--;
@@ -81,7 +81,7 @@ public class Springality : MonoBehaviour
                 fixPos.Set(pos.x, pos.y);
                 fixPos.y = m_mainBody.position.y;
                 break;
-            case 2:
+            case GridElement.PLACEMENT_L_WALL:
                 m_direction.Set(1, 0);
                 transform.eulerAngles = new Vector3(0, 0, 0);
                 pos.y--;
@@ -91,7 +91,7 @@ public class Springality : MonoBehaviour
                 // Placements 2 and 3 turn on the "onWalls" animation state, which 1 and 4 do not.
                 transform.Find("spring_holder").Find("spring_animation_holder").gameObject.GetComponent<Animator>().SetBool("onWalls", true);
                 break;
-            case 3:
+            case GridElement.PLACEMENT_R_WALL:
                 m_direction.Set(-1, 0);
                 transform.eulerAngles = new Vector3(0, 0, 180);
                 pos.y--;
@@ -115,7 +115,7 @@ public class Springality : MonoBehaviour
     IEnumerator CreateWord()
     {
         yield return new WaitForSeconds(1);
-        GameObject word = Instantiate(m_word) as GameObject;
+        GameObject word = Instantiate(m_word);
         word.transform.position = Vector3.zero;
 
         FatalitySound.PlayFatalitySound(FatalitySoundType.SPRINGALITY_TEXT, null, 1);
@@ -128,7 +128,7 @@ public class Springality : MonoBehaviour
     {
         yield return null;
         m_mainBody.isKinematic = false;
-        if (m_spring.GetComponent<GridElement>().GetMyPlacement() == 1 || m_spring.GetComponent<GridElement>().GetMyPlacement() == 4)
+        if (m_spring.GetComponent<GridElement>().GetMyPlacement() == GridElement.PLACEMENT_FLOOR || m_spring.GetComponent<GridElement>().GetMyPlacement() == GridElement.PLACEMENT_CEILING)
         {
             m_mainBody.constraints = RigidbodyConstraints2D.FreezeRotation | RigidbodyConstraints2D.FreezePositionX;
         }
@@ -182,12 +182,12 @@ public class Springality : MonoBehaviour
         // With the int overload, Random.Range(-1, 2) gives -1, 0 or 1, and Random.Range(2, 4)
         // gives 2 or 3. If both axes come out 0, normalized stays zero and that part gets no
         // impulse.
-        Vector2 temp = new Vector2(Random.Range(-1, 2), Random.Range(-1, 2));
-        r.GetPartByType((int)RagdollsList.FRAME).SetImpuls(temp.normalized * Random.Range(2, 4));
-        temp.Set(Random.Range(-1, 2), Random.Range(-1, 2));
-        r.GetPartByType((int)RagdollsList.TYPE_1_TRIANGLE).SetImpuls(temp.normalized * Random.Range(2, 4));
-        temp.Set(Random.Range(-1, 2), Random.Range(-1, 2));
-        r.GetPartByType((int)RagdollsList.TYPE_2_TRIANGLE).SetImpuls(temp.normalized * Random.Range(2, 4));
+        Vector2 dir = new Vector2(Random.Range(-1, 2), Random.Range(-1, 2));
+        r.GetPartByType((int)RagdollsList.FRAME).SetImpuls(dir.normalized * Random.Range(2, 4));
+        dir.Set(Random.Range(-1, 2), Random.Range(-1, 2));
+        r.GetPartByType((int)RagdollsList.TYPE_1_TRIANGLE).SetImpuls(dir.normalized * Random.Range(2, 4));
+        dir.Set(Random.Range(-1, 2), Random.Range(-1, 2));
+        r.GetPartByType((int)RagdollsList.TYPE_2_TRIANGLE).SetImpuls(dir.normalized * Random.Range(2, 4));
 
         // This makes 20 blood spawns, all with particles.
         for (int i = 0; i < 10; i++)
@@ -202,11 +202,11 @@ public class Springality : MonoBehaviour
         // Random.Range(1, 100) gives 1 to 99, so just over half the rolls (51 to 99) land above 50
         // and choose the upward tilt.
         int rand = Random.Range(1, 100);
-        Vector3 i = new Vector3(-1, 0, 0);
+        Vector3 dir = new Vector3(-1, 0, 0);
         if (rand > 50)
-            i.y = 0.5f;
+            dir.y = 0.5f;
         else
-            i.y = -0.5f;
+            dir.y = -0.5f;
         Vector3 p = new Vector3();
 
         p += m_ragdoll.GetPos();
@@ -214,24 +214,24 @@ public class Springality : MonoBehaviour
         // it.
         switch (m_spring.GetComponent<GridElement>().GetMyPlacement())
         {
-            case 1:
+            case GridElement.PLACEMENT_FLOOR:
                 p.x += Random.Range(-1f, 1f);
                 p.y += Random.Range(0, 0.5f);
                 break;
-            case 4:
+            case GridElement.PLACEMENT_CEILING:
                 p.x += Random.Range(-1f, 1f);
                 p.y += Random.Range(0, 0.5f);
                 break;
-            case 2:
+            case GridElement.PLACEMENT_L_WALL:
                 p.x += Random.Range(0, 0.5f);
                 p.y += Random.Range(-1f, 1f);
                 break;
-            case 3:
+            case GridElement.PLACEMENT_R_WALL:
                 p.x += Random.Range(0, 0.5f);
                 p.y += Random.Range(-1f, 1f);
                 break;
         }
-        m_bloodManager.SpawnAllBlood(p, i, 1, true, _withParticle);
+        m_bloodManager.SpawnAllBlood(p, dir, 1, true, _withParticle);
     }
     #endregion
 }

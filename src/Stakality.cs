@@ -45,7 +45,7 @@ public class Stakality : MonoBehaviour
     {
         yield return new WaitForSeconds(0.5f);
 
-        GameObject blood = Instantiate(m_blood) as GameObject;
+        GameObject blood = Instantiate(m_blood);
         blood.transform.position = m_mainBody.transform.position;
 
         // From the trigger, the caption follows at 0.2 s after the attack and the flesh sound at
@@ -69,7 +69,7 @@ public class Stakality : MonoBehaviour
     IEnumerator CreateWord()
     {
         yield return new WaitForSeconds(0.2f);
-        GameObject word = Instantiate(m_word) as GameObject;
+        GameObject word = Instantiate(m_word);
         word.transform.position = Vector3.zero;
 
         FatalitySound.PlayFatalitySound(FatalitySoundType.STAKEALITY_TEXT, null, 1);
@@ -116,17 +116,17 @@ public class Stakality : MonoBehaviour
     void SpawnBlood(bool _withParticle)
     {
         int rand = Random.Range(1, 100);
-        Vector3 i = new Vector3(-1, 0, 0);
+        Vector3 dir = new Vector3(-1, 0, 0);
         if (rand > 50)
-            i.y = 0.5f;
+            dir.y = 0.5f;
         else
-            i.y = -0.5f;
+            dir.y = -0.5f;
         Vector3 p = new Vector3();
 
         p += m_ragdoll.GetPos();
         p.x += Random.Range(-1f, 1f);
         p.y += Random.Range(-1f, 1f);
 
-        m_bloodManager.SpawnAllBlood(p, i, 1, true, _withParticle);
+        m_bloodManager.SpawnAllBlood(p, dir, 1, true, _withParticle);
     }
 }
